@@ -9,7 +9,7 @@ public class ABPath
     /// Every URI below is built from TEST_PATH; ASSET_PATH is used by none of them.
     /// </summary>
     public static readonly string TEST_PATH = "https://cdn.example/test_data10/";
-    public static readonly string ASSET_PATH = "https://cdn.example/data/";
+    public static readonly string ASSET_PATH = NetworkData.SERVER_DOMAIN + "data/";
     /// <summary>
     /// Read once when the class initialises, so it holds whatever persistent path the platform
     /// reports at that time.

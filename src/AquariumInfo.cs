@@ -21,6 +21,11 @@ public class AquariumInfo : MonoBehaviour
     public int aquariumSeq;
     public string aquariumName;
     public int aquariumType;
+    /// <summary>
+    /// The aquariumType of a tank the system hands out, which is not for sale; 0 to 9 are the bonus
+    /// kinds that getPrintOptionName names.
+    /// </summary>
+    public static class AQUARIUM_TYPE { public const int AQUARIUM_TYPE_SYSTEM = 10; }
     public float aquariumData;
 
 

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using LitJson;
-using DG.Tweening;
 
 /// <summary>
 /// Check-in screen: shows seven reward slots per week, the streak bonus tier, and claims today's

@@ -1,4 +1,3 @@
-using Message;
 using System;
 using System.Collections;
 using System.Collections.Generic;

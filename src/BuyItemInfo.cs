@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using LitJson;
-using DG.Tweening;
 using UnityEngine.Purchasing;
 
 /// <summary>

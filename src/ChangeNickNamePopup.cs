@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using System.Collections.Generic;
-using LocaKit;
 
 /// <summary>
 /// Popup for changing the display name: the player checks the name with the server first, and only
@@ -84,7 +83,7 @@ public class ChangeNickNamePopup : MonoBehaviour
         {
             textNickNameCheckResult.gameObject.transform.parent.gameObject.SetActive(true);
             // 2~6자는 꼭 지켜주세요.
-            textNickNameCheckResult.text = LocaKit.Localization.Instance.Get("common_hint_nickname_length");
+            textNickNameCheckResult.text = Localization.Instance.Get("common_hint_nickname_length");
             textNickNameCheckResult.gameObject.SetActive(true);
         }
     }

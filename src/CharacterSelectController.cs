@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using renrira;
 using LitJson;
-using DG.Tweening;
 
 /// <summary>
 /// First-time setup: picks the male or female character, checks a nickname with the server, then
@@ -44,7 +43,7 @@ public class CharacterSelectController : MonoBehaviour
 
 		// The male body is preselected so a player who never taps a character still sends a valid
 		// choice.
-		selectCharcter = (byte)Character.BitBody.Normal;
+		selectCharcter = UserInfo.GENDER_MAN;
 
 		// Only the male model is subscribed to onClick; the characterType branch below still tells
 		// the two models apart by name.
@@ -86,13 +85,13 @@ public class CharacterSelectController : MonoBehaviour
 				return;
 			}
 
-			int characterType = (byte)Character.BitBody.Woman;
+			int characterType = UserInfo.GENDER_WOMAN;
 			print("character.name : " + character.name);
 			// Models whose name contains "FC_C01" count as the male body; every other model counts
 			// as the woman.
 			if (character.name.Contains("FC_C01"))
 			{
-				characterType = (byte)Character.BitBody.Normal;
+				characterType = UserInfo.GENDER_MAN;
 			}
 
 			// Tapping the character already chosen skips the swap animation and just releases the
@@ -180,7 +179,7 @@ public class CharacterSelectController : MonoBehaviour
 		// Waits 1.1 seconds so the models are swapped under the effect rather than before it.
 		yield return new WaitForSeconds(1.1f);
 
-		if (selectCharcter == (int)Character.BitBody.Normal){
+		if (selectCharcter == UserInfo.GENDER_MAN){
 			// The chosen model takes the front spot at yaw 87.102 and the other steps to the side
 			// at yaw 30.074.
 			character.transform.localPosition = new Vector3(7.353f, 8.223f, -12.06f);

@@ -340,7 +340,7 @@ public class CharacterSelectControllerNew : MonoBehaviour
         PopupTypeC popup = PopupTypeC.Create(tr_canvas);
         PopupTypeC.OnDialogSelect onSelect = delegate (PopupTypeC.RESULT_TYPE resultType)
         {
-            if (resultType == PopupTypeC.RESULT_TYPE.YES)
+            if (resultType == PopupTypeC.RESULT_TYPE.OK)
             {
                 Application.Quit();
             }
@@ -393,7 +393,7 @@ public class CharacterSelectControllerNew : MonoBehaviour
         PopupTypeC popup = PopupTypeC.Create(tr_canvas);
         PopupTypeC.OnDialogSelect onSelect = delegate (PopupTypeC.RESULT_TYPE resultType)
         {
-            if (resultType == PopupTypeC.RESULT_TYPE.YES)
+            if (resultType == PopupTypeC.RESULT_TYPE.OK)
             {
                 popup.close();
                 RequestUpdateCharacterSelect();

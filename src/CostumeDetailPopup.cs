@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using LitJson;
-using LocaKit;
 
 /// <summary>
 /// Detail popup for a shop item: it shows the price and stats, compares them with the player's

@@ -1,7 +1,6 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 
 public class DetailitemPieceSlot : MonoBehaviour

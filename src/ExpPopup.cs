@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using DG.Tweening;
 using UnityEngine.UI;
 using LitJson;
 using UnityEngine.Purchasing;

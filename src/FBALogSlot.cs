@@ -245,11 +245,11 @@ public class FBALogSlot : MonoBehaviour
                 int.TryParse(json[Param.STATUS].ToString(), out status);
                 switch (status)
                 {
-                    case StatusCode.OK:
+                    case NetworkData.STATUS_OK:
                         {
                             print("URL_GET_AQUARIUMINFO OK");
 
-                            var data = new AquariumInfo(json);
+                            var data = new AquariumInfo(json, false);
 
                             // 현재 뷰를 fishtank로 변경
                             // converting list<FishInfo> to dictionary<int,FishInfo>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using renrira;
-using DG.Tweening;
 using UnityEngine.UI;
 
 public class FishDamage : MonoBehaviour

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using renrira;
 using UnityEngine;
 using System.Collections.Generic;
@@ -874,7 +873,7 @@ public class FishInfo : MonoBehaviour {
     #endregion
 
     #region 是否可以up水平
-    public bool IsLevelUpPossible(int upLevel)
+    public bool IsLevelUpPossible(int upLevel = 1)
     {
         // Needs the per-level cost times upLevel. Example: tier 3 with upLevel 2 needs exp ≥ 8.
         if (this.exp < GetNextUpExp() * upLevel)

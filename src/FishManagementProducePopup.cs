@@ -4,7 +4,6 @@ using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 
 /// <summary>
 /// Fish-tank production popup: defense and HP buff upgrades, daily emerald production, the

@@ -875,7 +875,7 @@ public class FishPowerUpPopup : MonoBehaviour
 					if (json.Keys.Contains(Param.COIN))
 					{
 						int coin = int.Parse(json[Param.COIN].ToString());
-						UserInfo.Instance().coin = (long)coin;
+						UserInfo.Instance().coin = coin;
 					}
 					TopHUDController.Instance.UpdateTopbarInfo();
 					if (json.Keys.Contains(Param.FISH_EXP))

@@ -3,14 +3,9 @@ using System.Linq;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Elvavel.iPhone;
-using Nets.iPhone;
-using PathologicalGames;
-using Nets;
 using LitJson;
 using renrira;
 using UnityEngine.EventSystems;
-using Stores;
 
 /// <summary>
 /// Popup listing the player's battle history in four grids: index 0 holds every entry, 1 attacks, 2

@@ -3,14 +3,9 @@ using System.Linq;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Elvavel.iPhone;
-using Nets.iPhone;
-using PathologicalGames;
-using Nets;
 using LitJson;
 using renrira;
 using UnityEngine.EventSystems;
-using Stores;
 
 /// <summary>
 /// Aquarium list popup. It shows every aquarium asset for the player's own tank, or only the
@@ -277,7 +272,7 @@ public class FishTankListPopup : MonoBehaviour
 		}else{
 			PopupTypeC popup = PopupTypeC.Create(transform);
 			PopupTypeC.OnDialogSelect selectDele = delegate(PopupTypeC.RESULT_TYPE resultType) {
-				if (resultType == PopupTypeC.RESULT_TYPE.YES) {
+				if (resultType == PopupTypeC.RESULT_TYPE.OK) {
 					// Sends the player to the matching shop. Both lobby and game manager are
 					// notified if both are set, then the upgrade popup and this list close.
 					int shopType = ShopController.SHOP_LOAD_SCENE_TYPE_CASH;
@@ -416,7 +411,7 @@ public class FishTankListPopup : MonoBehaviour
                         ToggleBuyPopup(FISHTANK_POPUP_TYPE.CLOSE.GetHashCode(), fishTank);
 						PopupTypeC popup1 = PopupTypeC.Create(transform);
 						PopupTypeC.OnDialogSelect selectDele1 = delegate(PopupTypeC.RESULT_TYPE resultType) {
-							if (resultType == PopupTypeC.RESULT_TYPE.YES) {
+							if (resultType == PopupTypeC.RESULT_TYPE.OK) {
 								// The coin shop scene type is stored statically before opening the
 								// shop.
 								Statics.loadSceneType = ShopController.SHOP_LOAD_SCENE_TYPE_COIN;

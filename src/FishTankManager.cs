@@ -3,7 +3,6 @@ using System.Collections;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine.EventSystems;
 using renrira;
 using System;
@@ -908,7 +907,7 @@ public class FishTankManager : MonoBehaviour
 				switch (status) {
 				case -1:
 					break;
-				case STATUS.OK:
+				case NetworkData.STATUS_OK:
 					print ("URL_GET_AQUARIUMINFO OK");
 					UserInfo.Instance ().setAquariumInfo (new AquariumInfo (jd, true));
 					init ();
@@ -952,7 +951,7 @@ public class FishTankManager : MonoBehaviour
 				switch (status) {
 				case -1:
 					break;
-				case STATUS.OK:
+				case NetworkData.STATUS_OK:
 					UserInfo.Instance ().coin = int.Parse (jd [Param.COIN].ToString ());
 					if (jd.Keys.Contains (Param.EXP)) {
 						UserInfo.Instance ().exp = int.Parse (jd [Param.EXP].ToString ());
@@ -1119,7 +1118,7 @@ public class FishTankManager : MonoBehaviour
 				switch (status) {
 				case -1:
 					break;
-				case STATUS.OK:
+				case NetworkData.STATUS_OK:
 					print ("URL_GET_AQUARIUMINFO OK");
 					AquariumInfo aquariumInfo = new AquariumInfo(jd, false);
 					Dictionary<int, FishInfo> fishInfos = new Dictionary<int, FishInfo> ();
@@ -1162,7 +1161,7 @@ public class FishTankManager : MonoBehaviour
 				switch (status) {
 				case -1:
 					break;
-				case STATUS.OK:
+				case NetworkData.STATUS_OK:
 					if (jd.Keys.Contains (Param.COIN)) {
 						int coin = int.Parse (jd [Param.COIN].ToString ());
 						UserInfo.Instance ().coin = coin;

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using LitJson;
 using System;
 using System.Collections;
@@ -1028,7 +1027,7 @@ public class GachaOpenPopup : MonoBehaviour
                             var popup = PopupTypeC.Create(shopController.transform);
                             PopupTypeC.OnDialogSelect del = (PopupTypeC.RESULT_TYPE resultType) =>
                             {
-                                if (resultType == PopupTypeC.RESULT_TYPE.YES)
+                                if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                 {
                                     if (shopInfo.priceType == ShopInfo.PRICE_TYPE_COIN)
                                     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using renrira;
-using BansheeGz.BGDatabase;
 using System;
 
 /// <summary>

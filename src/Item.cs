@@ -31,6 +31,8 @@ public class Item:MonoBehaviour
 		ROD_EVOLUTION_ITEM,
 		MASTER_POWERUP_ITEM,
 		MASTER_EVOLUTION_ITEM,
+		HOOK,
+		BULLET,
 		
 		/// <summary>
 		/// Set apart at 100. SetItemInfo and setBattleFish compare type against this value.

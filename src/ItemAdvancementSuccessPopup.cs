@@ -43,10 +43,7 @@ public class ItemAdvancementSuccessPopup : MonoBehaviour
 		{
 			this.img_rod.gameObject.SetActive(true);
 			this.go_ImgItem.SetActive(false);
-			this.img_rod.sprite = AssetBundleManager.Instance.GetAsset<Sprite>(ABPath.AB_IMAGE, new string[]
-			{
-				itemInfo.item.meshName
-			});
+			this.img_rod.sprite = AssetBundleManager.Instance.GetAsset<Sprite>(ABPath.AB_IMAGE, itemInfo.item.meshName);
 		}
 		else
 		{
@@ -83,10 +80,7 @@ public class ItemAdvancementSuccessPopup : MonoBehaviour
 		// set again here.
 		this.img_rod.gameObject.SetActive(false);
 		// The dictionary indexer throws if there is no entry for fishSeq.
-		this.img_item.sprite = AssetBundleManager.Instance.GetAsset<Sprite>(ABPath.AB_FISH, new string[]
-		{
-			ItemDatabase.Instance.GetAllBattleFishDictionary()[fishInfo.fishSeq.ToString()].iconSpriteName
-		});
+		this.img_item.sprite = AssetBundleManager.Instance.GetAsset<Sprite>(ABPath.AB_FISH, ItemDatabase.Instance.GetAllBattleFishDictionary()[fishInfo.fishSeq.ToString()].iconSpriteName);
 		this.img_itemBg.sprite = ItemBgManager.Instance.GetBg(fishInfo.getBattleFishTier());
 		this.go_ImgItem.SetActive(true);
 		this.star.SetActive(false);

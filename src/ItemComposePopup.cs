@@ -153,12 +153,12 @@ public class ItemComposePopup : MonoBehaviour {
 	}
 	
 	void HideItemSlot() {
-		for(int i = 0; i < myRoomController.itemGrid_inventoryEquipRod.grids.Count; i++ ) {	
-			myRoomController.itemGrid_inventoryEquipRod.grids[i].gameObject.SetActive(false);
+		foreach(ItemSlot slot in myRoomController.GetItemSlots(MyRoomController.EQUIP_INVENTORY_INDEX.EQUIP_ROD.GetHashCode())) {	
+			slot.gameObject.SetActive(false);
 		}
 		
-		for(int i = 0; i < myRoomController.itemGrid_inventoryEquipSub.grids.Count; i++ ) {
-			myRoomController.itemGrid_inventoryEquipSub.grids[i].gameObject.SetActive(false);
+		foreach(ItemSlot slot in myRoomController.GetItemSlots(MyRoomController.EQUIP_INVENTORY_INDEX.ETC.GetHashCode())) {
+			slot.gameObject.SetActive(false);
 		}
 	}
 

@@ -356,7 +356,7 @@ public class ItemDetailPopup : MonoBehaviour
                         PopupTypeC popup = global::PopupTypeC.Create(this.transform.parent);
                         PopupTypeC.OnDialogSelect s = (PopupTypeC.OnDialogSelect)(resultType =>
                         {
-                            if(resultType == PopupTypeC.RESULT_TYPE.YES)
+                            if(resultType == PopupTypeC.RESULT_TYPE.OK)
                             {
                                 this.requestUsePotion();
                                 popup.close();
@@ -2025,7 +2025,7 @@ public class ItemDetailPopup : MonoBehaviour
         }
         PopupTypeC.OnDialogSelect s = (PopupTypeC.OnDialogSelect)(resultType =>
         {
-            if(resultType == PopupTypeC.RESULT_TYPE.YES)
+            if(resultType == PopupTypeC.RESULT_TYPE.OK)
             {
                 // Stored before ShowShop so it is already set when the shop opens.
                 Statics.loadSceneType = loadSceneType;

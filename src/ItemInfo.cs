@@ -705,7 +705,7 @@ public class ItemInfo : MonoBehaviour
         return item.upgradeExp;
     }
 
-    public bool IsLevelUpPossible(int upLevel)
+    public bool IsLevelUpPossible(int upLevel = 1)
     {
         // Exp must cover the next step's requirement times the number of levels being added.
         return exp >= item.GetNextUpExp() * upLevel;

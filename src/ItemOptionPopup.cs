@@ -302,7 +302,7 @@ public class ItemOptionPopup : MonoBehaviour {
 	void OpenPopupPayError(int priceType) {
 		PopupTypeC popup = PopupTypeC;
 		PopupTypeC.OnDialogSelect selectEvent = delegate(PopupTypeC.RESULT_TYPE resultType) {
-			if (resultType == PopupTypeC.RESULT_TYPE.YES) {
+			if (resultType == PopupTypeC.RESULT_TYPE.OK) {
 				// The return scene is set before ShowShop, so that leaving the shop comes back to
 				// the room.
 				myRoomController.lobbyController.shopController.SetBeforeScene(SeceneInfo.SECENE_MY_ROOM);

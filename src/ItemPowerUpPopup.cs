@@ -164,16 +164,16 @@ public class ItemPowerUpPopup : MonoBehaviour {
             case Item.ITEM_TYPE.MASTER:
                 go_invenInvisible.SetActive(true);
 			    // gridIndex picks which inventory grid cancelAllCheck clears later.
-			    gridIndex = (int)TopHUDController.InventoryType.Rod;
+			    gridIndex = (int)MyRoomController.EQUIP_INVENTORY_INDEX.EQUIP_ROD;
 			    break;
 		    case Item.ITEM_TYPE.BATTLE_FISH:
-                gridIndex = (int)TopHUDController.InventoryType.Fish;
+                gridIndex = (int)MyRoomController.EQUIP_INVENTORY_INDEX.BATTLE_FISH;
                 level = itemInfo.item.battleFishInfo.level;
                 break;
             default:
 			    go_invenInvisible.SetActive(false);
                 HideItemSlot();
-			    gridIndex = (int)TopHUDController.InventoryType.Bait;
+			    gridIndex = (int)MyRoomController.EQUIP_INVENTORY_INDEX.ETC;
 			    break;
 	    }
 

@@ -317,7 +317,7 @@ public class ItemTranscendPopup : MonoBehaviour {
 				Debug.Log("URL_ULTIMATE_ITEM status : " + status);
 
 				switch (status) {
-				case JsonResult.STATUS_OK:
+				case NetworkData.STATUS_OK:
 					// The coin balance from the server replaces the local value rather than being
 					// subtracted locally.
 					int coin = int.Parse(data[Param.COIN].ToString());

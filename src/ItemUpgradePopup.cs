@@ -297,7 +297,7 @@ public class ItemUpgradePopup : MonoBehaviour {
 
 				switch (status) {
 				// The gem balance is only updated when the response includes it.
-				case JsonResult.STATUS_OK:					
+				case NetworkData.STATUS_OK:					
 					if (data.Keys.Contains(Param.EMERALD)) {
 						int emerald = int.Parse(data[Param.EMERALD].ToString());
 						UserInfo.Instance().emerald = emerald;

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Firebase.Analytics;
 using Firebase.Messaging;
 using renrira;
@@ -10,9 +9,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.MiniJSON;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine.UI;
 
 public class LobbyController : MonoBehaviour

@@ -1,5 +1,4 @@
 using Dxx.Util;
-using fishing;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -11,6 +11,8 @@ using GooglePlayGames.BasicApi.SavedGame;
 using System.Text;
 using System.Security.Cryptography;
 using System.IO;
+using Dxx.Util;
+using ErrorEventArgs = Dxx.Util.ErrorEventArgs;
 using Firebase.Messaging;
 using Firebase.Analytics;
 
@@ -425,7 +427,7 @@ public class LoginController : MonoBehaviour {
 					case 212:	// 유저 테이블에 있지만 메세지 테이블에 없을때
 						PopupTypeC popupDeleteUser = PopupTypeC.Create (transform);
 						PopupTypeC.OnDialogSelect onDeleteFunc = (PopupTypeC.RESULT_TYPE resultType) => {
-							if (resultType == PopupTypeC.RESULT_TYPE.CONFIRM) {
+							if (resultType == PopupTypeC.RESULT_TYPE.OK) {
                                 CheckUser(kakaoId, loginType.GetHashCode(), true);
 								popupDeleteUser.close ();
 							} else if (resultType == PopupTypeC.RESULT_TYPE.CANCEL) {

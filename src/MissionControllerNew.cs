@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using renrira;
 using LitJson;
 using UnityEngine;

@@ -7,7 +7,6 @@ using LitJson;
 using renrira;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using anchorFishStructs;
 
 public class MyRoomController : MonoBehaviour {
 	
@@ -1896,7 +1895,7 @@ public class MyRoomController : MonoBehaviour {
 		} else {
 			AddSlotPopup addSlotPopup = AddSlotPopup.create(popup.transform);
 			AddSlotPopup.OnDialogSelect checkOut = (AddSlotPopup.RESULT_TYPE resultType) => {
-				if (resultType == AddSlotPopup.RESULT_TYPE.YES) {
+				if (resultType == AddSlotPopup.RESULT_TYPE.OK) {
 					addSlotPopup.close();
 					// The equip store seq is sent whatever type was passed.
 					requestAddSlot(ADD_SLOT_STORE_SEQ_EQUIP);
@@ -1970,7 +1969,7 @@ public class MyRoomController : MonoBehaviour {
 						string noticeRubyPurchase = ShopText.Instance.GetEnoughRuby();
 						PopupTypeC shopPopup = PopupTypeC.Create (popup.transform);
 						PopupTypeC.OnDialogSelect  called = (PopupTypeC.RESULT_TYPE  resultType) =>{
-							if (resultType == PopupTypeC.RESULT_TYPE.YES) {
+							if (resultType == PopupTypeC.RESULT_TYPE.OK) {
 								Statics.loadSceneType = ShopController.SHOP_LOAD_SCENE_TYPE_CASH;
 								ShowShop ();
 								shopPopup.close();

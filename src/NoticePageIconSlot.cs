@@ -1,4 +1,3 @@
-using fishing.datamng;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 using UnityEngine.UI;
 using LitJson;
 using UnityEngine.Purchasing;

@@ -337,9 +337,9 @@ public class ServerRequest : MonoBehaviour
         var OnDialogSelect = new PopupTypeC.OnDialogSelect(
             delegate(PopupTypeC.RESULT_TYPE resultType)
             {
-                if (resultType == PopupTypeC.RESULT_TYPE.YES)
+                if (resultType == PopupTypeC.RESULT_TYPE.OK)
                 {
-                    // A YES replays the saved request through the same SendNetworkData, so the
+                    // An OK replays the saved request through the same SendNetworkData, so the
                     // same url and form are sent again.
                     mIsDisposed = false;
 

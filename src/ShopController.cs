@@ -1219,7 +1219,7 @@ public class ShopController : MonoBehaviour {
 							SpecialItemPopup popup  = SpecialItemPopup.Create(transform.parent); 
 
 							SpecialItemPopup.OnDialogSelect OnDialogSelect 	= (SpecialItemPopup.RESULT_TYPE resultType) => {
-								if (resultType == SpecialItemPopup.RESULT_TYPE.OK) {
+								if (resultType == SpecialItemPopup.RESULT_TYPE.TOUCH) {
 									popup.Close();
 								} 
 							};

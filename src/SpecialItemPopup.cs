@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 using UnityEngine.UI;
 using LitJson;
 using UnityEngine.Purchasing;

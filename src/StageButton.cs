@@ -7,7 +7,7 @@ using LitJson;
 /// One stage slot on the map: stars for rarity, bonus icons by stage type, and an animation for its
 /// state.
 /// </summary>
-public class StageButton : MonoBehaviour {
+public class StageButtonNew : MonoBehaviour {
     
 	public Button button;
 	public Button startButton;
@@ -27,7 +27,8 @@ public class StageButton : MonoBehaviour {
 	int currentMoveType = 0;
 	int nextMoveType = 0;
 
-	MapInfo mapInfo;
+	[HideInInspector]
+	public MapInfo mapInfo;
 
 	public Animator questAnim;
 	public Animator newAnim;
@@ -35,13 +36,21 @@ public class StageButton : MonoBehaviour {
 	public Text txtStage;
     public Text txtStageName;
 
-	public delegate void OnClickStageDelegate (MapInfo mapInfo, StageButton stageButton, bool isStart = false);
+	public delegate void OnClickStageDelegate (MapInfo mapInfo, StageButtonNew stageButton, bool isStart = false);
 	public OnClickStageDelegate	onClickDelegate;
 
 	public Animator slotAnim;
 
 	void Start()
 	{
+	}
+
+	/// <summary>
+	/// The map builds each button from its own stage only, with no next stage.
+	/// </summary>
+	public void SetMapInfo(MapInfo mapInfo)
+	{
+		SetMapInfo(mapInfo, null);
 	}
 
 	/// <summary>

@@ -76,7 +76,7 @@ public class TournamentController : MonoBehaviour {
 		} 
 		gameObject.SetActive (true);
 
-		TopHUDController.Instance.SetButtonDelegate (OnClickTopButtonDelegate, SeceneInfo.SCREEN_TOURNAMENT);
+		TopHUDController.Instance.SetButtonDelegate (OnClickTopButtonDelegate, SeceneInfo.SCREEN_TOURNAMENT, true);
 	}
 
 	private void ShowView(){
@@ -269,7 +269,7 @@ public class TournamentController : MonoBehaviour {
 	/// screen again.
 	/// </summary>
 	public void TopBarBackDelegate(){
-		TopHUDController.Instance.SetButtonDelegate (OnClickTopButtonDelegate, SeceneInfo.SCREEN_TOURNAMENT);                
+		TopHUDController.Instance.SetButtonDelegate (OnClickTopButtonDelegate, SeceneInfo.SCREEN_TOURNAMENT, true);                
 	}
 	public void SetLobbyController(LobbyController lobbyController){
 		this.lobbyController = lobbyController;

@@ -17,7 +17,7 @@ public class TournamentRewardSlotNew : MonoBehaviour
     readonly Color TOP_RANK_3_COLOR = new Color(221f/255f, 132f/255f, 37f/255f);
     readonly Color DEFAULT_RANKER_COLOR = new Color(134f/255f, 147f/255f, 173f/255f);
 
-    public void SetRewardInfo(TournamentTypeInfo.RewardInfo tournamentRewardInfo, bool isMy)
+    public void SetRewardInfo(TournamentTypeInfo.RewardInfo tournamentRewardInfo, bool isMy = false)
     {
         if (isMy)
         {

@@ -42,7 +42,7 @@ public class TournamentTypeSlot : MonoBehaviour, IPointerClickHandler, IPointerD
     public OnClickTournamentButton OnClickTournamentButtonDelegate;
     public OnClickTournamentSlot onClickTournamentSlotDelegate;
 
-    public void SetTournamentType(TournamentTypeInfo tournamentTypeInfo, Sprite[] trophy)
+    public void SetTournamentType(TournamentTypeInfo tournamentTypeInfo, Sprite[] trophy = null)
     {
         this.tournamentTypeInfo = tournamentTypeInfo;
 

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using LitJson;
-using DG.Tweening;
 
 public class UserInfo {
 	public static readonly int MASTER_SLOT_OPEN_STAGE;

@@ -1,4 +1,3 @@
-using fishing;
 using UnityEngine;
 using UnityEngine.UI;
 

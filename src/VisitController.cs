@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using UnityEngine.UI;
-using DG.Tweening;
 using System.IO;
 using renrira;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
@@ -920,7 +919,7 @@ namespace renrira
         private void ShowHelpPopup()
         {
             Statics.ShowProgress(ui.cg_popup.transform);
-            AssetBundleManager.Instance.LoadAsset(AssetBundleManager.ASSET_BUNDLE_NAME_LOADING.Popup_HelpPopupNew, HelpPopup);
+            AssetBundleManager.Instance.LoadAsset(13, HelpPopup);
         }
 
         public void HelpPopup(AssetBundle bundle)

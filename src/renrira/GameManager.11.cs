@@ -7,7 +7,6 @@ using System.Collections.Generic;
 
 using UiEffect;
 
-using DG.Tweening;
 using System.Linq;			// EXTENSION for SELECTED LIST DATA SORTING
 using LitJson;
 

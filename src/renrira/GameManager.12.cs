@@ -1,9 +1,7 @@
 using LitJson;
-using SimpleJSON;
 using System.Linq;
 using System;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine;
 namespace renrira {
     public partial class GameManager : MonoBehaviour {

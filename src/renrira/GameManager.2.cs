@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using DG.Tweening;
 using UnityEngine;
-using UnityEngine.PostProcessing;
-using DiffCheckerParser;
 using UnityEngine.UI;
-using ParadoxNotion.Actions;
-using ParadoxNotion;
 using Firebase.Analytics;
-using static jey;
 using UnityEngine.Purchasing;
 
 namespace renrira
@@ -98,7 +92,7 @@ namespace renrira
             // end of this method.
             if (!isInit)
             {
-                TopHUDController.Instance.SetButtonDelegate(OnClickTopButtonDelegate, SeceneInfo.SCREEN_GAME);
+                TopHUDController.Instance.SetButtonDelegate(OnClickTopButtonDelegate, SeceneInfo.SCREEN_GAME, false);
                 TopHUDController.Instance.SetGameManager(this);
                 ui.questRewardPopup.SetCloseDelegate(OnCloseDelegate);
                 ui.questRewardPopup.SetGameManager(this);

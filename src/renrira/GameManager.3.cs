@@ -23,7 +23,7 @@ namespace renrira {
 
                 ui.cg_fighting.alpha = 1;
                 tutorialManager.gameObject.SetActive(true);
-                if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.Nomal_FISHING) {
+                if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.NORMAL_FISHING) {
                     tutorialManager.SetNormalFishingTutorialNextStep ();
                 } else if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.LEVELUP_FISHING) {
                     tutorialManager.SetLevelupTutorialNextStep ();

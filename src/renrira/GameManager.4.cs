@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using LitJson;
-using DG.Tweening;
 using System.Linq;
 using Firebase.Analytics;
 namespace renrira
@@ -193,7 +192,7 @@ namespace renrira
                     }
                     else
                     {
-                        RequestFBAEnd();
+                        RequestFBAEnd(0, fBAGameManager.GetDeadFishCount());
                     }
                 }
             }
@@ -270,11 +269,11 @@ namespace renrira
 
                                 if (stageInfo.stageType == StageInfo.STAGE_TYPE.TOURNAMENT)
                                 {
-                                    TournamentEnd();
+                                    TournamentEnd(0);
                                 }
                                 else
                                 {
-                                    UpdateFishing();
+                                    UpdateFishing(0);
                                 }
                             }
                             yield return new WaitForSeconds(3f);

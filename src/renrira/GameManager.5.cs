@@ -1,26 +1,22 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.Rendering;
 using System.Collections.Generic;
-using DG.Tweening;
-using fishing;
 using UnityEngine.UI;
 using System;
-using DG.Tweening.Core;
 
 namespace renrira 
 {
     public partial class GameManager : MonoBehaviour
     {
         /// <summary>
-        /// Boss stage sequence, resumed by polling state. It waits out Idle, grades the casting
+        /// Boss stage sequence, resumed by polling state. It waits out Ready, grades the casting
         /// gauge, launches the float, and waits for it to land and for the server. It then waits
         /// for isTesttest and runs the fight until poManager's fight coroutine returns.
         /// </summary>
         IEnumerator IEnum_boss_fsm()
         {
             character.anim.CrossFade("m_tilt_loop", 0.1f);
-            while (state == State.Idle) yield return null;
+            while (state == State.Ready) yield return null;
 
             // Started by name so the StopCoroutine("IEnum_Casting") below can stop it; stopping by
             // name only reaches coroutines started by name.
@@ -556,7 +552,7 @@ namespace renrira
                                         PopupTypeC popup = PopupTypeC.Create(ui.cg_popup.transform);
                                         PopupTypeC.OnDialogSelect cb = delegate (PopupTypeC.RESULT_TYPE resultType)
                                         {
-                                            if (resultType == PopupTypeC.RESULT_TYPE.YES_OK)
+                                            if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                             {
                                                 popup.close();
                                                 showShop(ShopController.SHOP_LOAD_SCENE_TYPE_HOOK);
@@ -574,7 +570,7 @@ namespace renrira
                                         PopupTypeC popupCash = PopupTypeC.Create(ui.cg_popup.transform);
                                         PopupTypeC.OnDialogSelect cb2 = delegate (PopupTypeC.RESULT_TYPE resultType)
                                         {
-                                            if (resultType == PopupTypeC.RESULT_TYPE.YES_OK)
+                                            if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                             {
                                                 popupCash.close();
                                                 showShop(ShopController.SHOP_LOAD_SCENE_TYPE_CASH);
@@ -814,7 +810,7 @@ namespace renrira
 
         public void OnClickCharacter(Character character)
         {
-            if (character != null && state == State.Idle)
+            if (character != null && state == State.Ready)
             {
                 switch (UnityEngine.Random.Range(0, 3))
                 {
@@ -866,7 +862,7 @@ namespace renrira
                 PopupTypeC popup = PopupTypeC.Create(ui.cg_popup.transform);
                 PopupTypeC.OnDialogSelect cb = delegate (PopupTypeC.RESULT_TYPE resultType)
                 {
-                    if (resultType == PopupTypeC.RESULT_TYPE.YES_OK)
+                    if (resultType == PopupTypeC.RESULT_TYPE.OK)
                     {
                         popup.close();
                         showShop(ShopController.SHOP_LOAD_SCENE_TYPE_CASH);

@@ -34,7 +34,7 @@ namespace renrira
                 param.Add(Param.X3_MODE, "1");
             if (Statics.IsTutorial())
             {
-                if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.BASIC_FISHING)
+                if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.NORMAL_FISHING)
                     param.Add(Param.TUTORIAL_STEP, "1");
                 else if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.LEVELUP_FISHING)
                     param.Add(Param.TUTORIAL_STEP, "3");
@@ -214,7 +214,7 @@ namespace renrira
                             if (data.Keys.Contains(Param.ITEM))
                             {
                                 Item item = new Item(data[Param.ITEM]);
-                                if (stageInfo.stageType == StageInfo.STAGE_TYPE.NORMAL ||
+                                if (stageInfo.stageType == StageInfo.STAGE_TYPE.SINGLE ||
                                     stageInfo.stageType == StageInfo.STAGE_TYPE.TOURNAMENT)
                                 {
                                     if (!stageInfo.isBoss)
@@ -301,7 +301,7 @@ namespace renrira
                             if(!stageInfo.isBoss)
                                 MakeDummyFish(fishCode); // fishs model Dummy Mesh draw
 
-                            if (stageInfo.stageType == StageInfo.STAGE_TYPE.NORMAL ||
+                            if (stageInfo.stageType == StageInfo.STAGE_TYPE.SINGLE ||
                                 stageInfo.stageType == StageInfo.STAGE_TYPE.TOURNAMENT)
                             {
                                 FishOptionManager.Instance.SetFishOption(currentFish);
@@ -459,7 +459,7 @@ namespace renrira
                             PopupTypeC popupCash = PopupTypeC.Create(ui.cg_popup.transform);
                             PopupTypeC.OnDialogSelect removeLineAtCashPop = delegate (PopupTypeC.RESULT_TYPE resultType)
                             {
-                                if (resultType == PopupTypeC.RESULT_TYPE.K_OK)
+                                if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                 {
                                     popupCash.close();
                                     showShop(ShopController.SHOP_LOAD_SCENE_TYPE_CASH);
@@ -478,7 +478,7 @@ namespace renrira
                             PopupTypeC popup = PopupTypeC.Create(ui.cg_popup.transform);
                             PopupTypeC.OnDialogSelect removeLineAtPop = delegate (PopupTypeC.RESULT_TYPE resultType)
                             {
-                                if (resultType == PopupTypeC.RESULT_TYPE.K_OK)
+                                if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                 {
                                     popup.close();
                                     showShop(ShopController.SHOP_LOAD_SCENE_TYPE_HOOK);
@@ -659,7 +659,7 @@ namespace renrira
                             if (data.Keys.Contains(Param.ITEM))
                             {
                                 Item item = new Item(data[Param.ITEM]);
-                                if (stageInfo.stageType == StageInfo.STAGE_TYPE.NORMAL ||
+                                if (stageInfo.stageType == StageInfo.STAGE_TYPE.SINGLE ||
                                     stageInfo.stageType == StageInfo.STAGE_TYPE.TOURNAMENT)
                                 {
                                     if (!stageInfo.isBoss)
@@ -750,7 +750,7 @@ namespace renrira
                             PopupTypeC popupCash = PopupTypeC.Create(ui.cg_popup.transform);
                             PopupTypeC.OnDialogSelect removeLineAtCashPop = delegate (PopupTypeC.RESULT_TYPE resultType)
                             {
-                                if (resultType == PopupTypeC.RESULT_TYPE.K_OK)
+                                if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                 {
                                     popupCash.close();
                                     showShop(ShopController.SHOP_LOAD_SCENE_TYPE_CASH);
@@ -768,7 +768,7 @@ namespace renrira
                             PopupTypeC popup = PopupTypeC.Create(ui.cg_popup.transform);
                             PopupTypeC.OnDialogSelect removeLineAtPop = delegate (PopupTypeC.RESULT_TYPE resultType)
                             {
-                                if (resultType == PopupTypeC.RESULT_TYPE.K_OK)
+                                if (resultType == PopupTypeC.RESULT_TYPE.OK)
                                 {
                                     popup.close();
                                     showShop(ShopController.SHOP_LOAD_SCENE_TYPE_HOOK);

@@ -102,7 +102,7 @@ namespace renrira
 
 						// The quest slot is shown only in non-boss room stages. It is never hidden
 						// here.
-						if(this.stageInfo.stageType == StageInfo.STAGE_TYPE.ROOM && !this.stageInfo.isBoss) {
+						if(this.stageInfo.stageType == StageInfo.STAGE_TYPE.SINGLE && !this.stageInfo.isBoss) {
 							ui.mySlotQuest.SetActive(true);
 						}
 						break;
@@ -174,7 +174,7 @@ namespace renrira
 
 						// Stage quests are fetched only after the mail check succeeds, and only
 						// for non-boss rooms, so the two requests run in sequence.
-						if(this.stageInfo.stageType == StageInfo.STAGE_TYPE.ROOM) {
+						if(this.stageInfo.stageType == StageInfo.STAGE_TYPE.SINGLE) {
 							if(!this.stageInfo.isBoss) {
 								RequestViewStageQuest();
 							}

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using renrira;
-using fishing;
 using System;
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 namespace renrira
@@ -676,7 +674,6 @@ namespace renrira
 			}
 		}
 
-		public float testZZ = 0f;
 		IEnumerator tttestZ()
 		{
 			while (true)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using LitJson;
-using DG.Tweening;
 using Firebase.Analytics;
 using UnityEngine.SceneManagement;
 

@@ -1,13 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using fishing;
-using HutongGames.PlayMaker;
 using UnityEngine.UI;
-using DinoFracture;
-using PathologicalGames;
-using DG.Tweening;
-using ServiceDownWrapper;
 
 namespace renrira
 {
@@ -348,7 +342,7 @@ namespace renrira
                         }
 
                         if (Statics.IsTutorial()) {
-                            if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.STAGE)
+                            if (tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.LEVELUP_FISHING)
                             {
                                 UserInfo.Instance().tutorialStep = 3;
                             }

@@ -1,0 +1,56 @@
+// The start: the Unity host's part and no more. It registers each scene's root scripts, loads 9_login and
+// runs frames; the player's input comes as lines on standard input:
+//   <n>                          run n frames
+//   touch [x y]                  a tap on the screen (mouse down for one frame, then up)
+//   call <Script> <Method> [args...]   what a wired button does: a public handler of a scene script
+//   quit
+// Debug.Log goes to standard output.
+using System;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	static void Main()
+	{
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOADING, typeof(LoadingManager));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOGIN, typeof(LoginController));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, typeof(LobbyController), typeof(TopHUDController));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME, typeof(renrira.GameManager), typeof(renrira.ResultManager));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_FISH_TANK, typeof(FishTankManager));
+		EngineHost.LoadScene(SeceneInfo.SECENE_LOGIN);
+
+		int frameMs = int.TryParse(Environment.GetEnvironmentVariable("PLAYER_FRAME_MS"), out int ms) ? ms : 5;
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			Console.WriteLine("> " + line.Trim());
+			switch (words[0])
+			{
+				case "quit":
+					return;
+				case "touch":
+					var at = words.Length >= 3 ? new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0) : new Vector3(640, 360, 0);
+					Input.SetMouseButton(0, true, at);
+					EngineHost.RunFrame();
+					Input.SetMouseButton(0, false, at);
+					EngineHost.RunFrame();
+					break;
+				case "call":
+					var result = EngineHost.CallHandler(words[1], words[2], words[3..]);
+					if (result != null) Console.WriteLine(result);
+					break;
+				default:
+					for (int i = int.Parse(words[0]); i > 0 && !EngineHost.QuitRequested; i--)
+					{
+						EngineHost.RunFrame();
+						Thread.Sleep(frameMs);
+					}
+					break;
+			}
+		}
+	}
+}

@@ -1,0 +1,74 @@
+// The host's side of the stand-in engine (what the Unity player does around the scripts), for player/ and tests:
+// register each scene's root scripts, load a scene, run frames, reach a script and call its handlers.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		// True once a script called Application.Quit().
+		public static bool QuitRequested { get; internal set; }
+
+		// The scene's objects: one root GameObject per script type, named after the type.
+		public static void RegisterScene(string sceneName, params Type[] rootScripts)
+		{
+			if (!Engine.scenes.ContainsKey(sceneName)) Engine.sceneOrder.Add(sceneName);
+			Engine.scenes[sceneName] = rootScripts;
+		}
+
+		// Same as SceneManager.LoadScene: the switch happens at the start of the next frame.
+		public static void LoadScene(string name) { Engine.RequestScene(name); }
+
+		public static void RunFrame() { Engine.RunFrame(); }
+		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Engine.RunFrame(); }
+
+		// Drops every object, scene, coroutine and setting read so far (for tests).
+		public static void Reset()
+		{
+			Engine.Reset();
+			Resources.Reset();
+			Application.ResetPaths();
+			QuitRequested = false;
+		}
+
+		// The app goes to the background (true) or comes back (false): OnApplicationPause / OnApplicationFocus.
+		public static void Pause(bool paused)
+		{
+			Engine.SendToAll("OnApplicationPause", paused);
+			Engine.SendToAll("OnApplicationFocus", !paused);
+		}
+
+		// The first script of that type name (short or full) in the scene, active ones first; null if none.
+		public static MonoBehaviour FindInScene(string typeName)
+		{
+			var all = Engine.sceneObjects.ToArray().Where(g => !g.destroyed)
+				.SelectMany(g => g.components.OfType<MonoBehaviour>().Where(b => !b.destroyed && (b.GetType().Name == typeName || b.GetType().FullName == typeName)))
+				.ToList();
+			return all.FirstOrDefault(b => b.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+		}
+
+		// What a wired button does: calls the public method of that name on the script, the string arguments
+		// converted to the parameters' types (int, float, bool, string, enums). Returns the method's result;
+		// an exception thrown by the script is logged (as Unity does) and gives null.
+		public static object CallHandler(string typeName, string method, params string[] args)
+		{
+			var target = FindInScene(typeName);
+			if (target == null) throw new InvalidOperationException("No script " + typeName + " in scene " + Engine.sceneName);
+			var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+			if (m == null) throw new MissingMethodException(typeName, method);
+			var ps = m.GetParameters();
+			var values = new object[args.Length];
+			for (int i = 0; i < args.Length; i++)
+			{
+				Type t = ps[i].ParameterType;
+				values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+			}
+			try { return m.Invoke(target, values); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+		}
+	}
+}
