@@ -13,10 +13,13 @@
 // [NonSerialized], not [HideInInspector]) of an engine-object type that is still null is filled:
 //  - a game script type: the scene's existing object of that type if there is one (active or not); else, like the
 //    rest, a blank placeholder;
-//  - GameObject / Transform / any other component type: a new active child GameObject named after the field and marked
+//  - GameObject / Transform / any other component type: a new child GameObject (inactive for a game script, as a
+//    popup or panel sits in a scene until shown; else active) named after the field and marked
 //    as a placeholder (GetComponent<T>() on it adds a T, see GameObject), carrying that component;
 //  - an asset type (Sprite, Texture, AudioClip, Material, ...): a blank asset named after the field;
-//  - arrays and List<> of engine objects: empty ones.
+//  - arrays and List<> of engine objects, [Serializable] game classes, numbers, enums or strings: empty ones (Unity
+//    never leaves a serialized array null); a string: "";
+//  - a [Serializable] game class held by value: a new instance whose own fields are filled the same way.
 // Placeholder scripts fill their own fields in turn, up to a depth of 3 (deeper ones stay null). Fields of the game's
 // own types that are not engine objects are left alone.
 using System;
@@ -248,19 +251,34 @@ namespace UnityEngine
 
 		static void FillReferences(MonoBehaviour b)
 		{
-			if (!IsGameType(b.GetType())) return;
-			foreach (var f in InstanceFields(b.GetType(), typeof(MonoBehaviour)))
+			if (IsGameType(b.GetType())) FillFields(b, b.GetType(), typeof(MonoBehaviour), b, 0);
+		}
+
+		// A game class marked [Serializable] that a script holds by value in the Inspector (Unity always creates it).
+		static bool IsSerializableClass(Type t) { return t.IsClass && !t.IsAbstract && t.IsSerializable && IsGameType(t) && !typeof(Object).IsAssignableFrom(t); }
+
+		static void FillFields(object target, Type type, Type stopAt, MonoBehaviour owner, int depth)
+		{
+			foreach (var f in InstanceFields(type, stopAt))
 			{
-				if (!IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(b) != null) continue;
+				if (!IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(target) != null) continue;
 				Type ft = f.FieldType;
-				if (ft.IsArray && ft.GetArrayRank() == 1 && IsEngineRef(ft.GetElementType()))
-					f.SetValue(b, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsEngineRef(ft.GetGenericArguments()[0]))
-					f.SetValue(b, Activator.CreateInstance(ft));
+				Type element = ft.IsArray && ft.GetArrayRank() == 1 ? ft.GetElementType()
+					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+				if (element != null && (IsEngineRef(element) || IsSerializableClass(element) || element.IsPrimitive || element.IsEnum || element == typeof(string)))
+					f.SetValue(target, ft.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(ft));
+				else if (ft == typeof(string))
+					f.SetValue(target, "");
 				else if (IsEngineRef(ft))
 				{
-					var value = Placeholder(b, f.Name, ft);
-					if (value != null) f.SetValue(b, value);
+					var value = Placeholder(owner, f.Name, ft);
+					if (value != null) f.SetValue(target, value);
+				}
+				else if (IsSerializableClass(ft) && depth < 3)
+				{
+					object value = CreateObject(ft);
+					FillFields(value, ft, typeof(object), owner, depth + 1);
+					f.SetValue(target, value);
 				}
 			}
 		}
@@ -280,6 +298,8 @@ namespace UnityEngine
 			var child = new GameObject(name, owner.go.isAsset) { placeholder = true };
 			child.tr.SetParent(owner.go.tr, false);
 			if (type == typeof(GameObject)) return child;
+			// A game script's object (a popup, a panel) sits inactive in the scene until a script shows it.
+			if (IsGameType(type)) child.activeFlag = false;
 			fillDepth++;
 			try { return AddComponent(child, type, true); }
 			finally { fillDepth--; }
