@@ -2,10 +2,13 @@
 // runs frames; the player's input comes as lines on standard input:
 //   <n>                          run n frames
 //   touch [x y]                  a tap on the screen (mouse down for one frame, then up)
-//   call <Script> <Method> [args...]   what a wired button does: a public handler of a scene script
+//   call <Script> <Method> [args...]   what a wired button does: a public handler of a scene script (an object
+//                                      argument is a scene object's name)
+//   type <Script> <field> <text>       the player types into the input field a scene script holds in that field
 //   quit
 // Debug.Log goes to standard output.
 using System;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -17,7 +20,13 @@ static class Program
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOGIN, typeof(LoginController));
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, typeof(LobbyController), typeof(TopHUDController));
-		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME, typeof(renrira.GameManager), typeof(renrira.ResultManager));
+		// The fight's scripts sit on GameManager's object (they find each other with GetComponent); the rest are found
+		// in the scene with FindObjectOfType.
+		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
+			new[] { typeof(renrira.GameManager), typeof(FishingControl), typeof(PoGameManager), typeof(PoleSkillManager), typeof(BattleFishSkillManager) },
+			new[] { typeof(renrira.ResultManager) }, new[] { typeof(GamePopupManager) }, new[] { typeof(AmbientSoundManager) },
+			new[] { typeof(SkyboxScript) }, new[] { typeof(WeatherManager) }, new[] { typeof(FishSwapHelper), typeof(FBAGameManager) },
+			new[] { typeof(ScreenWater) }, new[] { typeof(Ocean) }, new[] { typeof(TopHUDController) });
 		EngineHost.RegisterScene(SeceneInfo.SECENE_FISH_TANK, typeof(FishTankManager));
 		EngineHost.LoadScene(SeceneInfo.SECENE_LOGIN);
 
@@ -28,28 +37,40 @@ static class Program
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
 			Console.WriteLine("> " + line.Trim());
-			switch (words[0])
+			try
 			{
-				case "quit":
-					return;
-				case "touch":
-					var at = words.Length >= 3 ? new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0) : new Vector3(640, 360, 0);
-					Input.SetMouseButton(0, true, at);
-					EngineHost.RunFrame();
-					Input.SetMouseButton(0, false, at);
-					EngineHost.RunFrame();
-					break;
-				case "call":
-					var result = EngineHost.CallHandler(words[1], words[2], words[3..]);
-					if (result != null) Console.WriteLine(result);
-					break;
-				default:
-					for (int i = int.Parse(words[0]); i > 0 && !EngineHost.QuitRequested; i--)
-					{
+				switch (words[0])
+				{
+					case "quit":
+						return;
+					case "touch":
+						var at = words.Length >= 3 ? new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0) : new Vector3(640, 360, 0);
+						Input.SetMouseButton(0, true, at);
 						EngineHost.RunFrame();
-						Thread.Sleep(frameMs);
-					}
-					break;
+						Input.SetMouseButton(0, false, at);
+						EngineHost.RunFrame();
+						break;
+					case "call":
+						var result = EngineHost.CallHandler(words[1], words[2], words[3..]);
+						if (result != null) Console.WriteLine(result);
+						break;
+					case "type":
+						var script = EngineHost.FindInScene(words[1]);
+						var input = (UnityEngine.UI.InputField)script.GetType().GetField(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(script);
+						input.text = string.Join(" ", words[3..]);
+						break;
+					default:
+						for (int i = int.Parse(words[0]); i > 0 && !EngineHost.QuitRequested; i--)
+						{
+							EngineHost.RunFrame();
+							Thread.Sleep(frameMs);
+						}
+						break;
+				}
+			}
+			catch (Exception e) // a command that names no such script, method or field
+			{
+				Console.WriteLine("? " + e.Message);
 			}
 		}
 	}

@@ -18,7 +18,8 @@
 //    as a placeholder (GetComponent<T>() on it adds a T, see GameObject), carrying that component;
 //  - an asset type (Sprite, Texture, AudioClip, Material, ...): a blank asset named after the field;
 //  - arrays and List<> of engine objects, [Serializable] game classes, numbers, enums or strings: empty ones (Unity
-//    never leaves a serialized array null); a string: "";
+//    never leaves a serialized array null); the empty elements of an array the script sized itself: placeholders;
+//    a string: "";
 //  - a [Serializable] game class held by value: a new instance whose own fields are filled the same way.
 // Placeholder scripts fill their own fields in turn, up to a depth of 3 (deeper ones stay null). Fields of the game's
 // own types that are not engine objects are left alone.
@@ -34,7 +35,7 @@ namespace UnityEngine
 	internal static class Engine
 	{
 		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
-		internal static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
+		internal static readonly Dictionary<string, Type[][]> scenes = new Dictionary<string, Type[][]>();
 		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static string sceneName = "";
 		static string pendingScene;
@@ -255,14 +256,22 @@ namespace UnityEngine
 		}
 
 		// A game class marked [Serializable] that a script holds by value in the Inspector (Unity always creates it).
-		static bool IsSerializableClass(Type t) { return t.IsClass && !t.IsAbstract && t.IsSerializable && IsGameType(t) && !typeof(Object).IsAssignableFrom(t); }
+		static bool IsSerializableClass(Type t) { return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && IsGameType(t) && !typeof(Object).IsAssignableFrom(t); }
 
 		static void FillFields(object target, Type type, Type stopAt, MonoBehaviour owner, int depth)
 		{
 			foreach (var f in InstanceFields(type, stopAt))
 			{
-				if (!IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(target) != null) continue;
+				if (!IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
 				Type ft = f.FieldType;
+				if (f.GetValue(target) is Array array && ft.IsArray && IsEngineRef(ft.GetElementType()))
+				{
+					// An array the script sized itself: the scene sets each of its elements.
+					for (int i = 0; i < array.Length; i++)
+						if (array.GetValue(i) == null) array.SetValue(Placeholder(owner, f.Name + i, ft.GetElementType()), i);
+					continue;
+				}
+				if (f.GetValue(target) != null) continue;
 				Type element = ft.IsArray && ft.GetArrayRank() == 1 ? ft.GetElementType()
 					: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
 				if (element != null && (IsEngineRef(element) || IsSerializableClass(element) || element.IsPrimitive || element.IsEnum || element == typeof(string)))
@@ -668,17 +677,20 @@ namespace UnityEngine
 			if (!scenes.TryGetValue(name, out var types))
 			{
 				Debug.LogWarning("Scene '" + name + "' is not registered: loading an empty scene");
-				types = new Type[0];
+				types = new Type[0][];
 			}
 			// All root objects first, so that their references can find each other; then Awake/OnEnable.
 			var added = new List<MonoBehaviour>();
-			foreach (var t in types)
+			foreach (var group in types)
 			{
-				var g = new GameObject(t.Name);
-				var c = (Component)CreateObject(t);
-				c.go = g;
-				g.components.Add(c);
-				if (c is MonoBehaviour b) added.Add(b);
+				var g = new GameObject(group[0].Name);
+				foreach (var t in group)
+				{
+					var c = (Component)CreateObject(t);
+					c.go = g;
+					g.components.Add(c);
+					if (c is MonoBehaviour b) added.Add(b);
+				}
 			}
 			foreach (var b in added) FillReferences(b);
 			foreach (var b in added) Activate(b);

@@ -15,8 +15,14 @@ namespace UnityEngine
 		// The scene's objects: one root GameObject per script type, named after the type.
 		public static void RegisterScene(string sceneName, params Type[] rootScripts)
 		{
+			RegisterScene(sceneName, rootScripts.Select(t => new[] { t }).ToArray());
+		}
+
+		// The scene's objects: one root GameObject per group of scripts that sit on it, named after the first.
+		public static void RegisterScene(string sceneName, params Type[][] rootObjects)
+		{
 			if (!Engine.scenes.ContainsKey(sceneName)) Engine.sceneOrder.Add(sceneName);
-			Engine.scenes[sceneName] = rootScripts;
+			Engine.scenes[sceneName] = rootObjects;
 		}
 
 		// Same as SceneManager.LoadScene: the switch happens at the start of the next frame.
@@ -50,8 +56,17 @@ namespace UnityEngine
 			return all.FirstOrDefault(b => b.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
 		}
 
+		// A scene object of that name, as the GameObject or its component of that type (a wired button's object argument).
+		static object FindByName(string name, Type type)
+		{
+			var g = Engine.sceneObjects.ToArray().FirstOrDefault(o => !o.destroyed && o.name == name && (type == typeof(GameObject) || o.GetComponent(type) != null));
+			if (g == null) throw new InvalidOperationException("No object " + name + " with " + type.Name + " in scene " + Engine.sceneName);
+			return type == typeof(GameObject) ? g : (object)g.GetComponent(type);
+		}
+
 		// What a wired button does: calls the public method of that name on the script, the string arguments
-		// converted to the parameters' types (int, float, bool, string, enums). Returns the method's result;
+		// converted to the parameters' types (int, float, bool, string, enums; a scene object's name for a GameObject or
+		// component). Returns the method's result;
 		// an exception thrown by the script is logged (as Unity does) and gives null.
 		public static object CallHandler(string typeName, string method, params string[] args)
 		{
@@ -65,7 +80,9 @@ namespace UnityEngine
 			for (int i = 0; i < args.Length; i++)
 			{
 				Type t = ps[i].ParameterType;
-				values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+				values[i] = t.IsEnum ? Enum.Parse(t, args[i], true)
+					: t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) ? FindByName(args[i], t)
+					: Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
 			}
 			try { return m.Invoke(target, values); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
