@@ -16,18 +16,7 @@ static class Program
 {
 	static void Main()
 	{
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOADING, typeof(LoadingManager));
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOGIN, typeof(LoginController));
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, typeof(LobbyController), typeof(TopHUDController));
-		// The fight's scripts sit on GameManager's object (they find each other with GetComponent); the rest are found
-		// in the scene with FindObjectOfType.
-		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
-			new[] { typeof(renrira.GameManager), typeof(FishingControl), typeof(PoGameManager), typeof(PoleSkillManager), typeof(BattleFishSkillManager) },
-			new[] { typeof(renrira.ResultManager) }, new[] { typeof(GamePopupManager) }, new[] { typeof(AmbientSoundManager) },
-			new[] { typeof(SkyboxScript) }, new[] { typeof(WeatherManager) }, new[] { typeof(FishSwapHelper), typeof(FBAGameManager) },
-			new[] { typeof(ScreenWater) }, new[] { typeof(Ocean) }, new[] { typeof(TopHUDController) });
-		EngineHost.RegisterScene(SeceneInfo.SECENE_FISH_TANK, typeof(FishTankManager));
+		Scenes.Register();
 		EngineHost.LoadScene(SeceneInfo.SECENE_LOGIN);
 
 		int frameMs = int.TryParse(Environment.GetEnvironmentVariable("PLAYER_FRAME_MS"), out int ms) ? ms : 5;

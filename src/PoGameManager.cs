@@ -568,6 +568,19 @@ public class PoGameManager : MonoBehaviour
 		{
 			m.tutorialManager.SetNormalFishingTutorialNextStep();
 		}
+		else if (step == TutorialManager.NORMAL_FISHING_TUTORIAL_STEP.BUFF_TUTORIAL)
+		{
+			// The tutorial's target is reached once the tension sits on its mark (its centre lights);
+			// the next steps explain it and then hit it.
+			for (int i = 0; i < m.ui.dummy.Length; i++)
+			{
+				if (m.ui.dummy[i].isShow && m.ui.dummy[i].go_dummyCenterOn.activeSelf)
+				{
+					m.tutorialManager.SetNormalFishingTutorialNextStep();
+					break;
+				}
+			}
+		}
 	}
 
 	#region End of the fight

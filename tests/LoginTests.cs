@@ -10,9 +10,7 @@ public class LoginTests
 	{
 		ServerFixture.Start();
 		TestEnv.Fresh();
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOGIN, typeof(LoginController));
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOADING, typeof(LoadingManager));
-		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
+		Scenes.Register();
 		EngineHost.LoadScene(SeceneInfo.SECENE_LOGIN);
 
 		LoginController login = null;

@@ -5,7 +5,8 @@
 //  - an entry named "AssetBundleManifest" read as an AssetBundleManifest lists one bundle name per line of its text;
 //  - any other entry names art that is blank: a placeholder of the type asked for (a prefab GameObject for .prefab).
 //    A .prefab entry whose content is a JSON object {"ScriptTypeName": {"field": value, ...}, ...} gets those game
-//    scripts with those field values (the data a real prefab would carry); an empty one is a blank prefab.
+//    scripts with those field values (the data a real prefab would carry; a list of objects as a count or names, see
+//    EngineHost.RegisterSceneData); an empty one is a blank prefab.
 // Loading the same asset twice gives the same object; LoadAsset of a name the bundle lacks gives null, as Unity.
 using System;
 using System.Collections.Generic;

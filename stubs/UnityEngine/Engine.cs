@@ -21,8 +21,9 @@
 //    never leaves a serialized array null); the empty elements of an array the script sized itself: placeholders;
 //    a string: "";
 //  - a [Serializable] game class held by value: a new instance whose own fields are filled the same way.
-// Placeholder scripts fill their own fields in turn, up to a depth of 3 (deeper ones stay null). Fields of the game's
-// own types that are not engine objects are left alone.
+// Placeholder scripts fill their own fields in turn, up to a depth of 6 (deeper ones stay null). Fields of the game's
+// own types that are not engine objects are left alone. Then what the host registered as the scene's data for that
+// script type (EngineHost.RegisterSceneData: e.g. how many objects a serialized array holds) is applied, before Awake.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,6 +54,7 @@ namespace UnityEngine
 			foreach (var g in sceneObjects.ToArray()) MarkDestroyed(g);
 			sceneObjects.Clear();
 			scenes.Clear();
+			sceneData.Clear();
 			sceneOrder.Clear();
 			sceneName = "";
 			pendingScene = null;
@@ -252,7 +254,62 @@ namespace UnityEngine
 
 		static void FillReferences(MonoBehaviour b)
 		{
-			if (IsGameType(b.GetType())) FillFields(b, b.GetType(), typeof(MonoBehaviour), b, 0);
+			if (!IsGameType(b.GetType())) return;
+			FillFields(b, b.GetType(), typeof(MonoBehaviour), b, 0);
+			if (sceneData.TryGetValue((sceneName, b.GetType().Name), out var json))
+				using (var doc = System.Text.Json.JsonDocument.Parse(json)) ApplySceneData(b, b, doc.RootElement);
+		}
+
+		// What the scene file would set on its objects of a script type (scene, type name) -> JSON object, registered by
+		// the host: an array or List<> of engine objects or [Serializable] classes as a length, of engine objects also as a
+		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a); a single engine
+		// object as such a name (where the scene nests it, active); a [Serializable] class as a nested object.
+		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
+
+		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
+		{
+			foreach (var p in data.EnumerateObject())
+			{
+				var f = InstanceFields(target.GetType(), typeof(MonoBehaviour)).FirstOrDefault(x => x.Name == p.Name);
+				if (f != null && SetObjectList(target, f, p.Value, owner)) continue;
+				if (f != null && IsEngineRef(f.FieldType) && !f.FieldType.IsAbstract && p.Value.ValueKind == System.Text.Json.JsonValueKind.String)
+				{
+					// Named where it sits in the scene, it is shown there (a part of a screen, not a popup).
+					var o = ScenePlaceholder(owner, p.Value.GetString(), f.FieldType);
+					((o as Component)?.go ?? o as GameObject)?.SetActive(true);
+					f.SetValue(target, o);
+				}
+				else if (f != null && p.Value.ValueKind == System.Text.Json.JsonValueKind.Object && f.GetValue(target) != null)
+					ApplySceneData(f.GetValue(target), owner, p.Value);
+				else
+					Debug.LogError("Scene data: cannot set " + target.GetType().Name + "." + p.Name);
+			}
+		}
+
+		// A serialized array or List<> of engine objects or of [Serializable] game classes, given as a count (engine
+		// objects also as a list of names): that many new elements (child objects of the owner, blank assets, or
+		// instances with their fields filled). False if the field or the value is not of that kind.
+		internal static bool SetObjectList(object target, FieldInfo f, System.Text.Json.JsonElement value, MonoBehaviour owner)
+		{
+			Type ft = f.FieldType;
+			Type element = ft.IsArray ? ft.GetElementType()
+				: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+			if (element == null || !(IsEngineRef(element) || IsSerializableClass(element))) return false;
+			if (value.ValueKind != System.Text.Json.JsonValueKind.Number && !(value.ValueKind == System.Text.Json.JsonValueKind.Array && IsEngineRef(element)
+				&& value.EnumerateArray().All(e => e.ValueKind == System.Text.Json.JsonValueKind.String))) return false;
+			var names = value.ValueKind == System.Text.Json.JsonValueKind.Number
+				? Enumerable.Range(0, value.GetInt32()).Select(i => f.Name + i).ToArray()
+				: value.EnumerateArray().Select(e => e.GetString()).ToArray();
+			IList list = ft.IsArray ? Array.CreateInstance(element, names.Length) : (IList)Activator.CreateInstance(ft);
+			for (int i = 0; i < names.Length; i++)
+			{
+				object o;
+				if (IsEngineRef(element)) o = ScenePlaceholder(owner, names[i], element);
+				else { o = CreateObject(element); FillFields(o, element, typeof(object), owner, 1); }
+				if (ft.IsArray) list[i] = o; else list.Add(o);
+			}
+			f.SetValue(target, list);
+			return true;
 		}
 
 		// A game class marked [Serializable] that a script holds by value in the Inspector (Unity always creates it).
@@ -269,6 +326,18 @@ namespace UnityEngine
 					// An array the script sized itself: the scene sets each of its elements.
 					for (int i = 0; i < array.Length; i++)
 						if (array.GetValue(i) == null) array.SetValue(Placeholder(owner, f.Name + i, ft.GetElementType()), i);
+					continue;
+				}
+				if (f.GetValue(target) is Array sized && ft.IsArray && IsSerializableClass(ft.GetElementType()) && depth < 3)
+				{
+					// Unity never leaves an element of a serialized array of a [Serializable] class null.
+					for (int i = 0; i < sized.Length; i++)
+						if (sized.GetValue(i) == null)
+						{
+							object value = CreateObject(ft.GetElementType());
+							FillFields(value, ft.GetElementType(), typeof(object), owner, depth + 1);
+							sized.SetValue(value, i);
+						}
 					continue;
 				}
 				if (f.GetValue(target) != null) continue;
@@ -292,15 +361,39 @@ namespace UnityEngine
 			}
 		}
 
-		static Object Placeholder(MonoBehaviour owner, string name, Type type)
+		// A new object for an element of a list the scene sets; a name "a/b/c" puts object c under the objects a and b (as a
+		// grid sits in a scroll view).
+		static Object ScenePlaceholder(MonoBehaviour owner, string path, Type type)
+		{
+			string[] parts = path.Split('/');
+			var o = Placeholder(owner, parts[parts.Length - 1], type, true);
+			Transform parent = owner.go.tr;
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				var next = parent.Find(parts[i]);
+				if (next == null)
+				{
+					var g = new GameObject(parts[i], owner.go.isAsset) { placeholder = true };
+					g.tr.SetParent(parent, false);
+					next = g.tr;
+				}
+				parent = next;
+			}
+			var tr = (o as GameObject)?.tr ?? (o as Component)?.go.tr;
+			if (parts.Length > 1 && tr != null) tr.SetParent(parent, false);
+			return o;
+		}
+
+		// fresh: a new object even where the scene already holds one of that type (an element of a list the scene sets).
+		static Object Placeholder(MonoBehaviour owner, string name, Type type, bool fresh = false)
 		{
 			if (typeof(Component).IsAssignableFrom(type) && IsGameType(type))
 			{
-				foreach (var g in sceneObjects)
+				if (!fresh) foreach (var g in sceneObjects)
 					if (!g.destroyed)
 						foreach (var c in g.components)
 							if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-				if (fillDepth >= 3 || type.IsAbstract) return null;
+				if (fillDepth >= 6 || type.IsAbstract) return null;
 			}
 			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Blank(type, name);
 			if (type.IsAbstract) return null;

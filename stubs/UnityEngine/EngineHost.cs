@@ -25,6 +25,13 @@ namespace UnityEngine
 			Engine.scenes[sceneName] = rootObjects;
 		}
 
+		// What the scene file sets on the scene's objects of a script type, as a JSON object of field -> value: a serialized
+		// array of engine objects as its length or a list of names, a [Serializable] class as a nested object.
+		public static void RegisterSceneData(string sceneName, string scriptType, string json)
+		{
+			Engine.sceneData[(sceneName, scriptType)] = json;
+		}
+
 		// Same as SceneManager.LoadScene: the switch happens at the start of the next frame.
 		public static void LoadScene(string name) { Engine.RequestScene(name); }
 
@@ -66,7 +73,7 @@ namespace UnityEngine
 
 		// What a wired button does: calls the public method of that name on the script, the string arguments
 		// converted to the parameters' types (int, float, bool, string, enums; a scene object's name for a GameObject or
-		// component). Returns the method's result;
+		// component; any word for a pointer event's data, which is then a pointer event at the mouse position). Returns the method's result;
 		// an exception thrown by the script is logged (as Unity does) and gives null.
 		public static object CallHandler(string typeName, string method, params string[] args)
 		{
@@ -82,6 +89,7 @@ namespace UnityEngine
 				Type t = ps[i].ParameterType;
 				values[i] = t.IsEnum ? Enum.Parse(t, args[i], true)
 					: t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) ? FindByName(args[i], t)
+					: typeof(EventSystems.AbstractEventData).IsAssignableFrom(t) ? new EventSystems.PointerEventData(EventSystems.EventSystem.current) { position = Input.mousePosition }
 					: Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
 			}
 			try { return m.Invoke(target, values); }

@@ -154,6 +154,8 @@ namespace UnityEngine
 				{
 					var f = Engine.InstanceFields(target.GetType(), typeof(Object)).FirstOrDefault(x => x.Name == prop.Name)
 						?? Engine.InstanceFields(target.GetType(), typeof(Object)).FirstOrDefault(x => string.Equals(x.Name, prop.Name, StringComparison.OrdinalIgnoreCase));
+					// A list of engine objects or [Serializable] classes on a script, given as a count or names.
+					if (f != null && target is MonoBehaviour owner && Engine.SetObjectList(target, f, prop.Value, owner)) continue;
 					var p = f == null ? target.GetType().GetProperty(prop.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase) : null;
 					Type t = f?.FieldType ?? (p != null && p.CanWrite ? p.PropertyType : null);
 					if (t == null) continue;

@@ -21,7 +21,9 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get; set; }
+		Sprite overrideValue;
+		// Reads back the sprite shown: the override when one is set, else sprite.
+		public Sprite overrideSprite { get { return overrideValue != null ? overrideValue : sprite; } set { overrideValue = value; } }
 		public float fillAmount { get; set; } = 1f;
 		public bool preserveAspect { get; set; }
 	}

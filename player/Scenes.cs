@@ -1,0 +1,71 @@
+// The scenes' contents as the host knows them: each scene's root objects with the scripts that sit on them, and what
+// the missing scene files would set on their scripts (the start and the tests both load scenes through this).
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOADING, typeof(LoadingManager));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOGIN, typeof(LoginController));
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
+		// The lobby's UI canvas sits on LobbyController's object (MyRoomController switches its render mode).
+		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, new[] { typeof(LobbyController), typeof(Canvas) }, new[] { typeof(TopHUDController) });
+		// What the lobby's scene file sets on its panels: how many objects each Inspector list holds (the enums or
+		// counts the scripts index them by).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MyRoomController", """
+			{ "bottomTabList": 3, "equipSubPanel": 3, "inventoryGrid": 3, "equipSubTabList": 3, "go_tabNew": 3,
+			  "equipItemSlotList": 5, "statusTextList": 13,
+			  "skillInfo": { "skillSelectImage": 5, "skillLockIcons": 5, "anim_skillUp": 5, "txt_skillLevel": 5 } }
+			""");
+		// Each tab's grid sits in its own scroll view.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MissionControllerNew", """
+			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
+			  "tabOnList": 5, "tabNewIcon": 5 }
+			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ShopController", """
+			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
+			  "tabOnList": 7, "tabAnimator": 7 }
+			""");
+		// Six map pages of five stage buttons; one boss marker per map; one popup per ClearState.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MapController", """
+			{ "coastStageObjectList": 5, "donghaiStageObjectList": 5, "ryukyuStageObjectList": 5, "boholStageObjectList": 5,
+			  "palauStageObjectList": 5, "lordHoweStageObjectList": 5, "go_bossNewMap": 6, "clearTypePopup": 4 }
+			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FriendController", """{ "tabOnList": 3, "infoList": 3 }""");
+		// Three collection tabs; six maps of four stage pages (the fish book has no page for a map's fifth stage).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBookControllerNew", """
+			{ "go_collectionTabOnList": 3, "go_collectionUI": 3, "go_stagePage": 4, "go_stagePageNew": 4,
+			  "tabMapOnList": 6, "tabMapNew": 6, "img_mapPercent": 6 }
+			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "NoticeController", """
+			{ "noticeGrid": [ "scroll0/grid0", "scroll1/grid1" ], "buttonOnTab": 2 }
+			""");
+		// Four weeks of seven days (the attendance table); five streak bonus rows.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "AttendanceController", """
+			{ "buffInfos": 5, "weekTab": 4, "imageAttendanceReward": 7, "textItemName": 7, "cg_contents": 7, "today": 7,
+			  "rewardAnim": 7, "go_complete": 7 }
+			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """
+			{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }
+			""");
+		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
+		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.
+		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
+			new[] { typeof(renrira.GameManager), typeof(FishingControl), typeof(PoGameManager), typeof(PoleSkillManager), typeof(BattleFishSkillManager),
+				typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource) },
+			new[] { typeof(renrira.ResultManager) }, new[] { typeof(GamePopupManager) }, new[] { typeof(AmbientSoundManager) },
+			new[] { typeof(SkyboxScript) }, new[] { typeof(WeatherManager) }, new[] { typeof(FishSwapHelper), typeof(FBAGameManager) },
+			new[] { typeof(ScreenWater) }, new[] { typeof(Ocean) }, new[] { typeof(TopHUDController) }, new[] { typeof(Lure) });
+		// The sea's foam particles that the ambient sound restarts with its foam sound.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "AmbientSoundManager", """{ "formParticle": 2 }""");
+		// The dummy fish shown in the extreme event: a model under tr_ExtremeFish whose animation the script holds (it
+		// swaps the model by destroying the animation's parent).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """{ "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish" }""");
+		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
+		// Its two sounds: 0 the grade, 1 the effect.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishGrade", """{ "audios": 2 }""");
+		EngineHost.RegisterScene(SeceneInfo.SECENE_FISH_TANK, typeof(FishTankManager));
+	}
+}
