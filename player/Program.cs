@@ -3,7 +3,8 @@
 //   <n>                          run n frames
 //   touch [x y]                  a tap on the screen (mouse down for one frame, then up)
 //   call <Script> <Method> [args...]   what a wired button does: a public handler of a scene script (an object
-//                                      argument is a scene object's name)
+//                                      argument is a scene object's name; <Script>@<object> = the script on
+//                                      the object of that name)
 //   type <Script> <field> <text>       the player types into the input field a scene script holds in that field
 //   quit
 // Debug.Log goes to standard output.

@@ -12,11 +12,28 @@ public static class Scenes
 		// The lobby's UI canvas sits on LobbyController's object (MyRoomController switches its render mode).
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, new[] { typeof(LobbyController), typeof(Canvas) }, new[] { typeof(TopHUDController) });
 		// What the lobby's scene file sets on its panels: how many objects each Inspector list holds (the enums or
-		// counts the scripts index them by).
+		// counts the scripts index them by), and where an object sits when the code shows or hides it by its parents.
+		// My room: its tabs, each inventory grid inside its sub-tab panel, the stat rows; the temporary inventory beside
+		// the room (which hides itself while it is open) and the tip in its own box.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MyRoomController", """
-			{ "bottomTabList": 3, "equipSubPanel": 3, "inventoryGrid": 3, "equipSubTabList": 3, "go_tabNew": 3,
-			  "equipItemSlotList": 5, "statusTextList": 13,
+			{ "bottomTabList": 3, "equipSubPanel": 3,
+			  "inventoryGrid": [ "equipSubPanel0/inventoryGrid0", "equipSubPanel1/inventoryGrid1", "equipSubPanel2/inventoryGrid2" ], "equipSubTabList": 3, "go_tabNew": 3,
+			  "equipItemSlotList": 5, "statusTextList": 13, "tempInventoryPopup": "../tempInventoryPopup", "textTip": "tipBox/textTip",
 			  "skillInfo": { "skillSelectImage": 5, "skillLockIcons": 5, "anim_skillUp": 5, "txt_skillLevel": 5 } }
+			""");
+		// The item popup hides itself before opening its power-up, upgrade, compose and potion popups, which sit beside it;
+		// the evolution level has its own row (the code hides the text's parents).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemDetailPopup", """
+			{ "powerUpPopup": "../powerUpPopup", "upgradePopup": "../upgradePopup", "composePopup": "../composePopup",
+			  "usePotionPopup": "../usePotionPopup",
+			  "lineLureUi": { "txt_revolutionLevel": "revolutionRow/revolutionLevel/txt_revolutionLevel" } }
+			""");
+		// The decomposition progress bar sits beside the sell/decompose list.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "SellDecompositionListPopup", """{ "itemActionProgress": "../itemActionProgress" }""");
+		// The power-up popup's three option texts each have their own row.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemPowerUpPopup", """
+			{ "optionTypeUI": { "textAfterRandomOption1": "option1Row/textAfterRandomOption1",
+			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
 		// Each tab's grid sits in its own scroll view.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MissionControllerNew", """
@@ -27,10 +44,12 @@ public static class Scenes
 			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
 			  "tabOnList": 7, "tabAnimator": 7 }
 			""");
-		// Six map pages of five stage buttons; one boss marker per map; one popup per ClearState.
+		// Six map pages of five stage buttons; one boss marker per map; one popup per ClearState; the map name shown on its
+		// own banner.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MapController", """
 			{ "coastStageObjectList": 5, "donghaiStageObjectList": 5, "ryukyuStageObjectList": 5, "boholStageObjectList": 5,
-			  "palauStageObjectList": 5, "lordHoweStageObjectList": 5, "go_bossNewMap": 6, "clearTypePopup": 4 }
+			  "palauStageObjectList": 5, "lordHoweStageObjectList": 5, "go_bossNewMap": 6, "clearTypePopup": 4,
+			  "txtMapNamePopup": "mapNamePopup/txtMapNamePopup" }
 			""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FriendController", """{ "tabOnList": 3, "infoList": 3 }""");
 		// Three collection tabs; six maps of four stage pages (the fish book has no page for a map's fifth stage).
@@ -38,16 +57,32 @@ public static class Scenes
 			{ "go_collectionTabOnList": 3, "go_collectionUI": 3, "go_stagePage": 4, "go_stagePageNew": 4,
 			  "tabMapOnList": 6, "tabMapNew": 6, "img_mapPercent": 6 }
 			""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "NoticeController", """
-			{ "noticeGrid": [ "scroll0/grid0", "scroll1/grid1" ], "buttonOnTab": 2 }
-			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "NoticeController", """{ "noticeGrid": [ "scroll0/grid0", "scroll1/grid1" ], "buttonOnTab": 2 }""");
 		// Four weeks of seven days (the attendance table); five streak bonus rows.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "AttendanceController", """
 			{ "buffInfos": 5, "weekTab": 4, "imageAttendanceReward": 7, "textItemName": 7, "cg_contents": 7, "today": 7,
 			  "rewardAnim": 7, "go_complete": 7 }
 			""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """
-			{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
+		// The gacha card: five rarity stars for items, five rank marks for fish.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "GachaOpenPopup", """{ "gachaItemSlotSingle": { "imageStars": 5, "imageRanks": 5 } }""");
+		// The gacha result is a popup of the shop beside the buy popup (which hides when the purchase answers).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BuyItemInfo", """{ "gachaOpenPopup": "../gachaOpenPopup" }""");
+		// The nickname check's result text sits in its own panel.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ChangeNickNamePopup", """{ "textNickNameCheckResult": "resultPanel/textNickNameCheckResult" }""");
+		// Three defence slots; the tip in its own box (several popups hide the tip's parent).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManagementPopup", """{ "equipFishSlots": 3, "textTip": "tip/textTip" }""");
+		// Three tank slots.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankDecoPopup", """{ "fishTankSlotList": 3 }""");
+		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishDetailPopup", """
+			{ "powerUpPopup": "../powerUpPopup", "transcendPopup": "../transcendPopup", "upgradePopup": "../upgradePopup",
+			  "composePopup": "../composePopup" }
+			""");
+		// The power-up popup's three option texts each have their own row.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishPowerUpPopup", """
+			{ "optionTypeUI": { "textAfterRandomOption1": "option1Row/textAfterRandomOption1",
+			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
 		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
 		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.

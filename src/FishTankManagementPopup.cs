@@ -79,6 +79,7 @@ public class FishTankManagementPopup : MonoBehaviour
 		this.visitAquariumInfo = aquariumInfo;
 
 		fishManagementProducePopup.SetFishTankManagementPopup(this);
+		selectItemDetailPopup.SetOnClickCEOFishDelegate(OnClickCEOFishDelegate);
 
 		isChangeEquipMode = false;
 		changeFishInfo = null;
@@ -540,6 +541,19 @@ public class FishTankManagementPopup : MonoBehaviour
 		}
 
 		ShowFishDetail(fishInfo);
+	}
+
+	/// <summary>
+	/// The server made fishInfo the line-up's CEO fish: it alone is marked so.
+	/// </summary>
+	void OnClickCEOFishDelegate(FishInfo fishInfo)
+	{
+		foreach (FishInfo equipFish in GetEquipFishList())
+		{
+			equipFish.isCeoFish = equipFish.myFishSeq == fishInfo.myFishSeq;
+		}
+		fishInfo.isCeoFish = true;
+		SetEquipFish(false);
 	}
 
 	List<FishInfo> GetEquipFishList()

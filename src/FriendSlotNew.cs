@@ -138,9 +138,8 @@ public class FriendSlotNew : MonoBehaviour {
 
 	public void OnClickUserVisit(){
 		if(onClickDelegate!=null) {
-			// Passes 7, which no FRIEND_BUTTON_TYPE value uses, with userSeq 0 and the friend seq
-			// as text in the name argument.
-			this.onClickDelegate(7,0,this.friend.friendSeq.ToString());
+			// Passes 7, which no FRIEND_BUTTON_TYPE value uses: the visit of this friend.
+			this.onClickDelegate(7,this.friend.friendSeq,this.friend.friendName);
 		}
 	} 
 

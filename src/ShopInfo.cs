@@ -109,6 +109,13 @@ public class ShopInfo : MonoBehaviour
 			// Item reads ITEM_SEQ, ITEM_TYPE and its COIN, CASH and EMERALD costs from the same
 			// entry, and its image name from the item table.
 			item = new Item(data);
+
+			// The entry carries no meshes; a costume's preview meshes come from the item table.
+			if (ItemDatabase.Instance.GetAllItemDictionary().ContainsKey(item.itemSeq))
+			{
+				item.manMeshName = ItemDatabase.Instance.GetAllItemDictionary()[item.itemSeq].manMeshName;
+				item.womanMeshName = ItemDatabase.Instance.GetAllItemDictionary()[item.itemSeq].womanMeshName;
+			}
 		}
 
 		// The entry's own name wins; otherwise the goods' name from the item table.

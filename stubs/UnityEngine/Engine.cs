@@ -274,9 +274,15 @@ namespace UnityEngine
 				if (f != null && SetObjectList(target, f, p.Value, owner)) continue;
 				if (f != null && IsEngineRef(f.FieldType) && !f.FieldType.IsAbstract && p.Value.ValueKind == System.Text.Json.JsonValueKind.String)
 				{
-					// Named where it sits in the scene, it is shown there (a part of a screen, not a popup).
-					var o = ScenePlaceholder(owner, p.Value.GetString(), f.FieldType);
-					((o as Component)?.go ?? o as GameObject)?.SetActive(true);
+					// Named where it sits in the scene, it is shown there (a part of a screen, not a popup); a name
+					// "../b" puts it beside the owner instead (a popup that the owner's popup opens in its place), hidden
+					// until shown like any popup.
+					string at = p.Value.GetString();
+					// The blank one filled in before (a popup other scripts may already hold) is moved there.
+					var filled = f.GetValue(target) as Object;
+					var filledGo = (filled as Component)?.go ?? filled as GameObject;
+					var o = ScenePlaceholder(owner, at, f.FieldType, filledGo != null && filledGo.placeholder && filledGo.tr.parentT == owner.go.tr ? filled : null);
+					if (!at.StartsWith("../")) ((o as Component)?.go ?? o as GameObject)?.SetActive(true);
 					f.SetValue(target, o);
 				}
 				else if (f != null && p.Value.ValueKind == System.Text.Json.JsonValueKind.Object && f.GetValue(target) != null)
@@ -362,14 +368,15 @@ namespace UnityEngine
 		}
 
 		// A new object for an element of a list the scene sets; a name "a/b/c" puts object c under the objects a and b (as a
-		// grid sits in a scroll view).
-		static Object ScenePlaceholder(MonoBehaviour owner, string path, Type type)
+		// grid sits in a scroll view); ".." is the owner's parent.
+		static Object ScenePlaceholder(MonoBehaviour owner, string path, Type type, Object existing = null)
 		{
 			string[] parts = path.Split('/');
-			var o = Placeholder(owner, parts[parts.Length - 1], type, true);
+			var o = existing ?? Placeholder(owner, parts[parts.Length - 1], type, true);
 			Transform parent = owner.go.tr;
 			for (int i = 0; i < parts.Length - 1; i++)
 			{
+				if (parts[i] == "..") { parent = parent.parentT ?? parent; continue; }
 				var next = parent.Find(parts[i]);
 				if (next == null)
 				{

@@ -55,18 +55,23 @@ namespace UnityEngine
 		}
 
 		// The first script of that type name (short or full) in the scene, active ones first; null if none.
+		// "Type@object" takes only the scripts on objects of that name (one of several slots of the same script).
 		public static MonoBehaviour FindInScene(string typeName)
 		{
-			var all = Engine.sceneObjects.ToArray().Where(g => !g.destroyed)
+			string objectName = typeName.Contains('@') ? typeName.Substring(typeName.IndexOf('@') + 1) : null;
+			if (objectName != null) typeName = typeName.Substring(0, typeName.IndexOf('@'));
+			var all = Engine.sceneObjects.ToArray().Where(g => !g.destroyed && (objectName == null || g.name == objectName))
 				.SelectMany(g => g.components.OfType<MonoBehaviour>().Where(b => !b.destroyed && (b.GetType().Name == typeName || b.GetType().FullName == typeName)))
 				.ToList();
 			return all.FirstOrDefault(b => b.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
 		}
 
-		// A scene object of that name, as the GameObject or its component of that type (a wired button's object argument).
+		// A scene object of that name, as the GameObject or its component of that type (a wired button's object argument);
+		// among objects of the same name (copies of one prefab), a shown one first, as a tap can only reach what is shown.
 		static object FindByName(string name, Type type)
 		{
-			var g = Engine.sceneObjects.ToArray().FirstOrDefault(o => !o.destroyed && o.name == name && (type == typeof(GameObject) || o.GetComponent(type) != null));
+			var all = Engine.sceneObjects.ToArray().Where(o => !o.destroyed && o.name == name && (type == typeof(GameObject) || o.GetComponent(type) != null)).ToList();
+			var g = all.FirstOrDefault(o => o.activeInHierarchy) ?? all.FirstOrDefault();
 			if (g == null) throw new InvalidOperationException("No object " + name + " with " + type.Name + " in scene " + Engine.sceneName);
 			return type == typeof(GameObject) ? g : (object)g.GetComponent(type);
 		}
