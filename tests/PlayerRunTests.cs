@@ -90,7 +90,6 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	{
 		var info = new ProcessStartInfo("dotnet", dll) { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = talk, RedirectStandardOutput = talk };
 		info.Environment["GAME_SERVER"] = server;
-		info.Environment["PLAYER_FRAME_MS"] = "2";
 		return Process.Start(info);
 	}
 
