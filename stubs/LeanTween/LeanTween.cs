@@ -58,6 +58,16 @@ public static class LeanTween
 
 	static float Lerp(float from, float to, float r) { return r == 1f ? to : from + (to - from) * r; }
 
+	// One number of the target, read when the tween starts, moved to `to`.
+	static LTDescr Tween(GameObject target, float to, float time, Func<float> get, Action<float> set)
+	{
+		return Add(target, time, () =>
+		{
+			float from = get();
+			return r => set(Lerp(from, to, r));
+		});
+	}
+
 	static Vector3 Lerp(Vector3 from, Vector3 to, float r)
 	{
 		return new Vector3(Lerp(from.x, to.x, r), Lerp(from.y, to.y, r), Lerp(from.z, to.z, r));
@@ -80,63 +90,40 @@ public static class LeanTween
 
 	public static LTDescr moveX(RectTransform rectTrans, float to, float time)
 	{
-		return Add(rectTrans.gameObject, time, () =>
-		{
-			float from = rectTrans.anchoredPosition.x;
-			return r => { Vector2 p = rectTrans.anchoredPosition; p.x = Lerp(from, to, r); rectTrans.anchoredPosition = p; };
-		});
+		return Tween(rectTrans.gameObject, to, time, () => rectTrans.anchoredPosition.x,
+			x => { Vector2 p = rectTrans.anchoredPosition; p.x = x; rectTrans.anchoredPosition = p; });
 	}
 
 	// GameObject: its world position.
 	public static LTDescr moveX(GameObject gameObject, float to, float time)
 	{
 		Transform t = gameObject.transform;
-		return Add(gameObject, time, () =>
-		{
-			float from = t.position.x;
-			return r => { Vector3 p = t.position; p.x = Lerp(from, to, r); t.position = p; };
-		});
+		return Tween(gameObject, to, time, () => t.position.x, x => { Vector3 p = t.position; p.x = x; t.position = p; });
 	}
 
 	public static LTDescr moveY(GameObject gameObject, float to, float time)
 	{
 		Transform t = gameObject.transform;
-		return Add(gameObject, time, () =>
-		{
-			float from = t.position.y;
-			return r => { Vector3 p = t.position; p.y = Lerp(from, to, r); t.position = p; };
-		});
+		return Tween(gameObject, to, time, () => t.position.y, y => { Vector3 p = t.position; p.y = y; t.position = p; });
 	}
 
 	public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
 	{
 		Transform t = gameObject.transform;
-		return Add(gameObject, time, () =>
-		{
-			float from = t.localPosition.y;
-			return r => { Vector3 p = t.localPosition; p.y = Lerp(from, to, r); t.localPosition = p; };
-		});
+		return Tween(gameObject, to, time, () => t.localPosition.y, y => { Vector3 p = t.localPosition; p.y = y; t.localPosition = p; });
 	}
 
 	// Rotations turn the local Euler angle about one axis, in degrees.
 	public static LTDescr rotateY(GameObject gameObject, float to, float time)
 	{
 		Transform t = gameObject.transform;
-		return Add(gameObject, time, () =>
-		{
-			float from = t.localEulerAngles.y;
-			return r => { Vector3 e = t.localEulerAngles; e.y = Lerp(from, to, r); t.localEulerAngles = e; };
-		});
+		return Tween(gameObject, to, time, () => t.localEulerAngles.y, y => { Vector3 e = t.localEulerAngles; e.y = y; t.localEulerAngles = e; });
 	}
 
 	public static LTDescr rotateZ(GameObject gameObject, float to, float time)
 	{
 		Transform t = gameObject.transform;
-		return Add(gameObject, time, () =>
-		{
-			float from = t.localEulerAngles.z;
-			return r => { Vector3 e = t.localEulerAngles; e.z = Lerp(from, to, r); t.localEulerAngles = e; };
-		});
+		return Tween(gameObject, to, time, () => t.localEulerAngles.z, z => { Vector3 e = t.localEulerAngles; e.z = z; t.localEulerAngles = e; });
 	}
 
 	public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
