@@ -6,6 +6,8 @@
 //                                      argument is a scene object's name; <Script>@<object> = the script on
 //                                      the object of that name)
 //   type <Script> <field> <text>       the player types into the input field a scene script holds in that field
+//   show <Script|Class> <a.b.c>        prints what the screen shows: a member path (fields, properties, methods
+//                                      without arguments as name()) from a scene script, or from a class's statics
 //   quit
 // Debug.Log goes to standard output.
 using System;
@@ -49,6 +51,9 @@ static class Program
 						var input = (UnityEngine.UI.InputField)script.GetType().GetField(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(script);
 						input.text = string.Join(" ", words[3..]);
 						break;
+					case "show":
+						Console.WriteLine("= " + words[1] + " " + words[2] + " = " + Show(words[1], words[2]));
+						break;
 					default:
 						for (int i = int.Parse(words[0]); i > 0 && !EngineHost.QuitRequested; i--)
 						{
@@ -63,5 +68,24 @@ static class Program
 				Console.WriteLine("? " + e.Message);
 			}
 		}
+	}
+
+	// The value at the end of the member path, from the scene script of that name or from the class's statics; a
+	// collection shows its count.
+	static object Show(string start, string path)
+	{
+		object value = EngineHost.FindInScene(start);
+		Type type = value?.GetType() ?? typeof(LoginController).Assembly.GetType(start, true);
+		const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		foreach (string part in path.Split('.'))
+		{
+			string name = part.TrimEnd('(', ')');
+			FieldInfo field = type.GetField(name, all);
+			value = part.EndsWith("()") ? type.GetMethod(name, all, Type.EmptyTypes).Invoke(value, null)
+				: field != null ? field.GetValue(value) : type.GetProperty(name, all).GetValue(value);
+			if (value == null) return "null";
+			type = value.GetType();
+		}
+		return value is System.Collections.ICollection c && !(value is string) ? "count " + c.Count : value;
 	}
 }
