@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using Xunit;
 
 // The start's example runs (player/examples) against a server stand-in of their own. The first run takes a new guest
@@ -11,20 +12,30 @@ using Xunit;
 // handlers that its buttons call.
 public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 {
-	public sealed class FirstRun : IDisposable
+	public class FirstRun : IDisposable
 	{
 		public readonly string server, prefs, savedPrefs, output;
 		readonly Process gameServer;
 
-		public FirstRun()
+		public FirstRun() : this(null) { }
+
+		// table: what this server's reply table holds other than the shipped one (an account at another level, say).
+		protected FirstRun(Action<JsonObject> table)
 		{
 			string root = TestEnv.Fresh();
+			string replies = null;
+			if (table != null)
+			{
+				var shipped = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "replies.json")));
+				table(shipped);
+				File.WriteAllText(replies = Path.Combine(root, "replies.json"), shipped.ToJsonString());
+			}
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			server = "http://127.0.0.1:" + port + "/";
-			gameServer = Start("GameServer.dll", server, false);
+			gameServer = Start("GameServer.dll", server, false, replies);
 			for (int i = 0; i < 100 && !Listening(port); i++) System.Threading.Thread.Sleep(100);
 			output = RunPlayer("first-run.txt", server);
 			savedPrefs = Path.Combine(root, "saved");
@@ -32,6 +43,15 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 			prefs = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
 			foreach (string file in Directory.GetFiles(prefs))
 				File.Copy(file, Path.Combine(savedPrefs, Path.GetFileName(file)));
+		}
+
+		// A later run: it starts from the PlayerPrefs the first run left.
+		public string Later(string example)
+		{
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", prefs);
+			foreach (string file in Directory.GetFiles(savedPrefs))
+				File.Copy(file, Path.Combine(prefs, Path.GetFileName(file)), true);
+			return RunPlayer(example, server);
 		}
 
 		public void Dispose() { gameServer.Kill(); gameServer.Dispose(); }
@@ -62,10 +82,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	// effects: what the screen shows after the jobs, as the run's `show` lines print it ('|' between lines).
 	public void AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(string example, string requests, string effects, string absent = null)
 	{
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", first.prefs);
-		foreach (string file in Directory.GetFiles(first.savedPrefs))
-			File.Copy(file, Path.Combine(first.prefs, Path.GetFileName(file)), true);
-		string log = RunPlayer(example, first.server);
+		string log = first.Later(example);
 		Assert.Null(ScriptException(log));
 		Assert.DoesNotContain(first.server + "create_user", log);
 		Assert.Contains("[Analytics] Lobby Scene", log);
@@ -77,7 +94,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	}
 
 	// The first exception a script threw and the engine logged (as Unity does), with the lines after it; null if none.
-	static string ScriptException(string log)
+	internal static string ScriptException(string log)
 	{
 		int at = log.IndexOf("\nException: ");
 		return at < 0 ? null : log.Substring(at, Math.Min(1500, log.Length - at));
@@ -89,10 +106,11 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		catch (SocketException) { return false; }
 	}
 
-	static Process Start(string dll, string server, bool talk)
+	static Process Start(string dll, string server, bool talk, string replies = null)
 	{
 		var info = new ProcessStartInfo("dotnet", dll) { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = talk, RedirectStandardOutput = talk };
 		info.Environment["GAME_SERVER"] = server;
+		if (replies != null) info.Environment["GAME_SERVER_REPLIES"] = replies;
 		return Process.Start(info);
 	}
 

@@ -3,7 +3,8 @@
 // reply table replies.json beside it (path name -> the rest of its reply), and serves the files the
 // client downloads from files/.
 //  - The address comes from the GAME_SERVER setting (default http://127.0.0.1:8250/), the same one
-//    NetworkData.SERVER_DOMAIN reads; its path, if any, prefixes every path below.
+//    NetworkData.SERVER_DOMAIN reads; its path, if any, prefixes every path below. GAME_SERVER_REPLIES
+//    names another reply table (an account at another level, say).
 //  - In the table, a string "$field" stands for the request's value of that field (a number when it
 //    is one; the key is left out when the request lacks it), "$field[]" for all its values as a list.
 //  - It keeps the accounts that create_user makes in memory (delete_user_m drops one): check_user
@@ -44,7 +45,8 @@ static class GameServer
 		string address = Environment.GetEnvironmentVariable("GAME_SERVER");
 		if (string.IsNullOrEmpty(address)) address = "http://127.0.0.1:8250/";
 		if (!address.EndsWith("/")) address += "/";
-		replies = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "replies.json")));
+		string table = Environment.GetEnvironmentVariable("GAME_SERVER_REPLIES");
+		replies = (JsonObject)JsonNode.Parse(File.ReadAllText(string.IsNullOrEmpty(table) ? Path.Combine(Root, "replies.json") : table));
 
 		var listener = new HttpListener();
 		listener.Prefixes.Add(address);
