@@ -91,7 +91,8 @@ public static class Scenes
 				typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource) },
 			new[] { typeof(renrira.ResultManager) }, new[] { typeof(GamePopupManager) }, new[] { typeof(AmbientSoundManager) },
 			new[] { typeof(SkyboxScript) }, new[] { typeof(WeatherManager) }, new[] { typeof(FishSwapHelper), typeof(FBAGameManager) },
-			new[] { typeof(ScreenWater) }, new[] { typeof(Ocean) }, new[] { typeof(TopHUDController) }, new[] { typeof(Lure) });
+			new[] { typeof(ScreenWater) }, new[] { typeof(Ocean) }, new[] { typeof(TopHUDController) }, new[] { typeof(Lure) },
+			new[] { typeof(BossDebuff) });
 		// The sea's foam particles that the ambient sound restarts with its foam sound.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "AmbientSoundManager", """{ "formParticle": 2 }""");
 		// The dummy fish shown in the extreme event: a model under tr_ExtremeFish whose animation the script holds (it

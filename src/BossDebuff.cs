@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Icons of the boss and big-fish debuffs, by debuff type: 0 defence up, 1 damage down, 2 critical
-/// down, 3 hp up, 4 added damage immune, 5 attack down, 6 flee up. Lazy singleton: the scene's
-/// object is used when there is one, otherwise one is made.
+/// down, 3 hp up, 4 added damage immune, 5 attack down, 6 flee up. Singleton: the scene's object.
 /// </summary>
 public class BossDebuff : MonoBehaviour
 {
@@ -16,12 +15,6 @@ public class BossDebuff : MonoBehaviour
 			if (instance == null)
 			{
 				instance = FindObjectOfType<BossDebuff>();
-			}
-			if (instance == null)
-			{
-				GameObject go = new GameObject();
-				instance = go.AddComponent<BossDebuff>();
-				go.name = "BossDebuff";
 			}
 			return instance;
 		}

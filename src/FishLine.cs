@@ -33,8 +33,6 @@ public class FishLine : MonoBehaviour
 	{
 		// The line is drawn by a LineRenderer on the same object.
 		lineRenderer = GetComponent<LineRenderer>();
-		if (lineRenderer == null)
-			lineRenderer = gameObject.AddComponent<LineRenderer>();
 	}
 
 	void Update()

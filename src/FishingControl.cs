@@ -6,8 +6,8 @@ using renrira;
 /// it is cast, flies and settles on the water; on a bite the fish takes it and, when
 /// isFishJumpOnFightingStart, leaps out first; in the fight the fish runs along z at deltaDistZ
 /// (set each frame by the fight) and weaves left and right; at the end it is hauled up to the boat
-/// or swims away. The engine stand-in has no physics, so the flights are worked out here with
-/// gravity and drag. tension (0 slack to 1 breaking) is kept here for the gauges and the fight.
+/// or swims away. The cast float and the leaping fish fly by their Rigidbodies; on the water the
+/// float stops sinking. tension (0 slack to 1 breaking) is kept here for the gauges and the fight.
 /// </summary>
 public class FishingControl : MonoBehaviour
 {
@@ -40,10 +40,8 @@ public class FishingControl : MonoBehaviour
 	public int velXForJump;
 	public bool isFishJumpOnFightingStart = true;
 
-	const float GRAVITY = 9.81f;
-	// Depth at which the fish swims and at which the float rests on the water.
+	// Depth at which the fish swims.
 	const float FISH_DEPTH = -0.6f;
-	const float FLOAT_DEPTH = -0.05f;
 	// A hooked fish starts the fight between these two places on z, about 33 to 50 m out.
 	const float FIGHT_START_MIN_Z = 40f;
 	const float FIGHT_START_MAX_Z = 50f;
@@ -122,14 +120,19 @@ public class FishingControl : MonoBehaviour
 			case State.Ready:
 				if (fishFloat.isKinematic)
 					SetFloatPosition(HangPosition());
-				else
-					UpdateCastFloat(dt);
+				else if (fishFloat.position.y <= 0f)
+				{
+					// On the water the float stops sinking and glides to a halt.
+					Vector3 v = fishFloat.velocity;
+					fishFloat.useGravity = false;
+					fishFloat.velocity = new Vector3(v.x, 0f, v.z) * (1f / (1f + WATER_DRAG * dt));
+				}
 				break;
 			case State.Bite:
 				UpdateBite(fish, dt);
 				break;
 			case State.Jumping:
-				UpdateJump(fish, dt);
+				UpdateJump(fish);
 				break;
 			case State.Fighting:
 				UpdateFight(fish, dt);
@@ -158,27 +161,6 @@ public class FishingControl : MonoBehaviour
 	Vector3 HangPosition()
 	{
 		return poleEnd.position + new Vector3(0f, -0.5f, 0f);
-	}
-
-	// Flight of the cast float under gravity and drag, then resting on the water.
-	void UpdateCastFloat(float dt)
-	{
-		Vector3 v = fishFloat.velocity;
-		Vector3 p = fishFloat.position;
-		if (p.y > 0f)
-		{
-			if (fishFloat.useGravity)
-				v = v + new Vector3(0f, -GRAVITY * dt, 0f);
-		}
-		else
-		{
-			// On the water the float stops sinking and glides to a halt.
-			v = new Vector3(v.x, 0f, v.z) * (1f / (1f + WATER_DRAG * dt));
-			p = new Vector3(p.x, FLOAT_DEPTH, p.z);
-		}
-		v = v * (1f / (1f + fishFloat.drag * dt));
-		fishFloat.velocity = v;
-		SetFloatPosition(p + v * dt);
 	}
 
 	void UpdateBite(Fish fish, float dt)
@@ -211,21 +193,15 @@ public class FishingControl : MonoBehaviour
 		SetFloatPosition(fish.fishMouseTr.position);
 	}
 
-	void UpdateJump(Fish fish, float dt)
+	void UpdateJump(Fish fish)
 	{
-		Vector3 v = fish.rg.velocity;
-		Vector3 p = fish.tr.position + v * dt;
-		v = v + new Vector3(0f, -GRAVITY * dt, 0f);
-		fish.rg.velocity = v;
 		// Back in the water: the fight goes on from where it came down.
-		if (p.y < FISH_DEPTH && v.y < 0f)
+		if (fish.tr.position.y < FISH_DEPTH && fish.rg.velocity.y < 0f)
 		{
-			p = new Vector3(p.x, FISH_DEPTH, p.z);
 			fish.rg.isKinematic = true;
 			fish.rg.velocity = Vector3.zero;
 			state = State.Fighting;
 		}
-		fish.tr.position = p;
 		SetFloatPosition(fish.fishMouseTr.position);
 	}
 

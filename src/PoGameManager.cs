@@ -164,10 +164,7 @@ public class PoGameManager : MonoBehaviour
 	{
 		GameObject go = Instantiate(Resources.Load<GameObject>(path));
 		go.transform.SetParent(tr_gridBuff.parent);
-		T mark = go.GetComponent<T>();
-		if (mark == null)
-			mark = go.AddComponent<T>();
-		return mark;
+		return go.GetComponent<T>();
 	}
 
 	/// <summary>

@@ -93,16 +93,10 @@ namespace renrira
 
         void Awake()
         {
-            // tr caches the fish's own transform. The body's Rigidbody only carries the leaps,
-            // which FishingControl works out, so it is kinematic and free of gravity otherwise.
+            // tr and rg cache the fish's own transform and body; the body is kinematic but for
+            // the leaps, which FishingControl starts.
             tr = transform;
             rg = GetComponent<Rigidbody>();
-            if (rg == null)
-            {
-                rg = gameObject.AddComponent<Rigidbody>();
-                rg.useGravity = false;
-                rg.isKinematic = true;
-            }
         }
 
         void Update()

@@ -1,8 +1,8 @@
 // Stand-in for the Unity player loop: the object registry, the script lifecycle, coroutines, Invoke, Destroy,
 // Instantiate, scene switching, and the filling of serialized references. Driven by EngineHost.RunFrame.
 //
-// One frame, in Unity's order: a pending scene switch; Start of scripts not yet started; FixedUpdate and
-// WaitForFixedUpdate coroutines; Update; coroutines (null = next frame, WaitForSeconds on Time.time, nested
+// One frame, in Unity's order: a pending scene switch; Start of scripts not yet started; FixedUpdate, the physics step
+// (Rigidbody) and WaitForFixedUpdate coroutines; Update; coroutines (null = next frame, WaitForSeconds on Time.time, nested
 // coroutines, CustomYieldInstruction.keepWaiting, AsyncOperation.isDone); Invoke; LateUpdate; OnGUI; at the end of the
 // frame WaitForEndOfFrame coroutines, deferred Destroy (OnDisable, OnDestroy) and Input.EndFrame().
 // Messages (Awake, OnEnable, Start, Update, ...) are found by name through reflection, private or public. An exception
@@ -212,6 +212,8 @@ namespace UnityEngine
 			var c = (Component)CreateObject(type);
 			c.go = g;
 			g.components.Add(c);
+			// A body of the missing scene or prefab (a blank placeholder) is held where it is until a script hands it to physics.
+			if (c is Rigidbody body && g.placeholder) body.isKinematic = true;
 			if (c is MonoBehaviour b)
 			{
 				FillReferences(b);
@@ -820,6 +822,7 @@ namespace UnityEngine
 			}
 
 			CallAll("FixedUpdate");
+			foreach (Rigidbody body in FindAll(typeof(Rigidbody))) body.Simulate(Time.deltaTime);
 			RunCoroutines(Phase.Fixed);
 			CallAll("Update");
 			RunCoroutines(Phase.Normal);
