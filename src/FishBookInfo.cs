@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An older fish book entry component. The fish book's item delegate and the tournament screen
-/// still name it, but nothing reads from it.
+/// A fish book entry component, named by the fish book's item delegate and the tournament screen;
+/// it holds no data of its own.
 /// </summary>
 public class FishBookInfo : MonoBehaviour
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The making result popup the making screen keeps a reference to; the result is now shown by
-/// ItemActionProgress and a message, so no script drives it.
+/// The making result popup that the making screen holds; the result itself is shown by
+/// ItemActionProgress and a message.
 /// </summary>
 public class MakeItemResultPopup : MonoBehaviour
 {

@@ -2,9 +2,9 @@ using System;
 
 /// <summary>
 /// Addresses of the game server's API and the codes its replies and ServerRequest hand back.
-/// The server's base address comes from the GAME_SERVER environment variable (default: the local
-/// server stand-in); every URL_ is that address followed by the constant's name after URL_ in
-/// lower case.
+/// The server's base address comes from the GAME_SERVER environment variable (default
+/// http://127.0.0.1:8250/); every URL_ is that address followed by the constant's name after URL_
+/// in lower case.
 /// </summary>
 public static class NetworkData
 {
@@ -28,11 +28,8 @@ public static class NetworkData
     public const int RESULT_TIMEOUT = -2;
 
     /// <summary>
-    /// STATUS values of a reply. Success is 0 everywhere; the others are the numbers that the
-    /// handlers test as literals for the same case (103 bad nickname length, 203 nickname taken,
-    /// 301 not enough money, 310 inventory full). STATUS_LOGICAL_ERROR and ERROR_SERVER_ADMIN have
-    /// no such literal and take numbers no handler uses (not -1, which the handlers' comments say
-    /// matches no case).
+    /// STATUS values of a reply: 0 success, 1 a logical error, 100 an admin error, 103 bad nickname
+    /// length, 203 nickname taken, 301 not enough money, 310 inventory full.
     /// </summary>
     public const int OK = 0;
     public const int STATUS_OK = 0;
@@ -47,10 +44,8 @@ public static class NetworkData
     public const int ERROR_SERVER_INVENTORY_MAX = 310;
 
     /// <summary>
-    /// Statuses that their callers compare with the transport result instead of STATUS, so those
-    /// branches never run: no search hit (202, as FriendController's unknown user), an item that
-    /// cannot be sold (302, 606, as ItemSellPopup's), a missing item (819, as PostControllerNew's),
-    /// no FBA ticket (a number no handler uses).
+    /// Statuses of particular replies: no search hit (202), an item that cannot be sold (302, 606), a
+    /// missing item (819), no FBA ticket (840).
     /// </summary>
     public const int NOT_SEARCH_FRIEND = 202;
     public const int ITEM_NOT_CELL = 302;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The start (J1-J3, J5, J7): permissions, the version check and bundle download, a guest log-in that creates the
+// The start: permissions, the version check and bundle download, a guest log-in that creates the
 // account, and the touch that takes a new player to character select.
 public class LoginTests
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// The nickname rules of character select (J11) and the nickname change (J101), checked before the server is asked.
+// The nickname rules of character select and of the nickname change, checked before the server is asked.
 public class NicknameTests
 {
 	[Theory]

@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 using Xunit;
 
 // The start's example runs (player/examples) against a server stand-in of their own. The first run takes a new guest
-// through character select to the first tutorial fishing in 4_game (J9-J11, J24-J28); each later run logs in again by
+// through character select to the first tutorial fishing in 4_game; each later run logs in again by
 // itself from the PlayerPrefs the first run left, opens the lobby and drives one part of the game through the public
 // handlers that its buttons call.
 public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>

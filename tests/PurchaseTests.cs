@@ -2,8 +2,9 @@ using LitJson;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Buying with real money (J99): IAPManager registers the store's in-app offers, and goods are granted only when the
-// store reports a purchase; the billing stand-in answers unpaid unless this test's own call says otherwise.
+// Buying with real money: IAPManager registers the store's in-app offers; its buy callback runs only when the store
+// reports a purchase, and then hands on the store's receipt with its purchase token. The billing stand-in answers
+// unpaid unless this test's own call says otherwise.
 public class PurchaseTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The transport every networked job rests on (map.md 3.1): a POST key "name:n" is sent as one more "name" field, the
+// The transport every networked job rests on: a POST key "name:n" is sent as one more "name" field, the
 // reply reaches OnDone with RESULT_OK, and a server that can't be reached gives RESULT_ERROR.
 public class ServerRequestTests
 {
