@@ -36,7 +36,6 @@ namespace UnityEngine
 		public static void LoadScene(string name) { Engine.RequestScene(name); }
 
 		public static void RunFrame() { Engine.RunFrame(); }
-		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Engine.RunFrame(); }
 
 		// Drops every object, scene, coroutine and setting read so far (for tests).
 		public static void Reset()

@@ -6,8 +6,6 @@ namespace UnityEngine
 	public struct Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = (float)(Math.PI / 180.0);
-		public const float Rad2Deg = (float)(180.0 / Math.PI);
 		public const float Epsilon = float.Epsilon;
 		public const float Infinity = float.PositiveInfinity;
 
@@ -33,13 +31,6 @@ namespace UnityEngine
 		public static float Cos(float f) => (float)Math.Cos(f);
 
 		public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
-		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
-
-		public static float Sign(float f) => f >= 0f ? 1f : -1f;
-
-		public static bool Approximately(float a, float b) =>
-			Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 	}
 }

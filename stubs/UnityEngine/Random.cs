@@ -1,18 +1,12 @@
-// Stand-in for Unity's UnityEngine.Random: random numbers from one shared, seedable generator.
+// Stand-in for Unity's UnityEngine.Random: random numbers from one shared generator.
 using System;
 
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
+		static readonly System.Random rng = new System.Random();
 		static readonly object gate = new object();
-
-		// Restarts the shared generator from a seed, so a run can be repeated.
-		public static void InitState(int seed)
-		{
-			lock (gate) rng = new System.Random(seed);
-		}
 
 		// min inclusive, max exclusive; returns min when max <= min.
 		public static int Range(int min, int max)
