@@ -25,7 +25,10 @@ public class AquariumInfo : MonoBehaviour
     /// The aquariumType of a tank the system hands out, which is not for sale; 0 to 9 are the bonus
     /// kinds that getPrintOptionName names.
     /// </summary>
-    public static class AQUARIUM_TYPE { public const int AQUARIUM_TYPE_SYSTEM = 10; }
+    public static class AQUARIUM_TYPE
+    {
+        public const int AQUARIUM_TYPE_SYSTEM = 10;
+    }
     public float aquariumData;
 
 

@@ -350,7 +350,7 @@ public class ItemDetailPopup : MonoBehaviour
                 if(this.itemInfo.item.type == Item.ITEM_TYPE.USE_ITEM.GetHashCode())
                 {
                     // A buff of the same potion type is already running (count > 0), so the player
-                    // confirms before the request is sent. The request goes out only on YES.
+                    // confirms before the request is sent. The request goes out only on OK.
                     if(UserInfo.Instance().getPotionBuff(this.itemInfo.item.GetPotionBuffType()) > 0)
                     {
                         PopupTypeC popup = global::PopupTypeC.Create(this.transform.parent);
@@ -2000,7 +2000,7 @@ public class ItemDetailPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Not-enough-currency dialog. YES opens the shop on the tab for that currency. An unlisted
+    /// Not-enough-currency dialog. OK opens the shop on the tab for that currency. An unlisted
     /// type gives empty text and scene type 0.
     /// </summary>
     public void OpenPopupMoneyError(UserInfo.MONEY_TYPE moneyType)

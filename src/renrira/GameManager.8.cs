@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using renrira;
 using System;
-#if UNITY_EDITOR
-#endif
 
 namespace renrira
 {
