@@ -15,12 +15,13 @@ public static class Scenes
 		// counts the scripts index them by), and where an object sits when the code shows or hides it by its parents.
 		// My room: its tabs, each inventory grid inside its sub-tab panel, the stat rows; the temporary inventory beside
 		// the room (which hides itself while it is open) and the tip in its own box.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MyRoomController", """
-			{ "bottomTabList": 3, "equipSubPanel": 3,
+		string myRoom = """
+			  "bottomTabList": 3, "equipSubPanel": 3,
 			  "inventoryGrid": [ "equipSubPanel0/inventoryGrid0", "equipSubPanel1/inventoryGrid1", "equipSubPanel2/inventoryGrid2" ], "equipSubTabList": 3, "go_tabNew": 3,
 			  "equipItemSlotList": 5, "statusTextList": 13, "tempInventoryPopup": "../tempInventoryPopup", "textTip": "tipBox/textTip",
 			  "skillInfo": { "skillSelectImage": 5, "skillLockIcons": 5, "anim_skillUp": 5, "txt_skillLevel": 5 } }
-			""");
+			""";
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MyRoomController", "{ " + myRoom);
 		// The item popup hides itself before opening its power-up, upgrade, compose and potion popups, which sit beside it;
 		// the evolution level has its own row (the code hides the text's parents).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemDetailPopup", """
@@ -97,6 +98,8 @@ public static class Scenes
 		// The dummy fish shown in the extreme event: a model under tr_ExtremeFish whose animation the script holds (it
 		// swaps the model by destroying the animation's parent).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """{ "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish" }""");
+		// My room opens in the game too, where the lobby is not there.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MyRoomController", "{ \"lobbyController\": null, " + myRoom);
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
 		// Its two sounds: 0 the grade, 1 the effect.

@@ -263,7 +263,8 @@ namespace UnityEngine
 		// What the scene file would set on its objects of a script type (scene, type name) -> JSON object, registered by
 		// the host: an array or List<> of engine objects or [Serializable] classes as a length, of engine objects also as a
 		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a); a single engine
-		// object as such a name (where the scene nests it, active); a [Serializable] class as a nested object.
+		// object as such a name (where the scene nests it, active), or null where the scene leaves it empty; a
+		// [Serializable] class as a nested object.
 		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
 
 		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
@@ -272,6 +273,11 @@ namespace UnityEngine
 			{
 				var f = InstanceFields(target.GetType(), typeof(MonoBehaviour)).FirstOrDefault(x => x.Name == p.Name);
 				if (f != null && SetObjectList(target, f, p.Value, owner)) continue;
+				if (f != null && IsEngineRef(f.FieldType) && p.Value.ValueKind == System.Text.Json.JsonValueKind.Null)
+				{
+					f.SetValue(target, null); // a reference the scene leaves empty
+					continue;
+				}
 				if (f != null && IsEngineRef(f.FieldType) && !f.FieldType.IsAbstract && p.Value.ValueKind == System.Text.Json.JsonValueKind.String)
 				{
 					// Named where it sits in the scene, it is shown there (a part of a screen, not a popup); a name
