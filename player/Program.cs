@@ -2,6 +2,7 @@
 // runs frames; the player's input comes as lines on standard input:
 //   <n>                          run n frames
 //   touch [x y]                  a tap on the screen (mouse down for one frame, then up)
+//   key <KeyCode>                a key press (down for one frame), e.g. key Escape for the back key
 //   call <Script> <Method> [args...]   what a wired button does: a public handler of a scene script (an object
 //                                      argument is a scene object's name; <Script>@<object> = the script on
 //                                      the object of that name)
@@ -40,6 +41,10 @@ static class Program
 						Input.SetMouseButton(0, true, at);
 						EngineHost.RunFrame();
 						Input.SetMouseButton(0, false, at);
+						EngineHost.RunFrame();
+						break;
+					case "key":
+						Input.SetKeyDown(Enum.Parse<KeyCode>(words[1], true));
 						EngineHost.RunFrame();
 						break;
 					case "call":

@@ -93,6 +93,16 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		if (absent != null) Assert.DoesNotContain(absent, log);
 	}
 
+	// The back key at log-in opens the exit popup (J8): its close hides it, its confirm quits the game.
+	[Fact]
+	public void TheBackKeyOpensTheExitPopupAndItsConfirmQuits()
+	{
+		string log = first.Later("exit.txt");
+		Assert.Null(ScriptException(log));
+		Assert.Contains("= ExitPopup gameObject.activeSelf = True", log);
+		Assert.EndsWith("[Application] Quit", log.TrimEnd());
+	}
+
 	// The first exception a script threw and the engine logged (as Unity does), with the lines after it; null if none.
 	internal static string ScriptException(string log)
 	{
