@@ -78,6 +78,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", null)]
 	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", null)]
 	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before", null)]
+	[InlineData("language.txt", "get_display_board_list view_map_m", "= MapController txtMapNamePopup.text = Coast|= MapController txtMapNamePopup.text = 해안")]
 	[InlineData("mapsocial.txt", "view_map_m view_stage_m start_fishing receive_stage_reward_renewal_m view_fish_book_m get_fishbookreward_m get_themebookreward_m get_worldfishrecord_m view_friend recommend_friend search_friend request_friend view_response_friend response_friend remove_friend receive_friend_connect_reward get_fba_atkuserinfo_m view_ranking", null, "other_seq=0")]
 	// effects: what the screen shows after the jobs, as the run's `show` lines print it ('|' between lines).
 	public void AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(string example, string requests, string effects, string absent = null)
