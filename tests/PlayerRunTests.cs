@@ -95,7 +95,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		if (absent != null) Assert.DoesNotContain(absent, log);
 	}
 
-	// The back key at log-in opens the exit popup (J8): its close hides it, its confirm quits the game.
+	// The back key at log-in opens the exit popup: its close hides it, its confirm quits the game.
 	[Fact]
 	public void TheBackKeyOpensTheExitPopupAndItsConfirmQuits()
 	{
