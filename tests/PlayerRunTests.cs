@@ -71,10 +71,10 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		Assert.Contains(first.server + "start_fishing msg : {\"status\":0", log);
 		Assert.Contains("grade  : 5", log);
 		Assert.Contains(first.server + "update_fishing msg : {\"status\":0", log);
-		// The tutorials go on to the last step the code reaches (the mail tutorial's step 6, J113).
+		// The tutorials go on to the last step the code reaches (the item tutorial's step 7, J113).
 		Assert.Contains(first.server + "update_tutorial_m msg : {\"status\":0", log);
-		Assert.Contains("tutorial_step  : 6", log);
-		Assert.Contains("= UserInfo Instance().tutorialStep = 6", log);
+		Assert.Contains("tutorial_step  : 7", log);
+		Assert.Contains("= UserInfo Instance().tutorialStep = 7", log);
 	}
 
 	[Theory]
