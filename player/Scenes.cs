@@ -63,6 +63,12 @@ public static class Scenes
 			{ "buffInfos": 5, "weekTab": 4, "imageAttendanceReward": 7, "textItemName": 7, "cg_contents": 7, "today": 7,
 			  "rewardAnim": 7, "go_complete": 7 }
 			""");
+		// The make screen's rod and master recipe grids each sit in a scroll view of their own (the tab shows one); its
+		// progress bar is its own.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemMakeController", """
+			{ "itemMakeRodGrid": "rodScroll/itemMakeRodGrid", "itemMakeMasterGrid": "masterScroll/itemMakeMasterGrid",
+			  "itemActionProgress": "itemActionProgress" }
+			""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
 		// The gacha card: five rarity stars for items, five rank marks for fish.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "GachaOpenPopup", """{ "gachaItemSlotSingle": { "imageStars": 5, "imageRanks": 5 } }""");
@@ -72,6 +78,8 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ChangeNickNamePopup", """{ "textNickNameCheckResult": "resultPanel/textNickNameCheckResult" }""");
 		// Three defence slots; the tip in its own box (several popups hide the tip's parent).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManagementPopup", """{ "equipFishSlots": 3, "textTip": "tip/textTip" }""");
+		// The fish compose popup's base, material and result slots are three slots of its own.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BattleFishComposePopup", """{ "itemSlot1": "itemSlot1", "itemSlot2": "itemSlot2", "itemSlot3": "itemSlot3" }""");
 		// Three tank slots.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankDecoPopup", """{ "fishTankSlotList": 3 }""");
 		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it.

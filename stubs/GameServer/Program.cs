@@ -6,10 +6,15 @@
 //    NetworkData.SERVER_DOMAIN reads; its path, if any, prefixes every path below. GAME_SERVER_REPLIES
 //    names another reply table (an account at another level, say).
 //  - In the table, a string "$field" stands for the request's value of that field (a number when it
-//    is one; the key is left out when the request lacks it), "$field[]" for all its values as a list.
-//  - It keeps the accounts that create_user makes in memory (delete_user_m drops one): check_user
-//    answers ERROR_CODE.CODE_UNKNOWN_ERROR for an id it doesn't know, else the check_user entry with
-//    that account's seq, token and the user_info fields that update_user / update_tutorial_m stored.
+//    is one; the key is left out when the request lacks it), "$field[]" for all its values as a list,
+//    and "#new" for a new number (the inven_seq / my_fish_seq of a thing the reply makes).
+//  - It keeps the accounts that create_user makes in memory: check_user answers
+//    ERROR_CODE.CODE_UNKNOWN_ERROR for an id it doesn't know, else the check_user entry with that
+//    account's seq, token and the user_info fields that update_user / update_tutorial_m stored. A
+//    check_user with a guest id and a Google id links the Google id to the guest's account.
+//    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
+//    restores it when the request says not_delete 1.
+//  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
 //  - data/<appSeq>/<name>_<index>: the bundle folder files/bundles/<name>, zipped into the engine
 //    stand-in's bundle format (one entry per file). legal?lang=..&type=..: files/legal/<type>.html.
 //    Any other path: the file of that name under files/ (the notice images).
@@ -27,18 +32,23 @@ static class GameServer
 {
 	// NetworkData.ERROR_CODE.CODE_UNKNOWN_ERROR: the check-user answer for an unknown id.
 	const int CODE_UNKNOWN_ERROR = 202;
+	// The check-user answer for a deleted account (LoginController.CheckUser's status 212).
+	const int CODE_DELETED_USER = 212;
 
 	class Account
 	{
 		public string UserSeq;
 		public string Token;
 		public JsonObject Info = new JsonObject();
+		public bool Deleted;
+		public readonly HashSet<string> Locked = new HashSet<string>();
 	}
 
 	static readonly string Root = AppContext.BaseDirectory;
 	static JsonObject replies;
 	static readonly Dictionary<string, Account> accountsById = new Dictionary<string, Account>();
 	static readonly Dictionary<string, Account> accountsByToken = new Dictionary<string, Account>();
+	static long lastSeq = 1000;
 
 	static void Main()
 	{
@@ -145,6 +155,10 @@ static class GameServer
 				// A platform login sends both ids; the platform id is the one its account was made with.
 				if (!accountsById.TryGetValue(id, out account) && !accountsById.TryGetValue(fields["guest_id"] ?? string.Empty, out account))
 					return new JsonObject { ["status"] = CODE_UNKNOWN_ERROR };
+				if (account.Deleted && fields["not_delete"] != "1")
+					return new JsonObject { ["status"] = CODE_DELETED_USER };
+				account.Deleted = false;
+				accountsById[id] = account;
 				var info = (JsonObject)reply["user_info"];
 				info["user_seq"] = account.UserSeq;
 				foreach (var pair in account.Info)
@@ -153,10 +167,16 @@ static class GameServer
 				break;
 			case "delete_user_m":
 				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
+					account.Deleted = true;
+				break;
+			case "lock_item":
+			case "lock_battlefish":
+				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
 				{
-					accountsByToken.Remove(account.Token);
-					foreach (var pair in new List<KeyValuePair<string, Account>>(accountsById))
-						if (pair.Value == account) accountsById.Remove(pair.Key);
+					string thing = name + " " + (fields["inven_seq"] ?? fields["my_fish_seq"]);
+					bool locked = account.Locked.Add(thing);
+					if (!locked) account.Locked.Remove(thing);
+					reply["lock_yn"] = locked ? 1 : 0;
 				}
 				break;
 			case "update_user":
@@ -197,6 +217,8 @@ static class GameServer
 				else if (value != array[i]) array[i] = value;
 			}
 		}
+		else if (node is JsonValue n && n.TryGetValue(out string fresh) && fresh == "#new")
+			return JsonValue.Create(++lastSeq);
 		else if (node is JsonValue v && v.TryGetValue(out string s) && s.StartsWith("$"))
 		{
 			bool list = s.EndsWith("[]");
