@@ -19,8 +19,9 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 
 		public FirstRun() : this(null) { }
 
-		// table: what this server's reply table holds other than the shipped one (an account at another level, say).
-		protected FirstRun(Action<JsonObject> table)
+		// table: what this server's reply table holds other than the shipped one (an account at another level, say);
+		// example: the run that makes the account.
+		protected FirstRun(Action<JsonObject> table, string example = "first-run.txt")
 		{
 			string root = TestEnv.Fresh();
 			string replies = null;
@@ -37,7 +38,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 			server = "http://127.0.0.1:" + port + "/";
 			gameServer = Start("GameServer.dll", server, false, replies);
 			for (int i = 0; i < 100 && !Listening(port); i++) System.Threading.Thread.Sleep(100);
-			output = RunPlayer("first-run.txt", server);
+			output = RunPlayer(example, server);
 			savedPrefs = Path.Combine(root, "saved");
 			Directory.CreateDirectory(savedPrefs);
 			prefs = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
@@ -115,7 +116,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		return Process.Start(info);
 	}
 
-	static string RunPlayer(string example, string server)
+	internal static string RunPlayer(string example, string server)
 	{
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "player", "examples"))) dir = Path.GetDirectoryName(dir);
