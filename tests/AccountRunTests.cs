@@ -2,8 +2,8 @@ using System;
 using Xunit;
 
 // Two runs that need a server of their own. The account is made at level 10 and its tutorial catch takes it to 11,
-// where closing the level-up popup shows the review popup (J115); then a device with a Korean SIM and no PlayerPrefs
-// signs in with a Google id that server doesn't know, so the terms come before the account is made (J5).
+// where closing the level-up popup shows the review popup; then a device with a Korean SIM and no PlayerPrefs
+// signs in with a Google id that server doesn't know, so the terms come before the account is made.
 public class AccountRunTests : IClassFixture<AccountRunTests.LevelTen>
 {
 	public class LevelTen : PlayerRunTests.FirstRun
