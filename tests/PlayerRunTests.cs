@@ -19,8 +19,9 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 
 		public FirstRun() : this(null) { }
 
-		// table: what this server's reply table holds other than the shipped one (an account at another level, say).
-		protected FirstRun(Action<JsonObject> table)
+		// table: what this server's reply table holds other than the shipped one (an account at another level, say);
+		// example: the run that makes the account.
+		protected FirstRun(Action<JsonObject> table, string example = "first-run.txt")
 		{
 			string root = TestEnv.Fresh();
 			string replies = null;
@@ -37,7 +38,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 			server = "http://127.0.0.1:" + port + "/";
 			gameServer = Start("GameServer.dll", server, false, replies);
 			for (int i = 0; i < 100 && !Listening(port); i++) System.Threading.Thread.Sleep(100);
-			output = RunPlayer("first-run.txt", server);
+			output = RunPlayer(example, server);
 			savedPrefs = Path.Combine(root, "saved");
 			Directory.CreateDirectory(savedPrefs);
 			prefs = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
@@ -85,6 +86,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before", "= UserInfo Instance().fishTankBuffInfoDefense.level = 2")]
 	[InlineData("language.txt", "get_display_board_list view_map_m", "= MapController txtMapNamePopup.text = Coast|= MapController txtMapNamePopup.text = 해안")]
 	[InlineData("mapsocial.txt", "view_map_m view_stage_m start_fishing receive_stage_reward_renewal_m view_fish_book_m get_fishbookreward_m get_themebookreward_m get_worldfishrecord_m view_friend recommend_friend search_friend request_friend view_response_friend response_friend remove_friend receive_friend_connect_reward get_fba_atkuserinfo_m view_ranking", "= UserInfo Instance().coin = 1100", "other_seq=0")]
+	[InlineData("account.txt", "receive_post receive_make_item lock_item lock_battlefish mix_battlefish check_user delete_user_m", "PostControllerNew itemDictionary = count 1|getItems() = count 12|ItemDetailPopup itemInfo.isLock = True|ItemDetailPopup itemInfo.isLock = False|FishDetailPopup fishInfo.isLock = True|FishDetailPopup fishInfo.isLock = False|FishTranscendPopup fishInfo.myFishSeq = 12|getBattleFishs() = count 4|buttonSecession.enabled = True|buttonGoogleLogin.gameObject.activeSelf = True|nickName = Fisher01")]
 	// effects: what the screen shows after the jobs, as the run's `show` lines print it ('|' between lines).
 	public void AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(string example, string requests, string effects, string absent = null)
 	{
@@ -130,7 +132,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		return Process.Start(info);
 	}
 
-	static string RunPlayer(string example, string server)
+	internal static string RunPlayer(string example, string server)
 	{
 		string dir = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(dir, "player", "examples"))) dir = Path.GetDirectoryName(dir);
