@@ -11,11 +11,12 @@
 // Serialized references: the scene files and prefabs are not there, so when a game script (a MonoBehaviour type from
 // outside this assembly) is added, each of its serialized instance fields (public or [SerializeField], not
 // [NonSerialized], not [HideInInspector]) of an engine-object type that is still null is filled:
-//  - a game script type: the scene's existing object of that type if there is one (active or not); else, like the
-//    rest, a blank placeholder;
+//  - a game script type: the scene's existing object of that type if there is one (active or not), unless the script
+//    holds several of that type (slots, cards: its own parts); else, like the rest, a blank placeholder;
 //  - GameObject / Transform / any other component type: a new child GameObject (inactive for a game script, as a
-//    popup or panel sits in a scene until shown; else active) named after the field and marked
-//    as a placeholder (GetComponent<T>() on it adds a T, see GameObject), carrying that component;
+//    popup or panel sits in a scene until shown; else active, in a holder object of its own, as a part sits in a
+//    screen's layout, so that a screen that hides a part's parent does not hide itself) named after the field and
+//    marked as a placeholder (GetComponent<T>() on it adds a T, see GameObject), carrying that component;
 //  - an asset type (Sprite, Texture, AudioClip, Material, ...): a blank asset named after the field;
 //  - arrays and List<> of engine objects, [Serializable] game classes, numbers, enums or strings: empty ones (Unity
 //    never leaves a serialized array null); the empty elements of an array the script sized itself: placeholders;
@@ -301,17 +302,25 @@ namespace UnityEngine
 			Type element = ft.IsArray ? ft.GetElementType()
 				: ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
 			if (element == null || !(IsEngineRef(element) || IsSerializableClass(element))) return false;
-			if (value.ValueKind != System.Text.Json.JsonValueKind.Number && !(value.ValueKind == System.Text.Json.JsonValueKind.Array && IsEngineRef(element)
+			// [Serializable] classes may also be given as a list of nested objects (what the scene sets on each).
+			bool nested = value.ValueKind == System.Text.Json.JsonValueKind.Array && !IsEngineRef(element)
+				&& value.EnumerateArray().All(e => e.ValueKind == System.Text.Json.JsonValueKind.Object);
+			if (value.ValueKind != System.Text.Json.JsonValueKind.Number && !nested && !(value.ValueKind == System.Text.Json.JsonValueKind.Array && IsEngineRef(element)
 				&& value.EnumerateArray().All(e => e.ValueKind == System.Text.Json.JsonValueKind.String))) return false;
-			var names = value.ValueKind == System.Text.Json.JsonValueKind.Number
-				? Enumerable.Range(0, value.GetInt32()).Select(i => f.Name + i).ToArray()
+			var names = value.ValueKind == System.Text.Json.JsonValueKind.Number || nested
+				? Enumerable.Range(0, nested ? value.GetArrayLength() : value.GetInt32()).Select(i => f.Name + i).ToArray()
 				: value.EnumerateArray().Select(e => e.GetString()).ToArray();
 			IList list = ft.IsArray ? Array.CreateInstance(element, names.Length) : (IList)Activator.CreateInstance(ft);
 			for (int i = 0; i < names.Length; i++)
 			{
 				object o;
 				if (IsEngineRef(element)) o = ScenePlaceholder(owner, names[i], element);
-				else { o = CreateObject(element); FillFields(o, element, typeof(object), owner, 1); }
+				else
+				{
+					o = CreateObject(element);
+					FillFields(o, element, typeof(object), owner, 1);
+					if (nested) ApplySceneData(o, owner, value[i]);
+				}
 				if (ft.IsArray) list[i] = o; else list.Add(o);
 			}
 			f.SetValue(target, list);
@@ -377,7 +386,7 @@ namespace UnityEngine
 			for (int i = 0; i < parts.Length - 1; i++)
 			{
 				if (parts[i] == "..") { parent = parent.parentT ?? parent; continue; }
-				var next = parent.Find(parts[i]);
+				var next = parent.FindExisting(parts[i] + "Holder")?.FindExisting(parts[i]) ?? parent.Find(parts[i]);
 				if (next == null)
 				{
 					var g = new GameObject(parts[i], owner.go.isAsset) { placeholder = true };
@@ -396,7 +405,7 @@ namespace UnityEngine
 		{
 			if (typeof(Component).IsAssignableFrom(type) && IsGameType(type))
 			{
-				if (!fresh) foreach (var g in sceneObjects)
+				if (!fresh && Parts(owner.GetType(), type, typeof(MonoBehaviour), 0) < 2) foreach (var g in sceneObjects)
 					if (!g.destroyed)
 						foreach (var c in g.components)
 							if (type.IsInstanceOfType(c) && !c.destroyed) return c;
@@ -404,14 +413,33 @@ namespace UnityEngine
 			}
 			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Blank(type, name);
 			if (type.IsAbstract) return null;
+			// A part of a screen (not a game script) sits in a holder of its own, which the screen may hide and show.
+			var at = IsGameType(type) ? owner.go.tr : new GameObject(name + "Holder", owner.go.isAsset) { placeholder = true }.tr;
+			if (at != owner.go.tr) at.SetParent(owner.go.tr, false);
 			var child = new GameObject(name, owner.go.isAsset) { placeholder = true };
-			child.tr.SetParent(owner.go.tr, false);
+			child.tr.SetParent(at, false);
 			if (type == typeof(GameObject)) return child;
 			// A game script's object (a popup, a panel) sits inactive in the scene until a script shows it.
 			if (IsGameType(type)) child.activeFlag = false;
 			fillDepth++;
 			try { return AddComponent(child, type, true); }
 			finally { fillDepth--; }
+		}
+
+		// How many objects of a game script type a script holds in its fields, lists and [Serializable] classes: one that
+		// holds several (slots, cards) holds its own parts, not the scene's existing one.
+		static int Parts(Type type, Type part, Type stopAt, int depth)
+		{
+			int n = 0;
+			foreach (var f in InstanceFields(type, stopAt))
+			{
+				if (!IsSerializedField(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+				Type ft = f.FieldType, e = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : ft;
+				int each = e == ft ? 1 : 2;
+				if (e == part) n += each;
+				else if (depth < 3 && IsSerializableClass(e)) n += each * Parts(e, part, typeof(object), depth + 1);
+			}
+			return n;
 		}
 
 		// A blank asset of that type (art that is not there).
