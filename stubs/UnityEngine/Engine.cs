@@ -263,8 +263,10 @@ namespace UnityEngine
 
 		// What the scene file would set on its objects of a script type (scene, type name) -> JSON object, registered by
 		// the host: an array or List<> of engine objects or [Serializable] classes as a length, of engine objects also as a
-		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a); a single engine
-		// object as such a name (where the scene nests it, active); a [Serializable] class as a nested object.
+		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a; the holders of all
+		// but the first hidden, as a screen's tabs show one view), of [Serializable] classes also as a list of nested
+		// objects; a single engine object as such a name (where the scene nests it, active); a [Serializable] class as a
+		// nested object; a number or a text as such.
 		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
 
 		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
@@ -288,6 +290,8 @@ namespace UnityEngine
 				}
 				else if (f != null && p.Value.ValueKind == System.Text.Json.JsonValueKind.Object && f.GetValue(target) != null)
 					ApplySceneData(f.GetValue(target), owner, p.Value);
+				else if (f != null && !IsEngineRef(f.FieldType) && (f.FieldType.IsPrimitive || f.FieldType == typeof(string)))
+					f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(p.Value.GetRawText(), f.FieldType));
 				else
 					Debug.LogError("Scene data: cannot set " + target.GetType().Name + "." + p.Name);
 			}
@@ -314,7 +318,13 @@ namespace UnityEngine
 			for (int i = 0; i < names.Length; i++)
 			{
 				object o;
-				if (IsEngineRef(element)) o = ScenePlaceholder(owner, names[i], element);
+				if (IsEngineRef(element))
+				{
+					o = ScenePlaceholder(owner, names[i], element);
+					// Views in holders of their own (the scroll views of a screen's tabs): the scene shows the first.
+					var holder = ((o as Component)?.go ?? o as GameObject)?.tr.parentT;
+					if (i > 0 && names[i].Contains('/') && holder != owner.go.tr) holder.go.activeFlag = false;
+				}
 				else
 				{
 					o = CreateObject(element);
