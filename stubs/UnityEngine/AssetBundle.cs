@@ -6,7 +6,8 @@
 //  - any other entry names art that is blank: a placeholder of the type asked for (a prefab GameObject for .prefab).
 //    A .prefab entry whose content is a JSON object {"ScriptTypeName": {"field": value, ...}, ...} gets those game
 //    scripts with those field values (the data a real prefab would carry; a list of objects as a count or names, see
-//    EngineHost.RegisterSceneData); an empty one is a blank prefab.
+//    EngineHost.RegisterSceneData); a key "child/ScriptTypeName" puts that script on a child object of that name,
+//    hidden until shown (a popup inside the prefab); an empty one is a blank prefab.
 // Loading the same asset twice gives the same object; LoadAsset of a name the bundle lacks gives null, as Unity.
 using System;
 using System.Collections.Generic;
@@ -114,9 +115,15 @@ namespace UnityEngine
 				using (var doc = JsonDocument.Parse(json))
 					foreach (var p in doc.RootElement.EnumerateObject())
 					{
-						var t = Engine.FindType(p.Name);
+						var t = Engine.FindType(p.Name.Substring(p.Name.LastIndexOf('/') + 1));
 						if (t == null) { Debug.LogError("Prefab " + name + ": no script type " + p.Name); continue; }
-						JsonData.Apply(prefab.GetComponent(t), p.Value.GetRawText());
+						var at = prefab;
+						if (p.Name.Contains('/'))
+						{
+							at = new GameObject(p.Name.Substring(0, p.Name.LastIndexOf('/')), true) { placeholder = true, activeFlag = false };
+							at.transform.SetParent(prefab.transform, false);
+						}
+						JsonData.Apply(at.GetComponent(t), p.Value.GetRawText());
 					}
 			}
 			catch (JsonException e) { Debug.LogError("Prefab " + name + ": bad JSON: " + e.Message); }
