@@ -91,6 +91,19 @@ public class NoticeController : MonoBehaviour
             noticeSlot.SetOnClickDelegate(OnClickItemDelegate);
         }
 
+        List<int> keyListNews = new List<int>(UserInfo.Instance().noticeListNews.Keys);
+
+        for (int i = 0; i < keyListNews.Count; i++)
+        {
+            GameObject child = (GameObject)Instantiate(noticeSlotPrefab);
+            child.transform.parent = noticeGrid[0].transform;
+            child.transform.localScale = new Vector3(1, 1, 1);
+            child.transform.localPosition = new Vector3(1, 1, 1);
+            NoticeSlot noticeSlot = child.GetComponent("NoticeSlot") as NoticeSlot;
+            noticeSlot.setInfoUI(UserInfo.Instance().noticeListNews[keyListNews[i]]);
+            noticeSlot.SetOnClickDelegate(OnClickItemDelegate);
+        }
+
         // The first event is selected when any exist; an empty list leaves selectNotice at -1.
         if (UserInfo.Instance().noticeListEvent.Count > 0)
         {
