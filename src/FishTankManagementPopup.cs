@@ -535,6 +535,7 @@ public class FishTankManagementPopup : MonoBehaviour
 			// registers it with the server.
 			UserInfo.Instance().removeEquipFish(fishInfo);
 			fishInfo.isWear = false;
+			UserInfo.Instance().getBattleFishs()[fishInfo.myFishSeq].isWear = false;
 			SetChangeEquipFishMode(false, null);
 			selectItemDetailPopup.requestEquipBattleFish();
 			return;
