@@ -70,8 +70,11 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BuyItemInfo", """{ "gachaOpenPopup": "../gachaOpenPopup" }""");
 		// The nickname check's result text sits in its own panel.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ChangeNickNamePopup", """{ "textNickNameCheckResult": "resultPanel/textNickNameCheckResult" }""");
-		// Three defence slots; the tip in its own box (several popups hide the tip's parent).
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManagementPopup", """{ "equipFishSlots": 3, "textTip": "tip/textTip" }""");
+		// Three defence slots; the tip in its own box (several popups hide the tip's parent); the production popup
+		// beside it (and beside the fishery, see FishTankManager).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManagementPopup", """
+			{ "equipFishSlots": 3, "textTip": "tip/textTip", "fishManagementProducePopup": "../fishManagementProducePopup" }
+			""");
 		// Three tank slots.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankDecoPopup", """{ "fishTankSlotList": 3 }""");
 		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it.
@@ -84,6 +87,14 @@ public static class Scenes
 			{ "optionTypeUI": { "textAfterRandomOption1": "option1Row/textAfterRandomOption1",
 			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
+		// The making progress sits beside the make screen (it shows itself when an item is collected).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemMakeController", """{ "itemActionProgress": "../itemActionProgress" }""");
+		// The flash notice's two package prices.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FlashNoticeController", """{ "textFoxyPackagePrice": 2 }""");
+		// The fishery's production popup sits beside the fishery (the lobby opens it while the fishery is hidden).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManager", """{ "ui": { "fishManagementProducePopup": "../fishManagementProducePopup" } }""");
+		// The matching screen sits beside the FBA screen, which hides itself when a match is found.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """{ "fbaMatchingController": "../fbaMatchingController" }""");
 		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
 		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.
 		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
