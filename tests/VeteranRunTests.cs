@@ -1,0 +1,31 @@
+using System.Text.Json.Nodes;
+using Xunit;
+
+// An account at level 17 (the tournament and FBA open from level 7) whose tournament is between rounds, so its
+// ranking can be opened: the lobby's tournament and FBA screens (J34, J35, J38, J39, J41-J44).
+public class VeteranRun : PlayerRunTests.FirstRun
+{
+	public VeteranRun() : base(table =>
+	{
+		table["check_user"]["user_info"]["level"] = 17;
+		table["get_league_info_m"]["league_list"][0]["league_status"] = 2;
+	}) { }
+}
+
+public class VeteranRunTests : IClassFixture<VeteranRun>
+{
+	readonly VeteranRun first;
+	public VeteranRunTests(VeteranRun first) { this.first = first; }
+
+	[Theory]
+	[InlineData("veteran.txt", "get_league_info_m get_league_rank_m get_fba_info_m get_fba_achievelist_m get_fba_achievereward_m get_fba_atkuserinfo_m get_fba_historylist set_fba_find_m", "= TournamentController txt_recordType.text = cm|= TournamentController go_tournamentList.activeSelf = False|= FishBallAttackController ticket = 5|= FBARewardPopupController go_weeklyRewardGrid.transform.childCount = 1|= EnemyFisheryInfoManager otherSeq = 2|= FishTankFBALogPopup FBALogInfoList = count 1|= EnemyFisheryInfoManager historySeq = 1|= FBAMatchingController gameObject.activeSelf = True")]
+	public void AVeteranOpensTheTournamentAndFishBallAttack(string example, string requests, string effects)
+	{
+		string log = first.Later(example);
+		Assert.Null(PlayerRunTests.ScriptException(log));
+		foreach (string path in requests.Split(' '))
+			Assert.Contains(first.server + path, log);
+		foreach (string effect in effects.Split('|'))
+			Assert.Contains(effect, log);
+	}
+}
