@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 using Xunit;
 
 // The start's example runs (player/examples) against a server stand-in of their own. The first run takes a new guest
-// through character select to the first tutorial fishing in 4_game (J9-J11, J24-J28); each later run logs in again by
+// through character select to the first tutorial fishing in 4_game; each later run logs in again by
 // itself from the PlayerPrefs the first run left, opens the lobby and drives one part of the game through the public
 // handlers that its buttons call.
 public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
@@ -71,14 +71,20 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		Assert.Contains(first.server + "start_fishing msg : {\"status\":0", log);
 		Assert.Contains("grade  : 5", log);
 		Assert.Contains(first.server + "update_fishing msg : {\"status\":0", log);
+		Assert.Contains("= UserInfo Instance().coin = 1010", log);
+		// The tutorials go on to the last step the code reaches (the item tutorial's step 7).
+		Assert.Contains(first.server + "update_tutorial_m msg : {\"status\":0", log);
+		Assert.Contains("tutorial_step  : 7", log);
+		Assert.Contains("= UserInfo Instance().tutorialStep = 7", log);
 	}
 
 	[Theory]
-	[InlineData("second-run.txt", "get_new_alram_info check_post get_display_board_list view_map_m viewstore view_quest_m view_post view_ranking view_friend view_fish_book_m", null)]
-	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", null)]
-	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", null)]
-	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before", null)]
-	[InlineData("mapsocial.txt", "view_map_m view_stage_m start_fishing receive_stage_reward_renewal_m view_fish_book_m get_fishbookreward_m get_themebookreward_m get_worldfishrecord_m view_friend recommend_friend search_friend request_friend view_response_friend response_friend remove_friend receive_friend_connect_reward get_fba_atkuserinfo_m view_ranking", null, "other_seq=0")]
+	[InlineData("second-run.txt", "get_new_alram_info check_post get_display_board_list view_map_m viewstore view_quest_m view_post view_ranking view_friend view_fish_book_m", "= MapController mapCoastList = count 5")]
+	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", "= UserInfo Instance().emerald = 1010")]
+	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", "= UserInfo Instance().coin = 900")]
+	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before", "= UserInfo Instance().fishTankBuffInfoDefense.level = 2")]
+	[InlineData("language.txt", "get_display_board_list view_map_m", "= MapController txtMapNamePopup.text = Coast|= MapController txtMapNamePopup.text = 해안")]
+	[InlineData("mapsocial.txt", "view_map_m view_stage_m start_fishing receive_stage_reward_renewal_m view_fish_book_m get_fishbookreward_m get_themebookreward_m get_worldfishrecord_m view_friend recommend_friend search_friend request_friend view_response_friend response_friend remove_friend receive_friend_connect_reward get_fba_atkuserinfo_m view_ranking", "= UserInfo Instance().coin = 1100", "other_seq=0")]
 	[InlineData("screens.txt", "get_farminfo_m get_farm_emerald_m set_fba_fish exten_aquarium upgrade_aquarium usestore", "= UserInfoController Instance.textUserLevel.text = 1|= FlashNoticeController objectFoxyPackageButtons.activeSelf = True|= ItemMakeController selectMakeSlot.itemMakeInfo.makeSeq = 1|= NoticeController webViewObject.url = news_5|= HelpPopupControllerNew guideFinger.activeSelf = True|= FishManagementProducePopup buffInfoDic = count 2|= UserInfo Instance().emerald = 1030|= ItemSlot@fishSlotPrefab(Clone) fishInfo.myFishSeq = 11|= BattleFishComposePopup fishInfoSelect.myFishSeq = 15|= UserInfo Instance().aquariumLevel = 2|= GachaOpenPopup gachaItemSlotSingle.itemName.text = Rod 13")]
 	// effects: what the screen shows after the jobs, as the run's `show` lines print it ('|' between lines).
 	public void AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(string example, string requests, string effects, string absent = null)
@@ -92,6 +98,16 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		foreach (string effect in (effects ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
 			Assert.Contains(effect, log);
 		if (absent != null) Assert.DoesNotContain(absent, log);
+	}
+
+	// The back key at log-in opens the exit popup: its close hides it, its confirm quits the game.
+	[Fact]
+	public void TheBackKeyOpensTheExitPopupAndItsConfirmQuits()
+	{
+		string log = first.Later("exit.txt");
+		Assert.Null(ScriptException(log));
+		Assert.Contains("= ExitPopup gameObject.activeSelf = True", log);
+		Assert.EndsWith("[Application] Quit", log.TrimEnd());
 	}
 
 	// The first exception a script threw and the engine logged (as Unity does), with the lines after it; null if none.

@@ -1,8 +1,8 @@
 // Stand-in for the Unity player loop: the object registry, the script lifecycle, coroutines, Invoke, Destroy,
 // Instantiate, scene switching, and the filling of serialized references. Driven by EngineHost.RunFrame.
 //
-// One frame, in Unity's order: a pending scene switch; Start of scripts not yet started; FixedUpdate and
-// WaitForFixedUpdate coroutines; Update; coroutines (null = next frame, WaitForSeconds on Time.time, nested
+// One frame, in Unity's order: a pending scene switch; Start of scripts not yet started; FixedUpdate, the physics step
+// (Rigidbody) and WaitForFixedUpdate coroutines; Update; coroutines (null = next frame, WaitForSeconds on Time.time, nested
 // coroutines, CustomYieldInstruction.keepWaiting, AsyncOperation.isDone); Invoke; LateUpdate; OnGUI; at the end of the
 // frame WaitForEndOfFrame coroutines, deferred Destroy (OnDisable, OnDestroy) and Input.EndFrame().
 // Messages (Awake, OnEnable, Start, Update, ...) are found by name through reflection, private or public. An exception
@@ -213,6 +213,8 @@ namespace UnityEngine
 			var c = (Component)CreateObject(type);
 			c.go = g;
 			g.components.Add(c);
+			// A body of the missing scene or prefab (a blank placeholder) is held where it is until a script hands it to physics.
+			if (c is Rigidbody body && g.placeholder) body.isKinematic = true;
 			if (c is MonoBehaviour b)
 			{
 				FillReferences(b);
@@ -265,8 +267,8 @@ namespace UnityEngine
 		// the host: an array or List<> of engine objects or [Serializable] classes as a length, of engine objects also as a
 		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a; the holders of all
 		// but the first hidden, as a screen's tabs show one view), of [Serializable] classes also as a list of nested
-		// objects; a single engine object as such a name (where the scene nests it, active); a [Serializable] class as a
-		// nested object; a number or a text as such.
+		// objects; a single engine object as such a name (where the scene nests it, active), or null where the scene
+		// leaves it empty; a [Serializable] class as a nested object; a number or a text as such.
 		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
 
 		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
@@ -275,6 +277,11 @@ namespace UnityEngine
 			{
 				var f = InstanceFields(target.GetType(), typeof(MonoBehaviour)).FirstOrDefault(x => x.Name == p.Name);
 				if (f != null && SetObjectList(target, f, p.Value, owner)) continue;
+				if (f != null && IsEngineRef(f.FieldType) && p.Value.ValueKind == System.Text.Json.JsonValueKind.Null)
+				{
+					f.SetValue(target, null); // a reference the scene leaves empty
+					continue;
+				}
 				if (f != null && IsEngineRef(f.FieldType) && !f.FieldType.IsAbstract && p.Value.ValueKind == System.Text.Json.JsonValueKind.String)
 				{
 					// Named where it sits in the scene, it is shown there (a part of a screen, not a popup); a name
@@ -858,6 +865,7 @@ namespace UnityEngine
 			}
 
 			CallAll("FixedUpdate");
+			foreach (Rigidbody body in FindAll(typeof(Rigidbody))) body.Simulate(Time.deltaTime);
 			RunCoroutines(Phase.Fixed);
 			CallAll("Update");
 			RunCoroutines(Phase.Normal);
