@@ -64,12 +64,6 @@ public static class Scenes
 			{ "buffInfos": 5, "weekTab": 4, "imageAttendanceReward": 7, "textItemName": 7, "cg_contents": 7, "today": 7,
 			  "rewardAnim": 7, "go_complete": 7 }
 			""");
-		// The make screen's rod and master recipe grids each sit in a scroll view of their own (the tab shows one); its
-		// progress bar is its own.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemMakeController", """
-			{ "itemMakeRodGrid": "rodScroll/itemMakeRodGrid", "itemMakeMasterGrid": "masterScroll/itemMakeMasterGrid",
-			  "itemActionProgress": "itemActionProgress" }
-			""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
 		// The gacha card: five rarity stars for items, five rank marks for fish.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "GachaOpenPopup", """{ "gachaItemSlotSingle": { "imageStars": 5, "imageRanks": 5 } }""");
@@ -77,8 +71,11 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BuyItemInfo", """{ "gachaOpenPopup": "../gachaOpenPopup" }""");
 		// The nickname check's result text sits in its own panel.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ChangeNickNamePopup", """{ "textNickNameCheckResult": "resultPanel/textNickNameCheckResult" }""");
-		// Three defence slots; the tip in its own box (several popups hide the tip's parent).
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManagementPopup", """{ "equipFishSlots": 3, "textTip": "tip/textTip" }""");
+		// Three defence slots; the tip in its own box (several popups hide the tip's parent); the production popup
+		// beside it (and beside the fishery, see FishTankManager).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManagementPopup", """
+			{ "equipFishSlots": 3, "textTip": "tip/textTip", "fishManagementProducePopup": "../fishManagementProducePopup" }
+			""");
 		// The fish compose popup's base, material and result slots are three slots of its own.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BattleFishComposePopup", """{ "itemSlot1": "itemSlot1", "itemSlot2": "itemSlot2", "itemSlot3": "itemSlot3" }""");
 		// Three tank slots.
@@ -93,6 +90,18 @@ public static class Scenes
 			{ "optionTypeUI": { "textAfterRandomOption1": "option1Row/textAfterRandomOption1",
 			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
+		// The make screen's rod and master recipe grids each sit in a scroll view of their own (the tab shows one); the
+		// making progress sits beside the screen (it shows itself when an item is collected).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemMakeController", """
+			{ "itemMakeRodGrid": "rodScroll/itemMakeRodGrid", "itemMakeMasterGrid": "masterScroll/itemMakeMasterGrid",
+			  "itemActionProgress": "../itemActionProgress" }
+			""");
+		// The flash notice's two package prices.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FlashNoticeController", """{ "textFoxyPackagePrice": 2 }""");
+		// The fishery's production popup sits beside the fishery (the lobby opens it while the fishery is hidden).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManager", """{ "ui": { "fishManagementProducePopup": "../fishManagementProducePopup" } }""");
+		// The matching screen sits beside the FBA screen, which hides itself when a match is found.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """{ "fbaMatchingController": "../fbaMatchingController" }""");
 		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
 		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.
 		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
