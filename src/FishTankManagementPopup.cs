@@ -99,6 +99,7 @@ public class FishTankManagementPopup : MonoBehaviour
 		SetInventory();
 		SetEquipFish(false);
 		setStatus();
+		NextFishTutorialStep(TutorialManager.FISH_STEP.TOUCH_MANAGEMENT_ICON);
 	}
 
 	public void OnClickClose()
@@ -116,6 +117,12 @@ public class FishTankManagementPopup : MonoBehaviour
 		if (closeDelegate != null)
 		{
 			closeDelegate();
+		}
+
+		// Leaving the screen ends the fish tutorial; the lobby then starts the next one.
+		if (NextFishTutorialStep(TutorialManager.FISH_STEP.END))
+		{
+			fishTankManager.lobbyController.CheckTutorial();
 		}
 
 		// Opened straight from the lobby menu, management is the whole fishery screen.
@@ -207,6 +214,22 @@ public class FishTankManagementPopup : MonoBehaviour
 	public void ShowShop()
 	{
 		fishTankManager.ShowShop();
+	}
+
+	// The lobby's fish tutorial moves on when it waits on this step; true if it did.
+	bool NextFishTutorialStep(TutorialManager.FISH_STEP step)
+	{
+		if (!Statics.IsTutorial() || isVisit || fishTankManager == null || fishTankManager.lobbyController == null)
+		{
+			return false;
+		}
+		TutorialManager tutorialManager = fishTankManager.lobbyController.tutorialManager;
+		if (tutorialManager.GetTutorialType() != TutorialManager.TUTORIAL_TYPE.FISH || tutorialManager.GetFishTutorialStep() != step)
+		{
+			return false;
+		}
+		tutorialManager.SetFishTutorialNextStep();
+		return true;
 	}
 
 	#region inventory
@@ -428,6 +451,14 @@ public class FishTankManagementPopup : MonoBehaviour
 		else
 		{
 			selectItemDetailPopup.ShowItemInfo(fishInfo, this);
+		}
+
+		// The fish tutorial then points at the growth button; the power-up popup puts it back.
+		if (NextFishTutorialStep(TutorialManager.FISH_STEP.TOUCH_FISH))
+		{
+			Transform growthButton = selectItemDetailPopup.buttonUi.powerUp.transform;
+			fishTankManager.lobbyController.tutorialManager.SetOnObj(true, growthButton, true);
+			fishTankManager.lobbyController.tutorialManager.SetOnFinger(growthButton, new Vector3(45, -34, 0));
 		}
 	}
 

@@ -73,10 +73,11 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		Assert.Contains("grade  : 5", log);
 		Assert.Contains(first.server + "update_fishing msg : {\"status\":0", log);
 		Assert.Contains("= UserInfo Instance().coin = 1010", log);
-		// The tutorials go on to the last step the code reaches (the item tutorial's step 7).
+		// The tutorials go on to the fish tutorial's step 8 and its end, which ends the tutorial mode.
 		Assert.Contains(first.server + "update_tutorial_m msg : {\"status\":0", log);
-		Assert.Contains("tutorial_step  : 7", log);
-		Assert.Contains("= UserInfo Instance().tutorialStep = 7", log);
+		Assert.Contains("tutorial_step  : 8", log);
+		Assert.Contains("= UserInfo Instance().tutorialStep = 8", log);
+		Assert.Contains("= Statics isTutorial = False", log);
 	}
 
 	[Theory]

@@ -15,6 +15,7 @@
 //    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
 //    restores it when the request says not_delete 1.
 //  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
+//    growth_battlefish raises the fish's level (from get_aquariuminfo's fish list) by enchant_cnt.
 //  - data/<appSeq>/<name>_<index>: the bundle folder files/bundles/<name>, zipped into the engine
 //    stand-in's bundle format (one entry per file). legal?lang=..&type=..: files/legal/<type>.html.
 //    Any other path: the file of that name under files/ (the notice images).
@@ -42,6 +43,7 @@ static class GameServer
 		public JsonObject Info = new JsonObject();
 		public bool Deleted;
 		public readonly HashSet<string> Locked = new HashSet<string>();
+		public readonly Dictionary<string, int> FishLevels = new Dictionary<string, int>();
 	}
 
 	static readonly string Root = AppContext.BaseDirectory;
@@ -177,6 +179,19 @@ static class GameServer
 					bool locked = account.Locked.Add(thing);
 					if (!locked) account.Locked.Remove(thing);
 					reply["lock_yn"] = locked ? 1 : 0;
+				}
+				break;
+			case "growth_battlefish":
+				// The fish grows by enchant_cnt levels, up to 5, from the level it has now.
+				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
+				{
+					string fish = fields["my_fish_seq"] ?? string.Empty;
+					if (!account.FishLevels.TryGetValue(fish, out int level))
+						foreach (JsonNode one in (JsonArray)replies["get_aquariuminfo"]["aquarium_info"]["fish_list"])
+							if (one["my_fish_seq"].ToString() == fish) level = (int)one["fish_level"];
+					int.TryParse(fields["enchant_cnt"], out int count);
+					account.FishLevels[fish] = Math.Min(5, level + count);
+					reply["fish"]["fish_level"] = account.FishLevels[fish];
 				}
 				break;
 			case "update_user":
