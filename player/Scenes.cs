@@ -114,8 +114,11 @@ public static class Scenes
 		// The sea's foam particles that the ambient sound restarts with its foam sound.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "AmbientSoundManager", """{ "formParticle": 2 }""");
 		// The dummy fish shown in the extreme event: a model under tr_ExtremeFish whose animation the script holds (it
-		// swaps the model by destroying the animation's parent).
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """{ "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish" }""");
+		// swaps the model by destroying the animation's parent). The attack particles that fly down the line and the damage
+		// texts they pop are pooled (one per hit in flight).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """{ "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5 }""");
+		// The fishing line is drawn in the scene from the pole end to the float.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishingControl", """{ "line": "line" }""");
 		// My room opens in the game too, where the lobby is not there.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MyRoomController", "{ \"lobbyController\": null, " + myRoom);
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
