@@ -115,12 +115,25 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "AmbientSoundManager", """{ "formParticle": 2 }""");
 		// The dummy fish shown in the extreme event: a model under tr_ExtremeFish whose animation the script holds (it
 		// swaps the model by destroying the animation's parent). The attack particles that fly down the line and the damage
-		// texts they pop are pooled (one per hit in flight).
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """{ "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5 }""");
+		// texts they pop are pooled (one per hit in flight). Its object sits under the scene's game root, whose sounds it
+		// mutes and under which it shows the progress.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """
+			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5 }
+			""");
 		// The fishing line is drawn in the scene from the pole end to the float.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishingControl", """{ "line": "line" }""");
 		// My room opens in the game too, where the lobby is not there.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MyRoomController", "{ \"lobbyController\": null, " + myRoom);
+		// The in-game menu's shop, mail and missions: the same panels as the lobby's.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ShopController", """
+			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
+			  "tabOnList": 7, "tabAnimator": 7 }
+			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MissionControllerNew", """
+			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
+			  "tabOnList": 5, "tabNewIcon": 5 }
+			""");
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
 		// Its two sounds: 0 the grade, 1 the effect.

@@ -268,13 +268,19 @@ namespace UnityEngine
 		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a; the holders of all
 		// but the first hidden, as a screen's tabs show one view), of [Serializable] classes also as a list of nested
 		// objects; a single engine object as such a name (where the scene nests it, active), or null where the scene
-		// leaves it empty; a [Serializable] class as a nested object; a number or a text as such.
+		// leaves it empty; a [Serializable] class as a nested object; a number or a text as such. The key
+		// ".." names the scene object that the owner's own object sits under.
 		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
 
 		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
 		{
 			foreach (var p in data.EnumerateObject())
 			{
+				if (p.Name == ".." && target == owner)
+				{
+					owner.go.tr.SetParent(new GameObject(p.Value.GetString()).tr, false);
+					continue;
+				}
 				var f = InstanceFields(target.GetType(), typeof(MonoBehaviour)).FirstOrDefault(x => x.Name == p.Name);
 				if (f != null && SetObjectList(target, f, p.Value, owner)) continue;
 				if (f != null && IsEngineRef(f.FieldType) && p.Value.ValueKind == System.Text.Json.JsonValueKind.Null)
