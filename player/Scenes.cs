@@ -116,9 +116,11 @@ public static class Scenes
 		// The dummy fish shown in the extreme event: a model under tr_ExtremeFish whose animation the script holds (it
 		// swaps the model by destroying the animation's parent). The attack particles that fly down the line and the damage
 		// texts they pop are pooled (one per hit in flight). Its object sits under the scene's game root, whose sounds it
-		// mutes and under which it shows the progress.
+		// mutes and under which it shows the progress. The tournament bar shows one of three type icons and grade icons.
+		// The fish ball attack screen opens beside it.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """
-			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5 }
+			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5,
+			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 } }, "fishBallAttackController": "../fishBallAttackController" }
 			""");
 		// The fishing line is drawn in the scene from the pole end to the float.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishingControl", """{ "line": "line" }""");
@@ -133,6 +135,10 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MissionControllerNew", """
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
 			  "tabOnList": 5, "tabNewIcon": 5 }
+			""");
+		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen opens beside it.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishBallAttackController", """
+			{ "go_rankingListGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "fbaMatchingController": "../fbaMatchingController" }
 			""");
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
