@@ -145,3 +145,25 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		return output;
 	}
 }
+
+// The fight in 4_game from the lobby (J19, J23, J25-J31, J36-J38, J40) with a level-7 account (the level that opens the
+// tournament and the fish ball attack) whose angler's attack and strength beat a fish in a few hits.
+public class GameRunTests : IClassFixture<GameRunTests.Level7>
+{
+	public class Level7 : PlayerRunTests.FirstRun
+	{
+		public Level7() : base(table => { var user = table["check_user"]["user_info"]; user["level"] = 7; user["atk"] = 40; user["str"] = 60; }) { }
+	}
+
+	readonly Level7 first;
+	public GameRunTests(Level7 first) { this.first = first; }
+
+	[Theory]
+	[InlineData("stage.txt", "start_fishing update_fishing", "= ResultManager GetFishGrade() = 1|= GameManager state = Fail|= FishTankManager enabled = True")]
+	[InlineData("menuboss.txt", "view_post view_quest_m update_fishing view_map_m", "= ShopController gameObject.activeSelf = True|= MyRoomController gameObject.activeSelf = True|= PostControllerNew gameObject.activeSelf = True|= MissionControllerNew gameObject.activeSelf = True|= StageButtonNew@coastStageObjectList4 mapInfo.isBoss = True|= GameManager ui.anim_boss_clear.gameObject.activeSelf = True|= UnlockMapStagePopup txt_stageLevel.text = Lv.7")]
+	[InlineData("league.txt", "set_league_join_m set_league_end_m get_fba_info_m set_fba_find_m set_fba_end_m", "= GameManager stageInfo.tournamentValue = 27|= GameManager fishBallAttackController.gameObject.activeInHierarchy = True|= ResultManager isWin = True")]
+	public void ALevel7PlayerFishesInTheGameScene(string example, string requests, string effects)
+	{
+		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(example, requests, effects);
+	}
+}
