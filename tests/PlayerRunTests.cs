@@ -147,8 +147,9 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	}
 }
 
-// The fight in 4_game from the lobby (J19, J23, J25-J31, J36-J38, J40) with a level-7 account (the level that opens the
-// tournament and the fish ball attack) whose angler's attack and strength beat a fish in a few hits.
+// The fight in 4_game from the lobby (stages, the boss, the game menu, a tournament, a fish ball attack) with a level-7
+// account (the level that opens the tournament and the fish ball attack) whose angler's attack and strength beat a fish
+// in a few hits.
 public class GameRunTests : IClassFixture<GameRunTests.Level7>
 {
 	public class Level7 : PlayerRunTests.FirstRun

@@ -2,7 +2,7 @@ using System.Text.Json.Nodes;
 using Xunit;
 
 // An account at level 17 (the tournament and FBA open from level 7) whose tournament is between rounds, so its
-// ranking can be opened: the lobby's tournament and FBA screens (J34, J35, J38, J39, J41-J44).
+// ranking can be opened: the lobby's tournament and FBA screens, and a stage's triple mode (from level 17).
 public class VeteranRun : PlayerRunTests.FirstRun
 {
 	public VeteranRun() : base(table =>
@@ -18,7 +18,7 @@ public class VeteranRunTests : IClassFixture<VeteranRun>
 	public VeteranRunTests(VeteranRun first) { this.first = first; }
 
 	[Theory]
-	[InlineData("veteran.txt", "get_league_info_m get_league_rank_m get_fba_info_m get_fba_achievelist_m get_fba_achievereward_m get_fba_atkuserinfo_m get_fba_historylist set_fba_find_m", "= TournamentController txt_recordType.text = cm|= TournamentController go_tournamentList.activeSelf = False|= FishBallAttackController ticket = 5|= FBARewardPopupController go_weeklyRewardGrid.transform.childCount = 1|= EnemyFisheryInfoManager otherSeq = 2|= FishTankFBALogPopup FBALogInfoList = count 1|= EnemyFisheryInfoManager historySeq = 1|= FBAMatchingController gameObject.activeSelf = True")]
+	[InlineData("veteran.txt", "get_league_info_m get_league_rank_m view_map_m get_fba_info_m get_fba_achievelist_m get_fba_achievereward_m get_fba_atkuserinfo_m get_fba_historylist set_fba_find_m", "= TournamentController txt_recordType.text = cm|= TournamentController go_tournamentList.activeSelf = False|= StagePopup go_x3Mode.activeSelf = True|= UserInfo Instance().isx3Mode = True|= FishBallAttackController ticket = 5|= FBARewardPopupController go_weeklyRewardGrid.transform.childCount = 1|= EnemyFisheryInfoManager otherSeq = 2|= FishTankFBALogPopup FBALogInfoList = count 1|= EnemyFisheryInfoManager historySeq = 1|= FBAMatchingController gameObject.activeSelf = True")]
 	public void AVeteranOpensTheTournamentAndFishBallAttack(string example, string requests, string effects)
 	{
 		string log = first.Later(example);
