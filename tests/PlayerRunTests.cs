@@ -163,9 +163,23 @@ public class GameRunTests : IClassFixture<GameRunTests.Level7>
 	[Theory]
 	[InlineData("stage.txt", "start_fishing update_fishing", "= ResultManager GetFishGrade() = 1|= GameManager state = Fail|= FishTankManager enabled = True")]
 	[InlineData("menuboss.txt", "view_post view_quest_m update_fishing view_map_m", "= ShopController gameObject.activeSelf = True|= MyRoomController gameObject.activeSelf = True|= PostControllerNew gameObject.activeSelf = True|= MissionControllerNew gameObject.activeSelf = True|= StageButtonNew@coastStageObjectList4 mapInfo.isBoss = True|= GameManager ui.anim_boss_clear.gameObject.activeSelf = True|= UnlockMapStagePopup txt_stageLevel.text = Lv.7")]
-	[InlineData("league.txt", "set_league_join_m set_league_end_m get_fba_info_m set_fba_find_m set_fba_end_m", "= GameManager stageInfo.tournamentValue = 27|= GameManager fishBallAttackController.gameObject.activeInHierarchy = True|= ResultManager isWin = True")]
 	public void ALevel7PlayerFishesInTheGameScene(string example, string requests, string effects)
 	{
 		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(example, requests, effects);
+	}
+}
+
+// A won fish ball attack moves an account at step 8 on to the fishery-attack tutorial (step 9), so the tournament and
+// the fish ball attack run on a level-7 account of their own.
+public class LeagueRunTests : IClassFixture<GameRunTests.Level7>
+{
+	readonly GameRunTests.Level7 first;
+	public LeagueRunTests(GameRunTests.Level7 first) { this.first = first; }
+
+	[Fact]
+	public void ALevel7PlayerPlaysATournamentAndWinsAFishBallAttack()
+	{
+		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs("league.txt", "set_league_join_m set_league_end_m get_fba_info_m set_fba_find_m set_fba_end_m",
+			"= GameManager stageInfo.tournamentValue = 27|= GameManager fishBallAttackController.gameObject.activeInHierarchy = True|= ResultManager isWin = True");
 	}
 }
