@@ -65,8 +65,12 @@ public static class Scenes
 			  "rewardAnim": 7, "go_complete": 7 }
 			""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
-		// The gacha card: five rarity stars for items, five rank marks for fish.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "GachaOpenPopup", """{ "gachaItemSlotSingle": { "imageStars": 5, "imageRanks": 5 } }""");
+		// The gacha cards (the single draw's, a multi draw's card and its bonus card): five rarity stars for items, five
+		// rank marks for fish.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "GachaOpenPopup", """
+			{ "gachaItemSlotSingle": { "imageStars": 5, "imageRanks": 5 }, "gachaItemSlotList": [ { "imageStars": 5, "imageRanks": 5 } ],
+			  "gachaItemSlotPlus": { "imageStars": 5, "imageRanks": 5 } }
+			""");
 		// The gacha result is a popup of the shop beside the buy popup (which hides when the purchase answers).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BuyItemInfo", """{ "gachaOpenPopup": "../gachaOpenPopup" }""");
 		// The nickname check's result text sits in its own panel.

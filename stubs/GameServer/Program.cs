@@ -7,7 +7,8 @@
 //    names another reply table (an account at another level, say).
 //  - In the table, a string "$field" stands for the request's value of that field (a number when it
 //    is one; the key is left out when the request lacks it), "$field[]" for all its values as a list,
-//    and "#new" for a new number (the inven_seq / my_fish_seq of a thing the reply makes).
+//    and "#new" for a new number (the inven_seq / my_fish_seq of a thing the reply makes). An entry
+//    "<path> <store_seq>" answers that path for that store item (a draw of several cards, say).
 //  - It keeps the accounts that create_user makes in memory: check_user answers
 //    ERROR_CODE.CODE_UNKNOWN_ERROR for an id it doesn't know, else the check_user entry with that
 //    account's seq, token and the user_info fields that update_user / update_tutorial_m stored. A
@@ -136,7 +137,8 @@ static class GameServer
 	static JsonObject Reply(string name, NameValueCollection fields)
 	{
 		var reply = new JsonObject { ["status"] = 0 };
-		foreach (var pair in (JsonObject)Fill(replies[name].DeepClone(), fields))
+		JsonNode entry = replies[name + " " + fields["store_seq"]] ?? replies[name];
+		foreach (var pair in (JsonObject)Fill(entry.DeepClone(), fields))
 			reply[pair.Key] = pair.Value?.DeepClone();
 
 		string id = fields["google_id"] ?? fields["guest_id"] ?? fields["apple_id"] ?? fields["facebook_id"] ?? string.Empty;
