@@ -11,6 +11,12 @@ public static class Scenes
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
 		// The lobby's UI canvas sits on LobbyController's object (MyRoomController switches its render mode).
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, new[] { typeof(LobbyController), typeof(Canvas) }, new[] { typeof(TopHUDController) });
+		// The lobby's panels (shop, my room, ranking, friends, missions, mail, item making) and the rookie buff popup sit
+		// beside it, hidden until it shows them.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "LobbyController", """
+			{ "shop": "../shop", "myRoom": "../myRoom", "ranking": "../ranking", "friend": "../friend", "mission": "../mission",
+			  "post": "../post", "make": "../make", "go_rookiePopup": "../go_rookiePopup" }
+			""");
 		// What the lobby's scene file sets on its panels: how many objects each Inspector list holds (the enums or
 		// counts the scripts index them by), and where an object sits when the code shows or hides it by its parents.
 		// My room: its tabs, each inventory grid inside its sub-tab panel, the stat rows; the temporary inventory beside
@@ -58,7 +64,10 @@ public static class Scenes
 			{ "go_collectionTabOnList": 3, "go_collectionUI": 3, "go_stagePage": 4, "go_stagePageNew": 4,
 			  "tabMapOnList": 6, "tabMapNew": 6, "img_mapPercent": 6 }
 			""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "NoticeController", """{ "noticeGrid": [ "scroll0/grid0", "scroll1/grid1" ], "buttonOnTab": 2 }""");
+		// The flash notice sits beside the notices (each opens the other).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "NoticeController", """
+			{ "noticeGrid": [ "scroll0/grid0", "scroll1/grid1" ], "buttonOnTab": 2, "flashNoticeController": "../flashNoticeController" }
+			""");
 		// Four weeks of seven days (the attendance table); five streak bonus rows.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "AttendanceController", """
 			{ "buffInfos": 5, "weekTab": 4, "imageAttendanceReward": 7, "textItemName": 7, "cg_contents": 7, "today": 7,

@@ -363,7 +363,7 @@ public class EnemyFisheryInfoManager : MonoBehaviour
             {
                 TopHUDController.Instance.SetButtonDelegate(lobbyController.fishBallAttackController.OnClickTopButtonDelegate, SeceneInfo.SCREEN_FISH_BALL_ATTACK, true);
             }
-            else if (fishTankFBALogPopup.gameObject.activeSelf)
+            else if (fishTankFBALogPopup != null && fishTankFBALogPopup.gameObject.activeSelf)
             {
                 TopHUDController.Instance.SetButtonDelegate(fishTankFBALogPopup.OnClickTopButtonDelegate, SeceneInfo.SCREEN_FBA_LOG, true);
             }

@@ -267,8 +267,9 @@ namespace UnityEngine
 		// the host: an array or List<> of engine objects or [Serializable] classes as a length, of engine objects also as a
 		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a; the holders of all
 		// but the first hidden, as a screen's tabs show one view), of [Serializable] classes also as a list of nested
-		// objects; a single engine object as such a name (where the scene nests it, active), or null where the scene
-		// leaves it empty; a [Serializable] class as a nested object; a number or a text as such.
+		// objects; a single engine object as such a name (where the scene nests it, active; "../b" beside the owner,
+		// hidden), or null where the scene leaves it empty; a [Serializable] class as a nested object; a number or a text
+		// as such.
 		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
 
 		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
@@ -292,7 +293,7 @@ namespace UnityEngine
 					var filled = f.GetValue(target) as Object;
 					var filledGo = (filled as Component)?.go ?? filled as GameObject;
 					var o = ScenePlaceholder(owner, at, f.FieldType, filledGo != null && filledGo.placeholder && filledGo.tr.parentT == owner.go.tr ? filled : null);
-					if (!at.StartsWith("../")) ((o as Component)?.go ?? o as GameObject)?.SetActive(true);
+					((o as Component)?.go ?? o as GameObject)?.SetActive(!at.StartsWith("../"));
 					f.SetValue(target, o);
 				}
 				else if (f != null && p.Value.ValueKind == System.Text.Json.JsonValueKind.Object && f.GetValue(target) != null)
