@@ -78,36 +78,28 @@ public class NoticeController : MonoBehaviour
         }
 
         List<int> keyListEvent = new List<int>(UserInfo.Instance().noticeListEvent.Keys);
-
-        for (int i = 0; i < keyListEvent.Count; i++)
-        {
-            NoticeInfo noticeInfo = (NoticeInfo)UserInfo.Instance().noticeListEvent[keyListEvent[i]];
-            GameObject child = (GameObject)Instantiate(noticeSlotPrefab);
-            child.transform.parent = noticeGrid[1].transform;
-            child.transform.localScale = new Vector3(1, 1, 1);
-            child.transform.localPosition = new Vector3(1, 1, 1);
-            NoticeSlot noticeSlot = child.GetComponent("NoticeSlot") as NoticeSlot;
-            noticeSlot.setInfoUI(UserInfo.Instance().noticeListEvent[keyListEvent[i]]);
-            noticeSlot.SetOnClickDelegate(OnClickItemDelegate);
-        }
-
-        List<int> keyListNews = new List<int>(UserInfo.Instance().noticeListNews.Keys);
-
-        for (int i = 0; i < keyListNews.Count; i++)
-        {
-            GameObject child = (GameObject)Instantiate(noticeSlotPrefab);
-            child.transform.parent = noticeGrid[0].transform;
-            child.transform.localScale = new Vector3(1, 1, 1);
-            child.transform.localPosition = new Vector3(1, 1, 1);
-            NoticeSlot noticeSlot = child.GetComponent("NoticeSlot") as NoticeSlot;
-            noticeSlot.setInfoUI(UserInfo.Instance().noticeListNews[keyListNews[i]]);
-            noticeSlot.SetOnClickDelegate(OnClickItemDelegate);
-        }
+        AddNoticeSlots(UserInfo.Instance().noticeListEvent, noticeGrid[1]);
+        AddNoticeSlots(UserInfo.Instance().noticeListNews, noticeGrid[0]);
 
         // The first event is selected when any exist; an empty list leaves selectNotice at -1.
         if (UserInfo.Instance().noticeListEvent.Count > 0)
         {
             setNotice((NoticeInfo)UserInfo.Instance().noticeListEvent[keyListEvent[0]], 1);
+        }
+    }
+
+    // One slot in the grid for each notice of the list.
+    void AddNoticeSlots(Dictionary<int, NoticeInfo> notices, GameObject grid)
+    {
+        foreach (NoticeInfo notice in notices.Values)
+        {
+            GameObject child = (GameObject)Instantiate(noticeSlotPrefab);
+            child.transform.parent = grid.transform;
+            child.transform.localScale = new Vector3(1, 1, 1);
+            child.transform.localPosition = new Vector3(1, 1, 1);
+            NoticeSlot noticeSlot = child.GetComponent("NoticeSlot") as NoticeSlot;
+            noticeSlot.setInfoUI(notice);
+            noticeSlot.SetOnClickDelegate(OnClickItemDelegate);
         }
     }
 
