@@ -7,7 +7,7 @@ using System.Text;
 using System;
 
 /// <summary>
-/// Notice list popup. Only the event tab (grid 1) gets slots. A selected notice shows as a web view
+/// Notice list popup. The event tab (grid 1) and the news tab (grid 0) get slots from their lists. A selected notice shows as a web view
 /// for type 0 and as a cached image otherwise.
 /// </summary>
 public class NoticeController : MonoBehaviour

@@ -23,7 +23,7 @@ public class AccountRunTests : IClassFixture<AccountRunTests.LevelTen>
 	{
 		Assert.Null(PlayerRunTests.ScriptException(first.output));
 		Assert.Contains(first.server + "update_fishing msg : {\"status\":0", first.output);
-		Assert.Contains("= ReviewPopup gameObject.activeSelf = True", first.output);
+		Assert.Contains("= ReviewPopup gameObject.activeInHierarchy = True", first.output);
 		Assert.Contains("[Application] OpenURL market://details?id=", first.output);
 	}
 
@@ -37,6 +37,6 @@ public class AccountRunTests : IClassFixture<AccountRunTests.LevelTen>
 		finally { Environment.SetEnvironmentVariable("UNITY_SIM_COUNTRY", null); }
 		Assert.Null(PlayerRunTests.ScriptException(log));
 		Assert.Contains(first.server + "create_user msg : {\"status\":0", log);
-		Assert.Contains("= TermsPopup gameObject.activeSelf = True", log);
+		Assert.Contains("= TermsPopup gameObject.activeInHierarchy = True", log);
 	}
 }

@@ -18,7 +18,7 @@ public class LoginTests
 		Assert.NotNull(AssetBundleManager.Instance.GetAsset<TextAsset>(ABPath.AB_TEXT_DATA, "level_info"));
 
 		login.OnClickLoginButton(1);
-		Assert.True(ServerFixture.RunUntil(() => login.txt_touchTheScreen.gameObject.activeSelf));
+		Assert.True(ServerFixture.RunUntil(() => login.txt_touchTheScreen.gameObject.activeInHierarchy));
 		Assert.False(string.IsNullOrEmpty(UserInfo.Instance().accessToken));
 		Assert.Equal(1, PlayerPrefs.GetInt(preferenceInfo.PREFER_LOGIN_TYPE));
 		Assert.True(PlayerPrefs.HasKey(preferenceInfo.PREFER_DEVICE_ID));

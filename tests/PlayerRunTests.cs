@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
@@ -81,7 +82,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	}
 
 	[Theory]
-	[InlineData("second-run.txt", "get_new_alram_info check_post get_display_board_list view_map_m viewstore view_quest_m view_post view_ranking view_friend view_fish_book_m", "= MapController mapCoastList = count 5|= LobbyController exitPopup.gameObject.activeSelf = True")]
+	[InlineData("second-run.txt", "get_new_alram_info check_post get_display_board_list view_map_m viewstore view_quest_m view_post view_ranking view_friend view_fish_book_m", "= MapController mapCoastList = count 5|= LobbyController exitPopup.gameObject.activeInHierarchy = True")]
 	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", "= UserInfo Instance().emerald = 1010")]
 	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", "= UserInfo Instance().coin = 900")]
 	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before get_fba_defreward get_fba_historylist", "= UserInfo Instance().fishTankBuffInfoDefense.level = 2|= FishTankProducePopup textDefenseGold.text = 0|= FishTankFBALogPopup gameObject.activeSelf = True")]
@@ -109,7 +110,8 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	{
 		string log = first.Later("exit.txt");
 		Assert.Null(ScriptException(log));
-		Assert.Contains("= ExitPopup gameObject.activeSelf = True", log);
+		const string shown = "= ExitPopup gameObject.activeInHierarchy = ";
+		Assert.Equal(new[] { "True", "False", "True" }, log.Split('\n').Where(l => l.StartsWith(shown)).Select(l => l.Substring(shown.Length).Trim()));
 		Assert.EndsWith("[Application] Quit", log.TrimEnd());
 	}
 

@@ -276,7 +276,7 @@ namespace UnityEngine
 		{
 			foreach (var p in data.EnumerateObject())
 			{
-				if (p.Name == ".." && target == owner)
+				if (p.Name == ".." && target == (object)owner)
 				{
 					owner.go.tr.SetParent(new GameObject(p.Value.GetString()).tr, false);
 					continue;

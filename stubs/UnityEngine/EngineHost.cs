@@ -46,13 +46,6 @@ namespace UnityEngine
 			QuitRequested = false;
 		}
 
-		// The app goes to the background (true) or comes back (false): OnApplicationPause / OnApplicationFocus.
-		public static void Pause(bool paused)
-		{
-			Engine.SendToAll("OnApplicationPause", paused);
-			Engine.SendToAll("OnApplicationFocus", !paused);
-		}
-
 		// The first script of that type name (short or full) in the scene, active ones first; null if none.
 		// "Type@object" takes only the scripts on objects of that name (one of several slots of the same script).
 		public static MonoBehaviour FindInScene(string typeName)
