@@ -93,10 +93,11 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BattleFishComposePopup", """{ "itemSlot1": "itemSlot1", "itemSlot2": "itemSlot2", "itemSlot3": "itemSlot3" }""");
 		// Three tank slots.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankDecoPopup", """{ "fishTankSlotList": 3 }""");
-		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it.
+		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it,
+		// as does its message popup (a field hidden in the Inspector that the scene still sets).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishDetailPopup", """
 			{ "powerUpPopup": "../powerUpPopup", "transcendPopup": "../transcendPopup", "upgradePopup": "../upgradePopup",
-			  "composePopup": "../composePopup" }
+			  "composePopup": "../composePopup", "PopupTypeC": "../PopupTypeC" }
 			""");
 		// The power-up popup's three option texts each have their own row.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishPowerUpPopup", """
@@ -104,10 +105,11 @@ public static class Scenes
 			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
 		// The make screen's rod and master recipe grids each sit in a scroll view of their own (the tab shows one); the
-		// making progress sits beside the screen (it shows itself when an item is collected).
+		// making progress sits beside the screen (it shows itself when an item is collected), and so does its own recipe
+		// popup (the lobby's make screen and my room's each have one).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemMakeController", """
 			{ "itemMakeRodGrid": "rodScroll/itemMakeRodGrid", "itemMakeMasterGrid": "masterScroll/itemMakeMasterGrid",
-			  "itemActionProgress": "../itemActionProgress" }
+			  "itemActionProgress": "../itemActionProgress", "itemMakePopup": "../itemMakePopup" }
 			""");
 		// The flash notice's two package prices.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FlashNoticeController", """{ "textFoxyPackagePrice": 2 }""");
@@ -115,6 +117,14 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManager", """{ "ui": { "fishManagementProducePopup": "../fishManagementProducePopup" } }""");
 		// The matching screen sits beside the FBA screen, which hides itself when a match is found.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """{ "fbaMatchingController": "../fbaMatchingController" }""");
+		// The settings popup's volume sliders run over the five volume steps and call their handlers when they move; the
+		// graphics slider is off or on.
+		string settings = """
+			{ "sliderFX": { "maxValue": 5, "wholeNumbers": true, "onValueChanged": "OnValueChanged_FXVolume" },
+			  "sliderBG": { "maxValue": 5, "wholeNumbers": true, "onValueChanged": "OnValueChanged_BGVolume" },
+			  "sliderGraphic": { "wholeNumbers": true, "onValueChanged": "OnValueChanged_GraphicOption" } }
+			""";
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "SettingController", settings);
 		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
 		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.
 		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
@@ -157,6 +167,7 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
 		// Its two sounds: 0 the grade, 1 the effect.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishGrade", """{ "audios": 2 }""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "SettingController", settings);
 		EngineHost.RegisterScene(SeceneInfo.SECENE_FISH_TANK, typeof(FishTankManager));
 	}
 }

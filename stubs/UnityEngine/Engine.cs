@@ -268,8 +268,9 @@ namespace UnityEngine
 		// list of names (new child objects, or blank assets, in order; "a/b" = b under a new child a; the holders of all
 		// but the first hidden, as a screen's tabs show one view), of [Serializable] classes also as a list of nested
 		// objects; a single engine object as such a name (where the scene nests it, active; "../b" beside the owner,
-		// hidden), or null where the scene leaves it empty; a [Serializable] class as a nested object; a number or a text
-		// as such. The key ".." names the scene object that the owner's own object sits under.
+		// hidden), or null where the scene leaves it empty; a [Serializable] class or an engine object's settings as a
+		// nested object; a number or a text as such; an event (a slider's change) as the name of the owner's method
+		// that it calls. The key ".." names the scene object that the owner's own object sits under.
 		internal static readonly Dictionary<(string, string), string> sceneData = new Dictionary<(string, string), string>();
 
 		static void ApplySceneData(object target, MonoBehaviour owner, System.Text.Json.JsonElement data)
@@ -305,6 +306,8 @@ namespace UnityEngine
 					ApplySceneData(f.GetValue(target), owner, p.Value);
 				else if (f != null && !IsEngineRef(f.FieldType) && (f.FieldType.IsPrimitive || f.FieldType == typeof(string)))
 					f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(p.Value.GetRawText(), f.FieldType));
+				else if (f != null && f.GetValue(target) is Events.UnityEventBase ev && p.Value.ValueKind == System.Text.Json.JsonValueKind.String)
+					ev.AddPersistent(owner, p.Value.GetString());
 				else
 					Debug.LogError("Scene data: cannot set " + target.GetType().Name + "." + p.Name);
 			}

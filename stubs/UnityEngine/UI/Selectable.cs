@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI controls (UnityEngine.UI Selectable, Button, Toggle, Slider, InputField, ScrollRect):
-// plain state. A click is the host calling button.onClick.Invoke().
+// plain state. A click is the host calling button.onClick.Invoke(). A slider keeps its value in its range (whole numbers
+// if so set) and tells its change event when the value changes.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -27,7 +28,27 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public virtual float value { get; set; }
+		public class SliderEvent : UnityEvent<float> { }
+
+		// What the scene sets on a slider: its range and the handlers its change event calls.
+		public float minValue;
+		public float maxValue = 1f;
+		public bool wholeNumbers;
+		public SliderEvent onValueChanged = new SliderEvent();
+
+		float current;
+		public virtual float value
+		{
+			get { return current; }
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				if (wholeNumbers) v = Mathf.Round(v);
+				if (current == v) return;
+				current = v;
+				onValueChanged.Invoke(v);
+			}
+		}
 	}
 
 	public class InputField : Selectable
