@@ -125,6 +125,9 @@ public static class Scenes
 			  "sliderGraphic": { "wholeNumbers": true, "onValueChanged": "OnValueChanged_GraphicOption" } }
 			""";
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "SettingController", settings);
+		// A visited fishery (from the FBA log, the FBA screen's ranking or the ranking) sits beside the FBA log popup, hidden
+		// until it shows.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankFBALogPopup", """{ "enemyFisheryInfoManager": "../enemyFisheryInfoManager" }""");
 		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
 		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.
 		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
@@ -140,10 +143,11 @@ public static class Scenes
 		// swaps the model by destroying the animation's parent). The attack particles that fly down the line and the damage
 		// texts they pop are pooled (one per hit in flight). Its object sits under the scene's game root, whose sounds it
 		// mutes and under which it shows the progress. The tournament bar shows one of three type icons and grade icons.
-		// The fish ball attack screen opens beside it.
+		// The fish ball attack screen opens beside it, and a visited fishery too (the attack result visits one).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """
 			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5,
-			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 } }, "fishBallAttackController": "../fishBallAttackController" }
+			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 } }, "fishBallAttackController": "../fishBallAttackController",
+			  "scenePopupControllers": { "enemyFisheryInfoManager": "../enemyFisheryInfoManager" } }
 			""");
 		// The fishing line is drawn in the scene from the pole end to the float.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishingControl", """{ "line": "line" }""");
@@ -159,9 +163,11 @@ public static class Scenes
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
 			  "tabOnList": 5, "tabNewIcon": 5 }
 			""");
-		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen opens beside it.
+		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen and a
+		// visited fishery (from its ranking or the attack's result) open beside it.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishBallAttackController", """
-			{ "go_rankingListGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "fbaMatchingController": "../fbaMatchingController" }
+			{ "go_rankingListGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "fbaMatchingController": "../fbaMatchingController",
+			  "enemyFisheryInfoManager": "../enemyFisheryInfoManager" }
 			""");
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
