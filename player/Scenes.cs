@@ -45,7 +45,7 @@ public static class Scenes
 		// Each tab's grid sits in its own scroll view.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MissionControllerNew", """
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
-			  "tabOnList": 5, "tabNewIcon": 5 }
+			  "tabOnList": 5, "tabNewIcon": 5, "missionMarkIcon": 5 }
 			""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ShopController", """
 			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
@@ -116,7 +116,11 @@ public static class Scenes
 		// The fishery's production popup sits beside the fishery (the lobby opens it while the fishery is hidden).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManager", """{ "ui": { "fishManagementProducePopup": "../fishManagementProducePopup" } }""");
 		// The matching screen sits beside the FBA screen, which hides itself when a match is found.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """{ "fbaMatchingController": "../fbaMatchingController" }""");
+		// The ticket popup sits beside it too, hidden with its two offers (buy premium currency, or pay with it).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """
+			{ "fbaMatchingController": "../fbaMatchingController", "go_ticketLackPopup": "../go_ticketLackPopup",
+			  "go_buyRuby": "../go_ticketLackPopup/go_buyRuby", "go_rubyFBA": "../go_ticketLackPopup/go_rubyFBA" }
+			""");
 		// The settings popup's volume sliders run over the five volume steps and call their handlers when they move; the
 		// graphics slider is off or on.
 		string settings = """
@@ -143,10 +147,12 @@ public static class Scenes
 		// swaps the model by destroying the animation's parent). The attack particles that fly down the line and the damage
 		// texts they pop are pooled (one per hit in flight). Its object sits under the scene's game root, whose sounds it
 		// mutes and under which it shows the progress. The tournament bar shows one of three type icons and grade icons.
+		// The pause popup sits hidden in the game's popup layer, which is hidden too until the pause shows both.
 		// The fish ball attack screen opens beside it, and a visited fishery too (the attack result visits one).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """
 			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5,
-			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 } }, "fishBallAttackController": "../fishBallAttackController",
+			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 }, "gamePopup": "../gamePopup", "pausePopup": "../gamePopup/pausePopup" },
+			  "fishBallAttackController": "../fishBallAttackController",
 			  "scenePopupControllers": { "enemyFisheryInfoManager": "../enemyFisheryInfoManager" } }
 			""");
 		// The fishing line is drawn in the scene from the pole end to the float.
@@ -161,16 +167,19 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MissionControllerNew", """
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
-			  "tabOnList": 5, "tabNewIcon": 5 }
+			  "tabOnList": 5, "tabNewIcon": 5, "missionMarkIcon": 5 }
 			""");
 		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen and a
-		// visited fishery (from its ranking or the attack's result) open beside it.
+		// visited fishery (from its ranking or the attack's result) and the ticket popup with its two offers open beside it.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishBallAttackController", """
 			{ "go_rankingListGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "fbaMatchingController": "../fbaMatchingController",
-			  "enemyFisheryInfoManager": "../enemyFisheryInfoManager" }
+			  "enemyFisheryInfoManager": "../enemyFisheryInfoManager", "go_ticketLackPopup": "../go_ticketLackPopup",
+			  "go_buyRuby": "../go_ticketLackPopup/go_buyRuby", "go_rubyFBA": "../go_ticketLackPopup/go_rubyFBA" }
 			""");
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
+		// The fishery attack's bars: an icon, an hp bar and a beaten mark for each of the three fish.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FBAGameManager", """{ "img_fishIcon": 3, "img_fishHp": 3, "go_dead": 3 }""");
 		// Its two sounds: 0 the grade, 1 the effect.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishGrade", """{ "audios": 2 }""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "SettingController", settings);

@@ -16,7 +16,7 @@ public class FBAGameManager : MonoBehaviour
 	[HideInInspector]
 	public bool isChangeTimerPause;
 
-	// One bar per fish, in the fish order; a bar that is not there is not drawn.
+	// One bar per fish, in the fish order.
 	public Image[] img_fishIcon;
 	public Image[] img_fishHp;
 	public GameObject[] go_dead;
@@ -40,8 +40,7 @@ public class FBAGameManager : MonoBehaviour
 			fBAFish[i] = gm.fBAFishList[i];
 			fBAFish[i].isDead = false;
 			fBAFish[i].transform.parent = transform;
-			if (i < img_fishIcon.Length)
-				img_fishIcon[i].sprite = ItemDatabase.Instance.GetAllBattleFishDictionary()[seqs[i]].GetFishImage();
+			img_fishIcon[i].sprite = ItemDatabase.Instance.GetAllBattleFishDictionary()[seqs[i]].GetFishImage();
 			SetBar(i, 1f, false);
 		}
 		currentIndex = 0;
@@ -135,10 +134,8 @@ public class FBAGameManager : MonoBehaviour
 
 	void SetBar(int index, float hpRatio, bool isDead)
 	{
-		if (index < img_fishHp.Length)
-			img_fishHp[index].fillAmount = hpRatio;
-		if (index < go_dead.Length)
-			go_dead[index].SetActive(isDead);
+		img_fishHp[index].fillAmount = hpRatio;
+		go_dead[index].SetActive(isDead);
 	}
 
 	// The next living fish after the current one takes the line where the current one was.

@@ -33,10 +33,7 @@ public class MissionSlot : MonoBehaviour
 
 		// The screen keeps one mark icon per tab, in grid order.
 		int markIndex = missionInfo.missionType - (int)MissionInfo.MISSION_TYPE.DAILY_MISSION;
-		if (missionController.missionMarkIcon != null && markIndex >= 0 && markIndex < missionController.missionMarkIcon.Length)
-		{
-			img_mark.sprite = missionController.missionMarkIcon[markIndex];
-		}
+		img_mark.sprite = missionController.missionMarkIcon[markIndex];
 
 		txt_title.text = missionInfo.GetMissionTitle();
 		// 3 of 10 shows "3/10" and fills 0.3; a full or over-full count fills the bar.

@@ -2,7 +2,8 @@
 // Instantiate, scene switching, and the filling of serialized references. Driven by EngineHost.RunFrame.
 //
 // One frame, in Unity's order: a pending scene switch; Start of scripts not yet started; FixedUpdate, the physics step
-// (Rigidbody) and WaitForFixedUpdate coroutines; Update; coroutines (null = next frame, WaitForSeconds on Time.time, nested
+// (Rigidbody) and WaitForFixedUpdate coroutines (a fixed step follows game time, so there is none while timeScale is 0);
+// Update; coroutines (null = next frame, WaitForSeconds on Time.time, nested
 // coroutines, CustomYieldInstruction.keepWaiting, AsyncOperation.isDone); Invoke; LateUpdate; OnGUI; at the end of the
 // frame WaitForEndOfFrame coroutines, deferred Destroy (OnDisable, OnDestroy) and Input.EndFrame().
 // Messages (Awake, OnEnable, Start, Update, ...) are found by name through reflection, private or public. An exception
@@ -873,9 +874,13 @@ namespace UnityEngine
 				}
 			}
 
-			CallAll("FixedUpdate");
-			foreach (Rigidbody body in FindAll(typeof(Rigidbody))) body.Simulate(Time.deltaTime);
-			RunCoroutines(Phase.Fixed);
+			// Fixed steps follow game time: none in a frame while timeScale is 0.
+			if (Time.deltaTime > 0f)
+			{
+				CallAll("FixedUpdate");
+				foreach (Rigidbody body in FindAll(typeof(Rigidbody))) body.Simulate(Time.deltaTime);
+				RunCoroutines(Phase.Fixed);
+			}
 			CallAll("Update");
 			RunCoroutines(Phase.Normal);
 			RunInvokes();
