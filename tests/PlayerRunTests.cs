@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
@@ -103,6 +104,18 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		if (absent != null) Assert.DoesNotContain(absent, log);
 	}
 
+	// The lobby's make screen opens a recipe in its own popup; the back key closes a fish's detail; settings show the
+	// version, and the volume buttons move the slider, whose change sets the volume, its label and the saved preference.
+	[Fact]
+	public void TheMakePopupFishDetailAndSettingsVolumeWork()
+	{
+		AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs("settings.txt", "view_make get_aquariuminfo",
+			"= ItemMakeController itemMakePopup.gameObject.activeInHierarchy = True|= FishTankManagementPopup selectItemDetailPopup.gameObject.activeInHierarchy = False|= SettingController textVersion.text = a.0.1|= SettingController textFXVolumeValue.text = 80|= SettingController textBGVolumeValue.text = 80");
+		string prefs = File.ReadAllText(Path.Combine(first.prefs, "playerprefs.txt"));
+		Assert.Contains("sound_fx_volume\tf\t0.8", prefs);
+		Assert.Contains("sound_bg_volume\tf\t0.8", prefs);
+	}
+
 	// The back key at log-in opens the exit popup: its close hides it, its confirm quits the game.
 	[Fact]
 	public void TheBackKeyOpensTheExitPopupAndItsConfirmQuits()
@@ -166,6 +179,44 @@ public class GameRunTests : IClassFixture<GameRunTests.Level7>
 	public void ALevel7PlayerFishesInTheGameScene(string example, string requests, string effects)
 	{
 		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(example, requests, effects);
+	}
+}
+
+// A level-7 account with no fish ball attack tickets left: the attack's start offers the one way to go on (no premium
+// currency: buy some); a fight's pause stands the fight still until it ends.
+public class PauseRunTests : IClassFixture<PauseRunTests.NoTickets>
+{
+	public class NoTickets : PlayerRunTests.FirstRun
+	{
+		public NoTickets() : base(table =>
+		{
+			var user = table["check_user"]["user_info"]; user["level"] = 7; user["atk"] = 40; user["str"] = 60;
+			table["get_fba_info_m"]["fba_info"]["ticket"] = 0;
+		}) { }
+	}
+
+	readonly NoTickets first;
+	public PauseRunTests(NoTickets first) { this.first = first; }
+
+	[Fact]
+	public void TheTicketPopupOffersOneWayAndThePauseStandsTheFightStill()
+	{
+		string log = first.Later("pause.txt");
+		Assert.Null(PlayerRunTests.ScriptException(log));
+		foreach (string path in "get_fba_info_m start_fishing".Split(' '))
+			Assert.Contains(first.server + path, log);
+		foreach (string effect in "= FishBallAttackController ticket = 0|= FishBallAttackController go_buyRuby.activeInHierarchy = True|= FishBallAttackController go_rubyFBA.activeInHierarchy = False|= GameManager state = Fighting|= GameManager ui.pausePopup.activeInHierarchy = True".Split('|'))
+			Assert.Contains(effect, log);
+		// The fish's distance and hp when the pause opens and 90 frames later.
+		var distances = Shown(log, "= PoGameManager GetDistance() = ");
+		var hps = Shown(log, "= GameManager fish.hp = ");
+		Assert.Equal(distances[0], distances[1]);
+		Assert.Equal(hps[0], hps[1]);
+	}
+
+	static string[] Shown(string log, string prefix)
+	{
+		return log.Split('\n').Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length).Trim()).ToArray();
 	}
 }
 

@@ -18,7 +18,7 @@ public class VeteranRunTests : IClassFixture<VeteranRun>
 	public VeteranRunTests(VeteranRun first) { this.first = first; }
 
 	[Theory]
-	[InlineData("veteran.txt", "get_league_info_m get_league_rank_m view_map_m get_fba_info_m get_fba_achievelist_m get_fba_achievereward_m get_fba_atkuserinfo_m get_fba_historylist set_fba_find_m", "= TournamentController txt_recordType.text = cm|= TournamentController go_tournamentList.activeSelf = False|= StagePopup go_x3Mode.activeSelf = True|= UserInfo Instance().isx3Mode = True|= FishBallAttackController ticket = 5|= FBARewardPopupController go_weeklyRewardGrid.transform.childCount = 1|= EnemyFisheryInfoManager otherSeq = 2|= FishTankFBALogPopup FBALogInfoList = count 1|= EnemyFisheryInfoManager historySeq = 1|= FBAMatchingController gameObject.activeSelf = True")]
+	[InlineData("veteran.txt", "get_league_info_m get_league_rank_m view_map_m get_fba_info_m get_fba_achievelist_m get_fba_achievereward_m get_fba_atkuserinfo_m get_fba_historylist set_fba_find_m", "= TournamentController txt_recordType.text = cm|= TournamentController go_tournamentList.activeSelf = False|= StagePopup go_x3Mode.activeSelf = True|= UserInfo Instance().isx3Mode = True|= FishBallAttackController ticket = 5|= FBARewardPopupController go_weeklyRewardGrid.transform.childCount = 1|= EnemyFisheryInfoManager otherSeq = 2|= FishBallAttackController enemyFisheryInfoManager.gameObject.activeInHierarchy = True|= FishTankFBALogPopup FBALogInfoList = count 1|= EnemyFisheryInfoManager historySeq = 1|= FBAMatchingController gameObject.activeSelf = True")]
 	public void AVeteranOpensTheTournamentAndFishBallAttack(string example, string requests, string effects)
 	{
 		string log = first.Later(example);
