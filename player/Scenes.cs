@@ -45,7 +45,7 @@ public static class Scenes
 		// Each tab's grid sits in its own scroll view.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MissionControllerNew", """
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
-			  "tabOnList": 5, "tabNewIcon": 5 }
+			  "tabOnList": 5, "tabNewIcon": 5, "missionMarkIcon": 5 }
 			""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ShopController", """
 			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
@@ -93,10 +93,11 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "BattleFishComposePopup", """{ "itemSlot1": "itemSlot1", "itemSlot2": "itemSlot2", "itemSlot3": "itemSlot3" }""");
 		// Three tank slots.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankDecoPopup", """{ "fishTankSlotList": 3 }""");
-		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it.
+		// The fish popup hides itself before opening its power-up, transcend, upgrade and compose popups, which sit beside it,
+		// as does its message popup (a field hidden in the Inspector that the scene still sets).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishDetailPopup", """
 			{ "powerUpPopup": "../powerUpPopup", "transcendPopup": "../transcendPopup", "upgradePopup": "../upgradePopup",
-			  "composePopup": "../composePopup" }
+			  "composePopup": "../composePopup", "PopupTypeC": "../PopupTypeC" }
 			""");
 		// The power-up popup's three option texts each have their own row.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishPowerUpPopup", """
@@ -104,17 +105,33 @@ public static class Scenes
 			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
 		// The make screen's rod and master recipe grids each sit in a scroll view of their own (the tab shows one); the
-		// making progress sits beside the screen (it shows itself when an item is collected).
+		// making progress sits beside the screen (it shows itself when an item is collected), and so does its own recipe
+		// popup (the lobby's make screen and my room's each have one).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ItemMakeController", """
 			{ "itemMakeRodGrid": "rodScroll/itemMakeRodGrid", "itemMakeMasterGrid": "masterScroll/itemMakeMasterGrid",
-			  "itemActionProgress": "../itemActionProgress" }
+			  "itemActionProgress": "../itemActionProgress", "itemMakePopup": "../itemMakePopup" }
 			""");
 		// The flash notice's two package prices.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FlashNoticeController", """{ "textFoxyPackagePrice": 2 }""");
 		// The fishery's production popup sits beside the fishery (the lobby opens it while the fishery is hidden).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankManager", """{ "ui": { "fishManagementProducePopup": "../fishManagementProducePopup" } }""");
 		// The matching screen sits beside the FBA screen, which hides itself when a match is found.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """{ "fbaMatchingController": "../fbaMatchingController" }""");
+		// The ticket popup sits beside it too, hidden with its two offers (buy premium currency, or pay with it).
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishBallAttackController", """
+			{ "fbaMatchingController": "../fbaMatchingController", "go_ticketLackPopup": "../go_ticketLackPopup",
+			  "go_buyRuby": "../go_ticketLackPopup/go_buyRuby", "go_rubyFBA": "../go_ticketLackPopup/go_rubyFBA" }
+			""");
+		// The settings popup's volume sliders run over the five volume steps and call their handlers when they move; the
+		// graphics slider is off or on.
+		string settings = """
+			{ "sliderFX": { "maxValue": 5, "wholeNumbers": true, "onValueChanged": "OnValueChanged_FXVolume" },
+			  "sliderBG": { "maxValue": 5, "wholeNumbers": true, "onValueChanged": "OnValueChanged_BGVolume" },
+			  "sliderGraphic": { "wholeNumbers": true, "onValueChanged": "OnValueChanged_GraphicOption" } }
+			""";
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "SettingController", settings);
+		// A visited fishery (from the FBA log, the FBA screen's ranking or the ranking) sits beside the FBA log popup, hidden
+		// until it shows.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "FishTankFBALogPopup", """{ "enemyFisheryInfoManager": "../enemyFisheryInfoManager" }""");
 		// The fight's scripts sit on GameManager's object (they find each other with GetComponent), with its seven sound
 		// channels (GetComponents<AudioSource>, played by index 0..6); the rest are found in the scene with FindObjectOfType.
 		EngineHost.RegisterScene(SeceneInfo.SECENE_GAME,
@@ -130,10 +147,13 @@ public static class Scenes
 		// swaps the model by destroying the animation's parent). The attack particles that fly down the line and the damage
 		// texts they pop are pooled (one per hit in flight). Its object sits under the scene's game root, whose sounds it
 		// mutes and under which it shows the progress. The tournament bar shows one of three type icons and grade icons.
-		// The fish ball attack screen opens beside it.
+		// The pause popup sits hidden in the game's popup layer, which is hidden too until the pause shows both.
+		// The fish ball attack screen opens beside it, and a visited fishery too (the attack result visits one).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """
 			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5,
-			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 } }, "fishBallAttackController": "../fishBallAttackController" }
+			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 }, "gamePopup": "../gamePopup", "pausePopup": "../gamePopup/pausePopup" },
+			  "fishBallAttackController": "../fishBallAttackController",
+			  "scenePopupControllers": { "enemyFisheryInfoManager": "../enemyFisheryInfoManager" } }
 			""");
 		// The fishing line is drawn in the scene from the pole end to the float.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishingControl", """{ "line": "line" }""");
@@ -147,16 +167,22 @@ public static class Scenes
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MissionControllerNew", """
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
-			  "tabOnList": 5, "tabNewIcon": 5 }
+			  "tabOnList": 5, "tabNewIcon": 5, "missionMarkIcon": 5 }
 			""");
-		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen opens beside it.
+		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen and a
+		// visited fishery (from its ranking or the attack's result) and the ticket popup with its two offers open beside it.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishBallAttackController", """
-			{ "go_rankingListGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "fbaMatchingController": "../fbaMatchingController" }
+			{ "go_rankingListGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "fbaMatchingController": "../fbaMatchingController",
+			  "enemyFisheryInfoManager": "../enemyFisheryInfoManager", "go_ticketLackPopup": "../go_ticketLackPopup",
+			  "go_buyRuby": "../go_ticketLackPopup/go_buyRuby", "go_rubyFBA": "../go_ticketLackPopup/go_rubyFBA" }
 			""");
 		// The grade stamp is part of the landing screen (shown with it, not a popup of its own).
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ResultManager", """{ "landingUI": { "fishGrade": "landingUI/fishGrade" } }""");
+		// The fishery attack's bars: an icon, an hp bar and a beaten mark for each of the three fish.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FBAGameManager", """{ "img_fishIcon": 3, "img_fishHp": 3, "go_dead": 3 }""");
 		// Its two sounds: 0 the grade, 1 the effect.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishGrade", """{ "audios": 2 }""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "SettingController", settings);
 		EngineHost.RegisterScene(SeceneInfo.SECENE_FISH_TANK, typeof(FishTankManager));
 	}
 }
