@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The start's example runs (player/examples) against a server stand-in of their own. The first run takes a new guest
@@ -82,8 +84,8 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 
 	[Theory]
 	[InlineData("second-run.txt", "get_new_alram_info check_post get_display_board_list view_map_m viewstore view_quest_m view_post view_ranking view_friend view_fish_book_m", "= MapController mapCoastList = count 5|= LobbyController exitPopup.gameObject.activeSelf = True")]
-	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", "= UserInfo Instance().emerald = 1010")]
-	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", "= UserInfo Instance().coin = 900")]
+	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", "= UserInfo Instance().equipCostume.invenSeq = 9|= ItemDetailPopup itemInfo.isWear = False|= UserInfo Instance().potionBuffDic +1|= ItemDetailPopup itemInfo.isLock = True|= ItemPowerUpPopup itemInfo.enchantLevel +1|= ItemDetailPopup itemInfo.item.itemName = Rod 14|= UserInfo Instance().coin +100|= UserInfo Instance().emerald +10|= UserInfo Instance().skillPoint -1|= UserInfo Instance().equipTabCount +5|= UserInfo Instance().tempItemList = count 1|= UserInfo Instance().getItems() +1")]
+	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", "= PostControllerNew coinDictionary = count 2|= UserInfo Instance().coin +500|= UserInfo Instance().emerald +10|= MissionSlot missionInfo.isGetReward = True|= UserInfo Instance().attendanceDay = 2|= ShopController shopInfoDictionary = count 7|= UserInfo Instance().hook +5|= UserInfo Instance().coin +1000|= UserInfo Instance().emerald -10|= UserInfo Instance().getItems() +1|[Store] purchase of ruby_100 declined|= PopupTypeC img_item.sprite.name = ic_item_1|= ChangeNickNamePopup textNickNameCheckResult.text = This nickname can be used.")]
 	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before get_fba_defreward get_fba_historylist", "= UserInfo Instance().fishTankBuffInfoDefense.level = 2|= FishTankProducePopup textDefenseGold.text = 0|= FishTankFBALogPopup gameObject.activeSelf = True")]
 	[InlineData("language.txt", "get_display_board_list view_map_m", "= MapController txtMapNamePopup.text = Coast|= MapController txtMapNamePopup.text = 해안")]
 	[InlineData("mapsocial.txt", "view_map_m view_stage_m start_fishing receive_stage_reward_renewal_m view_fish_book_m get_fishbookreward_m get_themebookreward_m get_worldfishrecord_m view_friend recommend_friend search_friend request_friend view_response_friend response_friend remove_friend receive_friend_connect_reward get_fba_atkuserinfo_m view_ranking", "= UserInfo Instance().coin = 1100", "other_seq=0")]
@@ -99,8 +101,26 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		foreach (string path in requests.Split(' '))
 			Assert.Contains(first.server + path, log);
 		foreach (string effect in (effects ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
-			Assert.Contains(effect, log);
+			AssertEffect(effect, log);
 		if (absent != null) Assert.DoesNotContain(absent, log);
+	}
+
+	// An effect is a line the log shows, or "<show line's start> +N" (or -N): a number the run shows twice in a row
+	// (a show before a job and one after it) that the job changed by N, whatever the account held before the run.
+	internal static void AssertEffect(string effect, string log)
+	{
+		Match change = Regex.Match(effect, @"^(.+) ([+-]\d+)$");
+		if (!change.Success)
+		{
+			Assert.Contains(effect, log);
+			return;
+		}
+		var shown = new List<long>();
+		foreach (Match line in Regex.Matches(log, "^" + Regex.Escape(change.Groups[1].Value) + @" = (?:count )?(-?\d+)\r?$", RegexOptions.Multiline))
+			shown.Add(long.Parse(line.Groups[1].Value));
+		var changes = new List<long>();
+		for (int i = 1; i < shown.Count; i++) changes.Add(shown[i] - shown[i - 1]);
+		Assert.True(changes.Contains(long.Parse(change.Groups[2].Value)), effect + ": the run shows " + string.Join(", ", shown));
 	}
 
 	// The back key at log-in opens the exit popup: its close hides it, its confirm quits the game.
@@ -161,7 +181,7 @@ public class GameRunTests : IClassFixture<GameRunTests.Level7>
 	public GameRunTests(Level7 first) { this.first = first; }
 
 	[Theory]
-	[InlineData("stage.txt", "start_fishing update_fishing", "= ResultManager GetFishGrade() = 1|= GameManager state = Fail|= FishTankManager enabled = True")]
+	[InlineData("stage.txt", "start_fishing update_fishing", "= ResultManager GetFishGrade() = 1|= GameManager state = Fail|fishing_fail  : 1|= UserInfo Instance().getItems() +0|= UserInfo Instance().getItems() +1|= FishTankManager enabled = True")]
 	[InlineData("menuboss.txt", "view_post view_quest_m update_fishing view_map_m", "= ShopController gameObject.activeSelf = True|= MyRoomController gameObject.activeSelf = True|= PostControllerNew gameObject.activeSelf = True|= MissionControllerNew gameObject.activeSelf = True|= StageButtonNew@coastStageObjectList4 mapInfo.isBoss = True|= GameManager ui.anim_boss_clear.gameObject.activeSelf = True|= UnlockMapStagePopup txt_stageLevel.text = Lv.7")]
 	public void ALevel7PlayerFishesInTheGameScene(string example, string requests, string effects)
 	{

@@ -44,8 +44,27 @@ static class GameServer
 		public JsonObject Info = new JsonObject();
 		public bool Deleted;
 		public readonly HashSet<string> Locked = new HashSet<string>();
-		public readonly Dictionary<string, int> FishLevels = new Dictionary<string, int>();
+		// Its items (check_user's equip_list), its fishery (get_aquariuminfo's aquarium_info with
+		// the fish list), its production buffs (get_farminfo_m's buff_list) and fishery level, and
+		// the fish start_fishing last handed out; its money is kept in Info.
+		public JsonArray Items;
+		public JsonObject Aquarium;
+		public JsonArray Buffs;
+		public int AquariumLevel = 1;
+		public JsonNode Catch;
 	}
+
+	static readonly string[] Money = { "coin", "emerald", "cash", "hook" };
+	// The item list's money items (Coin, Emerald, Ruby, Hook) and the money each of them is.
+	static readonly Dictionary<long, string> MoneyItems = new Dictionary<long, string> { [1001] = "coin", [1002] = "emerald", [1003] = "cash", [1004] = "hook" };
+	// The store lists whose amount is money of a kind.
+	static readonly Dictionary<string, string> MoneyLists = new Dictionary<string, string> { ["coin_list"] = "coin", ["hook_list"] = "hook", ["cash_list"] = "cash" };
+	// Replies whose coin / emerald / cash / hook are the account's balances after the request.
+	static readonly HashSet<string> Balances = new HashSet<string> { "cell_item", "broken_item", "enchant_item", "evolution_item", "ultimate_item", "receive_post", "receive_all_post", "sell_fish", "sell_battlefish", "growth_battlefish", "evolution_battlefish", "ultimate_battlefish", "mix_battlefish" };
+	// NetworkData's answer for a purchase the account's money doesn't cover.
+	const int CODE_NOT_ENOUGH = 301;
+	// The equip slots an extension adds (the add-slot popup's UserInfo.ITEM_ADD_SLOT_UP_COUNT).
+	const int EQUIP_SLOTS_PER_EXTENSION = 5;
 
 	static readonly string Root = AppContext.BaseDirectory;
 	static JsonObject replies;
@@ -149,12 +168,18 @@ static class GameServer
 				if (!accountsById.TryGetValue(id, out account))
 				{
 					account = new Account { UserSeq = (accountsById.Count + 1).ToString(), Token = Guid.NewGuid().ToString("N") };
+					account.Items = (JsonArray)replies["check_user"]["equip_list"].DeepClone();
+					account.Aquarium = (JsonObject)replies["get_aquariuminfo"]["aquarium_info"].DeepClone();
+					account.Buffs = (JsonArray)replies["get_farminfo_m"]["buff_list"].DeepClone();
+					foreach (string key in Money)
+						account.Info[key] = replies["check_user"]["user_info"][key].DeepClone();
+					account.Info["equip_tab"] = replies["check_user"]["user_info"]["equip_tab"].DeepClone();
 					accountsById[id] = account;
 					accountsByToken[account.Token] = account;
 				}
 				reply["access_token"] = account.Token;
 				reply["user_seq"] = account.UserSeq;
-				break;
+				return reply;
 			case "check_user":
 				// A platform login sends both ids; the platform id is the one its account was made with.
 				if (!accountsById.TryGetValue(id, out account) && !accountsById.TryGetValue(fields["guest_id"] ?? string.Empty, out account))
@@ -168,48 +193,320 @@ static class GameServer
 				foreach (var pair in account.Info)
 					info[pair.Key] = pair.Value.DeepClone();
 				reply["access_token_info"] = new JsonObject { ["access_token"] = account.Token };
-				break;
+				reply["equip_list"] = WithLocks(account, account.Items, "lock_item", "inven_seq");
+				return reply;
+		}
+
+		if (!accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
+			return reply;
+		switch (name)
+		{
 			case "delete_user_m":
-				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
-					account.Deleted = true;
+				account.Deleted = true;
 				break;
 			case "lock_item":
 			case "lock_battlefish":
-				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
-				{
-					string thing = name + " " + (fields["inven_seq"] ?? fields["my_fish_seq"]);
-					bool locked = account.Locked.Add(thing);
-					if (!locked) account.Locked.Remove(thing);
-					reply["lock_yn"] = locked ? 1 : 0;
-				}
+			{
+				string thing = name + " " + (fields["inven_seq"] ?? fields["my_fish_seq"]);
+				bool locked = account.Locked.Add(thing);
+				if (!locked) account.Locked.Remove(thing);
+				reply["lock_yn"] = locked ? 1 : 0;
 				break;
-			case "growth_battlefish":
-				// The fish grows by enchant_cnt levels, up to 5, from the level it has now.
-				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
-				{
-					string fish = fields["my_fish_seq"] ?? string.Empty;
-					if (!account.FishLevels.TryGetValue(fish, out int level))
-						foreach (JsonNode one in (JsonArray)replies["get_aquariuminfo"]["aquarium_info"]["fish_list"])
-							if (one["my_fish_seq"].ToString() == fish) level = (int)one["fish_level"];
-					int.TryParse(fields["enchant_cnt"], out int count);
-					account.FishLevels[fish] = Math.Min(5, level + count);
-					reply["fish"]["fish_level"] = account.FishLevels[fish];
-				}
-				break;
+			}
 			case "update_user":
 			case "update_tutorial_m":
+			{
 				// What the account changed and the check-user reply carries back (character, nickname,
 				// tutorial step) is kept for its next login.
-				if (accountsByToken.TryGetValue(fields["access_token"] ?? string.Empty, out account))
+				var known = (JsonObject)replies["check_user"]["user_info"];
+				foreach (string key in fields.AllKeys)
+					if (key != null && known.ContainsKey(key))
+						account.Info[key] = Value(fields[key]);
+				break;
+			}
+			case "start_fishing":
+				account.Catch = reply["fish_info"]?.DeepClone();
+				break;
+			case "update_fishing":
+				// A lost fish hands over nothing; a catch pays the coin and exp of the fish start_fishing
+				// handed out, and its item is a new one.
+				if (fields["fishing_fail"] == "1")
 				{
-					var known = (JsonObject)replies["check_user"]["user_info"];
-					foreach (string key in fields.AllKeys)
-						if (key != null && known.ContainsKey(key))
-							account.Info[key] = Value(fields[key]);
+					reply.Remove("item");
+					reply["coin"] = 0;
+					reply["get_exp"] = 0;
+					break;
 				}
+				if (account.Catch != null)
+				{
+					reply["coin"] = account.Catch["coin"]?.DeepClone() ?? reply["coin"];
+					reply["get_exp"] = account.Catch["exp"]?.DeepClone() ?? reply["get_exp"];
+				}
+				Spend(account, "coin", -Get(reply, "coin"));
+				Keep(account, reply["item"]);
+				break;
+			case "receive_make_item":
+				Keep(account, reply["item"]);
+				break;
+			case "receive_post":
+			{
+				// What the mail holds: money, or a new item.
+				JsonNode post = Find((JsonArray)replies["view_post"]["post_list"], "post_seq", fields["post_seq"]);
+				if (post == null) break;
+				reply.Remove("coin");
+				long seq = long.TryParse(fields["item_seq"], out long chosen) ? chosen : Get(post, "item_seq");
+				if (MoneyItems.TryGetValue(seq, out string money))
+				{
+					Spend(account, money, -Get(post, "item_count"));
+					reply[money] = 0;
+				}
+				else
+					reply["item"] = NewItem(account, seq);
+				break;
+			}
+			case "receive_all_post":
+			{
+				// The money of every mail of that tab.
+				long coin = Get(account.Info, "coin");
+				foreach (JsonNode post in (JsonArray)replies["view_post"]["post_list"])
+					if (post["state"].ToString() == fields["state"] && MoneyItems.TryGetValue(Get(post, "item_seq"), out string money))
+					{
+						Spend(account, money, -Get(post, "item_count"));
+						reply[money] = 0;
+					}
+				reply["add_coin"] = Get(account.Info, "coin") - coin;
+				break;
+			}
+			case "usestore":
+			{
+				// The store item's price is taken and its amount or item handed over.
+				JsonObject store = null;
+				string list = null;
+				foreach (var pair in (JsonObject)replies["viewstore"])
+					if (pair.Value is JsonArray items && Find(items, "store_seq", fields["store_seq"]) is JsonObject found)
+					{
+						store = found;
+						list = pair.Key;
+					}
+				if (store == null) break;
+				long cash = Get(account.Info, "cash");
+				foreach (string money in Money)
+					if (Get(account.Info, money) < Get(store, money))
+						return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				foreach (string money in Money)
+					Spend(account, money, Get(store, money));
+				if (MoneyLists.TryGetValue(list, out string kind))
+					Spend(account, kind, -Get(store, "amount"));
+				if (reply["item_list"] is JsonArray handed)
+					foreach (JsonNode item in handed)
+						Keep(account, item);
+				else if (store["item_seq"] != null)
+					reply["item_info"] = NewItem(account, Get(store, "item_seq"));
+				var after = new JsonObject();
+				foreach (string money in Money)
+					if (money != "cash" || Get(account.Info, "cash") != cash)
+						after[money] = Get(account.Info, money);
+				reply["after_money_info"] = after;
+				break;
+			}
+			case "enchant_item":
+			{
+				// The item asked for, its level raised by the levels asked.
+				JsonNode item = Find(account.Items, "inven_seq", fields["inven_seq"]);
+				if (item == null) break;
+				item["enchant_lv"] = Get(item, "enchant_lv") + (long.TryParse(fields["enchant_cnt"], out long count) ? count : 0);
+				var shown = (JsonObject)item.DeepClone();
+				JsonNode data = ItemData(Get(item, "item_seq"));
+				shown["item_name"] = data?["itemName"]?.DeepClone();
+				shown["rarity"] = data?["rarity"]?.DeepClone();
+				reply["item"] = shown;
+				reply["item_info"] = shown.DeepClone();
+				break;
+			}
+			case "cell_item":
+			case "broken_item":
+				// The items go; a sale pays each item's sell price from the item list, a break-down
+				// the reply's emeralds.
+				foreach (string seq in Listed(fields, "inven_seqs"))
+					if (Find(account.Items, "inven_seq", seq) is JsonNode item)
+					{
+						account.Items.Remove(item);
+						if (name == "cell_item") Spend(account, "coin", -Get(ItemData(Get(item, "item_seq")), "sellCoinCost"));
+					}
+				if (name == "broken_item") Spend(account, "emerald", -Get(reply, "add_emerald"));
+				break;
+			case "exten_inven":
+			{
+				// The next extension's price from check_user's exten_list; five more equip slots.
+				long extended = Get(account.Info, "equip_count") + 1;
+				JsonNode price = Find((JsonArray)replies["check_user"]["exten_list"], "exten_count", extended.ToString());
+				if (!Spend(account, "cash", Get(price, "exten_cash")))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				account.Info["equip_count"] = extended;
+				account.Info["equip_tab"] = Get(account.Info, "equip_tab") + EQUIP_SLOTS_PER_EXTENSION;
+				reply["equip_count"] = extended;
+				reply["equip_tab"] = account.Info["equip_tab"].DeepClone();
+				reply["cash"] = Get(account.Info, "cash");
+				break;
+			}
+			case "get_aquariuminfo":
+			{
+				if (fields["other_seq"] != null) break;
+				// The fishery as the account has it: its fish with their locks, the battle fish among them.
+				var aquarium = (JsonObject)account.Aquarium.DeepClone();
+				aquarium["fish_list"] = WithLocks(account, (JsonArray)account.Aquarium["fish_list"], "lock_battlefish", "my_fish_seq");
+				var battle = new JsonArray();
+				foreach (JsonNode one in (JsonArray)account.Aquarium["battle_fish_list"])
+					if (Find((JsonArray)aquarium["fish_list"], "my_fish_seq", one["my_fish_seq"].ToString()) is JsonObject fish)
+					{
+						var kept = (JsonObject)fish.DeepClone();
+						kept["fish_order"] = one["fish_order"].DeepClone();
+						battle.Add(kept);
+					}
+				aquarium["battle_fish_list"] = battle;
+				reply["aquarium_info"] = aquarium;
+				break;
+			}
+			case "sell_fish":
+			case "sell_battlefish":
+			{
+				// The fish go and pay their coin (a whole tank's, for sell_type 2).
+				var sold = new List<string>(Listed(fields, "my_fish_seqs"));
+				if (fields["my_fish_seq"] != null) sold.Add(fields["my_fish_seq"]);
+				var fishes = (JsonArray)account.Aquarium["fish_list"];
+				if (fields["sell_type"] == "2")
+					foreach (JsonNode fish in fishes) sold.Add(fish["my_fish_seq"].ToString());
+				foreach (string seq in sold)
+					if (Find(fishes, "my_fish_seq", seq) is JsonNode fish)
+					{
+						fishes.Remove(fish);
+						Spend(account, "coin", -Get(fish, "coin"));
+					}
+				break;
+			}
+			case "growth_battlefish":
+			{
+				// The fish grows by enchant_cnt levels, up to 5, from the level it has now.
+				JsonNode fish = Find((JsonArray)account.Aquarium["fish_list"], "my_fish_seq", fields["my_fish_seq"]);
+				if (fish == null) break;
+				int.TryParse(fields["enchant_cnt"], out int count);
+				fish["fish_level"] = Math.Min(5, Get(fish, "fish_level") + count);
+				reply["fish"]["fish_level"] = fish["fish_level"].DeepClone();
+				break;
+			}
+			case "evolution_battlefish":
+			case "ultimate_battlefish":
+			case "mix_battlefish":
+			{
+				// The reply's fish takes the first fish's place (a compose's new fish, both fish's);
+				// an evolution's second fish goes.
+				var fishes = (JsonArray)account.Aquarium["fish_list"];
+				var gone = new List<string> { fields["my_fish_seq1"] };
+				if (name != "ultimate_battlefish") gone.Add(fields["my_fish_seq2"]);
+				JsonNode first = Find(fishes, "my_fish_seq", fields["my_fish_seq1"]);
+				var fish = (JsonObject)(name == "mix_battlefish" || first == null ? new JsonObject() : first.DeepClone());
+				foreach (var pair in (JsonObject)reply["fish"])
+					fish[pair.Key] = pair.Value?.DeepClone();
+				foreach (string seq in gone)
+					if (Find(fishes, "my_fish_seq", seq) is JsonNode one) fishes.Remove(one);
+				fishes.Add(fish);
+				break;
+			}
+			case "get_farminfo_m":
+				reply["buff_list"] = account.Buffs.DeepClone();
+				break;
+			case "upgrade_aquariumbuff":
+			{
+				// The buff's next level, for its up_cash.
+				JsonNode buff = Find(account.Buffs, "buff_type", fields["buff_type"]);
+				if (buff == null) break;
+				if (!Spend(account, "cash", Get(buff, "up_cash")))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				var next = (JsonObject)reply["buff_info"];
+				next["level"] = Get(buff, "level") + 1;
+				account.Buffs[account.Buffs.IndexOf(buff)] = next.DeepClone();
+				next["cash"] = Get(account.Info, "cash");
+				break;
+			}
+			case "upgrade_aquarium":
+				reply["aquarium_level"] = ++account.AquariumLevel;
+				break;
+			case "exten_aquarium":
+				account.Aquarium["size_lv"] = Get(account.Aquarium, "size_lv") + 1;
+				reply["exten"] = account.Aquarium["size_lv"].DeepClone();
+				break;
+			case "get_farm_emerald_m":
+				Spend(account, "emerald", -Get(reply, "emerald"));
 				break;
 		}
+		if (Balances.Contains(name))
+			foreach (string money in Money)
+				if (reply.ContainsKey(money))
+					reply[money] = Get(account.Info, money);
 		return reply;
+	}
+
+	// Takes n of that money from the account (n below 0 adds); false, taking nothing, when it has less.
+	static bool Spend(Account account, string money, long n)
+	{
+		long left = Get(account.Info, money) - n;
+		if (left < 0) return false;
+		account.Info[money] = left;
+		return true;
+	}
+
+	// A number the node holds under that key; 0 when it has none.
+	static long Get(JsonNode node, string key)
+	{
+		return node?[key] == null ? 0 : long.Parse(node[key].ToString());
+	}
+
+	// The list's entry whose key holds that value, or null.
+	static JsonNode Find(JsonArray list, string key, string value)
+	{
+		foreach (JsonNode one in list)
+			if (one?[key] != null && one[key].ToString() == value) return one;
+		return null;
+	}
+
+	// A list the request sends (key:0, key:1, ... reach the server as the key's values).
+	static string[] Listed(NameValueCollection fields, string key)
+	{
+		return fields.GetValues(key) ?? new string[0];
+	}
+
+	// A copy of the list with each entry's lock as the account keeps it.
+	static JsonArray WithLocks(Account account, JsonArray list, string kind, string seqKey)
+	{
+		var copy = (JsonArray)list.DeepClone();
+		foreach (JsonNode one in copy)
+			one["lock_yn"] = account.Locked.Contains(kind + " " + one[seqKey]) ? 1 : 0;
+		return copy;
+	}
+
+	// An item the reply hands over joins the account's items.
+	static void Keep(Account account, JsonNode item)
+	{
+		if (item?["inven_seq"] == null) return;
+		var kept = (JsonObject)item.DeepClone();
+		kept["equip"] = 0;
+		kept["current_exp"] = 0;
+		account.Items.Add(kept);
+	}
+
+	// A new item of that kind (its type from the item list) for the account.
+	static JsonObject NewItem(Account account, long itemSeq)
+	{
+		var item = new JsonObject { ["inven_seq"] = ++lastSeq, ["item_seq"] = itemSeq, ["item_type"] = Get(ItemData(itemSeq), "type"), ["equip"] = 0, ["enchant_lv"] = 1 };
+		Keep(account, item);
+		return item;
+	}
+
+	// The item list's entry for that item (the item bundle's item_<seq>), or null.
+	static JsonNode ItemData(long itemSeq)
+	{
+		byte[] file = ReadFile(Path.Combine("bundles", "item", "item_" + itemSeq + ".prefab"));
+		return file == null ? null : JsonNode.Parse(file)?["Item"];
 	}
 
 	// Replaces "$field" / "$field[]" strings with the request's values; a field the request lacks
