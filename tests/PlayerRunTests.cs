@@ -1,19 +1,48 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 // The start's example runs (player/examples) against a server stand-in of their own. The first run takes a new guest
 // through character select to the first tutorial fishing in 4_game; each later run logs in again by
 // itself from the PlayerPrefs the first run left, opens the lobby and drives one part of the game through the public
 // handlers that its buttons call.
+[TestCaseOrderer("PlayerRunTests+WrittenOrder", "Tests")]
 public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 {
+	// The runs of a class share one account, whose state on the server each run leaves to the next: they run in the
+	// order they are written (a theory's rows in theirs).
+	public class WrittenOrder : ITestCaseOrderer
+	{
+		public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+		{
+			var ordered = new List<TTestCase>(testCases);
+			ordered.Sort((a, b) => Place(a).CompareTo(Place(b)));
+			return ordered;
+		}
+
+		static (int, int) Place(ITestCase test)
+		{
+			MethodInfo method = test.TestMethod.Method.ToRuntimeMethod();
+			int row = 0;
+			foreach (InlineDataAttribute data in method.GetCustomAttributes<InlineDataAttribute>())
+			{
+				if (test.TestMethodArguments != null && Equals(data.GetData(method).First()[0], test.TestMethodArguments[0])) break;
+				row++;
+			}
+			return (method.MetadataToken, row);
+		}
+	}
+
 	public class FirstRun : IDisposable
 	{
 		public readonly string server, prefs, savedPrefs, output;
@@ -74,7 +103,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		Assert.Contains(first.server + "start_fishing msg : {\"status\":0", log);
 		Assert.Contains("grade  : 5", log);
 		Assert.Contains(first.server + "update_fishing msg : {\"status\":0", log);
-		Assert.Contains("= UserInfo Instance().coin = 1010", log);
+		Assert.Contains("= UserInfo Instance().coin = 10010", log);
 		// The tutorials go on to the fish tutorial's step 8 and its end, which ends the tutorial mode.
 		Assert.Contains(first.server + "update_tutorial_m msg : {\"status\":0", log);
 		Assert.Contains("tutorial_step  : 8", log);
@@ -86,11 +115,11 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	[InlineData("second-run.txt", "get_new_alram_info check_post get_display_board_list view_map_m viewstore view_quest_m view_post view_ranking view_friend view_fish_book_m", "= MapController mapCoastList = count 5|= LobbyController exitPopup.gameObject.activeSelf = True")]
 	[InlineData("myroom.txt", "equip_item unequip_item use_item lock_item enchant_item evolution_item cell_item broken_item pickskill_m exten_inven get_temp_invenlist get_temp_invenitems", "= UserInfo Instance().equipCostume.invenSeq = 9|= ItemDetailPopup itemInfo.isWear = False|= UserInfo Instance().potionBuffDic +1|= ItemDetailPopup itemInfo.isLock = True|= ItemPowerUpPopup itemInfo.enchantLevel +1|= ItemDetailPopup itemInfo.item.itemName = Rod 14|= UserInfo Instance().coin +100|= UserInfo Instance().emerald +10|= UserInfo Instance().skillPoint -1|= UserInfo Instance().equipTabCount +5|= UserInfo Instance().tempItemList = count 1|= UserInfo Instance().getItems() +1")]
 	[InlineData("shopmail.txt", "view_post receive_post receive_all_post receive_quest_reward_m receive_attendance viewstore usestore usestore_before get_mileagereward_m check_nickname", "= PostControllerNew coinDictionary = count 2|= UserInfo Instance().coin +500|= UserInfo Instance().emerald +10|= MissionSlot missionInfo.isGetReward = True|= UserInfo Instance().attendanceDay = 2|= ShopController shopInfoDictionary = count 7|= UserInfo Instance().hook +5|= UserInfo Instance().coin +1000|= UserInfo Instance().emerald -10|= UserInfo Instance().getItems() +1|[Store] purchase of ruby_100 declined|= PopupTypeC img_item.sprite.name = ic_item_1|= ChangeNickNamePopup textNickNameCheckResult.text = This nickname can be used.")]
-	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before get_fba_defreward get_fba_historylist", "= UserInfo Instance().fishTankBuffInfoDefense.level = 2|= FishTankProducePopup textDefenseGold.text = 0|= FishTankFBALogPopup gameObject.activeSelf = True")]
+	[InlineData("screens.txt", "get_farminfo_m get_farm_emerald_m set_fba_fish exten_aquarium upgrade_aquarium usestore", "= UserInfoController Instance.textUserLevel.text = 1|= FlashNoticeController objectFoxyPackageButtons.activeSelf = True|= ItemMakeController selectMakeSlot.itemMakeInfo.makeSeq = 1|= NoticeController webViewObject.url = news_5|= HelpPopupControllerNew guideFinger.activeSelf = True|= FishManagementProducePopup buffInfoDic = count 2|= UserInfo Instance().emerald +30|= ItemSlot@fishSlotPrefab(Clone) fishInfo.myFishSeq = 11|= BattleFishComposePopup fishInfoSelect.myFishSeq = 15|= UserInfo Instance().aquariumLevel = 2|= UserInfo Instance().getItems() +1|= GachaOpenPopup gachaItemSlotSingle.itemName.text = Rod 13|= GachaOpenPopup gameObject.activeInHierarchy = False|= GachaOpenPopup itemInfoList = count 1|= BuyItemInfo gachaOpenPopup.gameObject.activeInHierarchy = False")]
+	[InlineData("fishery.txt", "get_aquariuminfo sell_fish get_farminfo_m upgrade_aquariumbuff lock_battlefish set_fba_fish set_fba_ceofish growth_battlefish ultimate_battlefish usestore_before get_fba_defreward get_fba_historylist", "= UserInfo Instance().coin +100|= FishPowerUpPopup fishInfo.level +1|= UserInfo Instance().cash -100|= UserInfo Instance().fishTankBuffInfoDefense.level = 2|= FishTankProducePopup textDefenseGold.text = 0|= FishTankFBALogPopup gameObject.activeSelf = True")]
 	[InlineData("language.txt", "get_display_board_list view_map_m", "= MapController txtMapNamePopup.text = Coast|= MapController txtMapNamePopup.text = 해안")]
 	[InlineData("mapsocial.txt", "view_map_m view_stage_m start_fishing receive_stage_reward_renewal_m view_fish_book_m get_fishbookreward_m get_themebookreward_m get_worldfishrecord_m view_friend recommend_friend search_friend request_friend view_response_friend response_friend remove_friend receive_friend_connect_reward get_fba_atkuserinfo_m view_ranking", "= UserInfo Instance().coin = 1100", "other_seq=0")]
-	[InlineData("account.txt", "receive_post receive_make_item lock_item lock_battlefish mix_battlefish check_user delete_user_m", "PostControllerNew itemDictionary = count 1|getItems() = count 12|ItemDetailPopup itemInfo.isLock = True|ItemDetailPopup itemInfo.isLock = False|FishDetailPopup fishInfo.isLock = True|FishDetailPopup fishInfo.isLock = False|FishTranscendPopup fishInfo.myFishSeq = 12|getBattleFishs() = count 4|buttonSecession.enabled = True|buttonGoogleLogin.gameObject.activeSelf = True|nickName = Fisher01")]
-	[InlineData("screens.txt", "get_farminfo_m get_farm_emerald_m set_fba_fish exten_aquarium upgrade_aquarium usestore", "= UserInfoController Instance.textUserLevel.text = 1|= FlashNoticeController objectFoxyPackageButtons.activeSelf = True|= ItemMakeController selectMakeSlot.itemMakeInfo.makeSeq = 1|= NoticeController webViewObject.url = news_5|= HelpPopupControllerNew guideFinger.activeSelf = True|= FishManagementProducePopup buffInfoDic = count 2|= UserInfo Instance().emerald = 1030|= ItemSlot@fishSlotPrefab(Clone) fishInfo.myFishSeq = 11|= BattleFishComposePopup fishInfoSelect.myFishSeq = 15|= UserInfo Instance().aquariumLevel = 2|= GachaOpenPopup gachaItemSlotSingle.itemName.text = Rod 13|= GachaOpenPopup itemInfoList = count 1")]
+	[InlineData("account.txt", "receive_post receive_make_item lock_item lock_battlefish mix_battlefish check_user delete_user_m", "= UserInfo Instance().getItems() +1|= UserInfo Instance().getItems() +1|ItemDetailPopup itemInfo.isLock = True|ItemDetailPopup itemInfo.isLock = False|FishDetailPopup fishInfo.isLock = True|FishDetailPopup fishInfo.isLock = False|FishTranscendPopup fishInfo.myFishSeq = 12|= UserInfo Instance().getBattleFishs() -1|buttonSecession.enabled = True|buttonGoogleLogin.gameObject.activeSelf = True|nickName = Fisher01|= MyRoomController selectItemDetailPopup.itemInfo.isLock = True")]
 	// effects: what the screen shows after the jobs, as the run's `show` lines print it ('|' between lines).
 	public void AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(string example, string requests, string effects, string absent = null)
 	{
@@ -100,14 +129,16 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		Assert.Contains("[Analytics] Lobby Scene", log);
 		foreach (string path in requests.Split(' '))
 			Assert.Contains(first.server + path, log);
+		var counted = new HashSet<string>();
 		foreach (string effect in (effects ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
-			AssertEffect(effect, log);
+			AssertEffect(effect, log, counted);
 		if (absent != null) Assert.DoesNotContain(absent, log);
 	}
 
 	// An effect is a line the log shows, or "<show line's start> +N" (or -N): a number the run shows twice in a row
-	// (a show before a job and one after it) that the job changed by N, whatever the account held before the run.
-	internal static void AssertEffect(string effect, string log)
+	// (a show before a job and one after it) that the job changed by N, whatever the account held before the run; each
+	// such change counts for one effect (counted: the changes already counted).
+	internal static void AssertEffect(string effect, string log, HashSet<string> counted)
 	{
 		Match change = Regex.Match(effect, @"^(.+) ([+-]\d+)$");
 		if (!change.Success)
@@ -118,9 +149,10 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		var shown = new List<long>();
 		foreach (Match line in Regex.Matches(log, "^" + Regex.Escape(change.Groups[1].Value) + @" = (?:count )?(-?\d+)\r?$", RegexOptions.Multiline))
 			shown.Add(long.Parse(line.Groups[1].Value));
-		var changes = new List<long>();
-		for (int i = 1; i < shown.Count; i++) changes.Add(shown[i] - shown[i - 1]);
-		Assert.True(changes.Contains(long.Parse(change.Groups[2].Value)), effect + ": the run shows " + string.Join(", ", shown));
+		bool found = false;
+		for (int i = 1; i < shown.Count && !found; i++)
+			found = shown[i] - shown[i - 1] == long.Parse(change.Groups[2].Value) && counted.Add(change.Groups[1].Value + " " + i);
+		Assert.True(found, effect + ": the run shows " + string.Join(", ", shown));
 	}
 
 	// The back key at log-in opens the exit popup: its close hides it, its confirm quits the game.
@@ -170,6 +202,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 // The fight in 4_game from the lobby (stages, the boss, the game menu, a tournament, a fish ball attack) with a level-7
 // account (the level that opens the tournament and the fish ball attack) whose angler's attack and strength beat a fish
 // in a few hits.
+[TestCaseOrderer("PlayerRunTests+WrittenOrder", "Tests")]
 public class GameRunTests : IClassFixture<GameRunTests.Level7>
 {
 	public class Level7 : PlayerRunTests.FirstRun

@@ -392,6 +392,7 @@ static class GameServer
 				int.TryParse(fields["enchant_cnt"], out int count);
 				fish["fish_level"] = Math.Min(5, Get(fish, "fish_level") + count);
 				reply["fish"]["fish_level"] = fish["fish_level"].DeepClone();
+				reply["fish"]["fish_tier"] = fish["fish_tier"].DeepClone();
 				break;
 			}
 			case "evolution_battlefish":
@@ -407,6 +408,11 @@ static class GameServer
 				var fish = (JsonObject)(name == "mix_battlefish" || first == null ? new JsonObject() : first.DeepClone());
 				foreach (var pair in (JsonObject)reply["fish"])
 					fish[pair.Key] = pair.Value?.DeepClone();
+				if (first != null && name != "mix_battlefish")
+				{
+					fish["equip"] = first["equip"].DeepClone();
+					reply["fish"]["equip"] = first["equip"].DeepClone();
+				}
 				foreach (string seq in gone)
 					if (Find(fishes, "my_fish_seq", seq) is JsonNode one) fishes.Remove(one);
 				fishes.Add(fish);
