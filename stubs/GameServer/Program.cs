@@ -16,7 +16,15 @@
 //    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
 //    restores it when the request says not_delete 1.
 //  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
-//    growth_battlefish raises the fish's level (from get_aquariuminfo's fish list) by enchant_cnt.
+//  - Each account keeps its money (coin, emerald, cash, hook), its items and its fishery (fish, buffs,
+//    level), seeded from the table's check_user, get_aquariuminfo and get_farminfo_m, and the replies
+//    that hand over, take or change them answer from it: a catch (the coin and exp of the fish
+//    start_fishing handed out, a new item; nothing for a lost fish), a mail (its money or a new item),
+//    a store item (its price taken, its amount or a new item handed over; 301 when the money doesn't
+//    cover it), a power-up (the item's level raised by enchant_cnt), a sale (the item list's sell
+//    price, the fish's coin), a slot extension (check_user's exten_list price), a buff or fishery
+//    upgrade, and a battle fish's growth (by enchant_cnt, up to 5), evolution, transcend or compose.
+//    check_user and get_aquariuminfo at the next log-in carry the account's state, locks included.
 //  - data/<appSeq>/<name>_<index>: the bundle folder files/bundles/<name>, zipped into the engine
 //    stand-in's bundle format (one entry per file). legal?lang=..&type=..: files/legal/<type>.html.
 //    Any other path: the file of that name under files/ (the notice images).
