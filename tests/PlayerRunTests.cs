@@ -245,6 +245,7 @@ public class PauseRunTests : IClassFixture<PauseRunTests.NoTickets>
 		public NoTickets() : base(table =>
 		{
 			var user = table["check_user"]["user_info"]; user["level"] = 7; user["atk"] = 40; user["str"] = 60;
+			user["cash"] = 0;
 			table["get_fba_info_m"]["fba_info"]["ticket"] = 0;
 		}) { }
 	}
