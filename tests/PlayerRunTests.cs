@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
-using System.Reflection;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
@@ -174,9 +173,14 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	{
 		string log = first.Later("exit.txt");
 		Assert.Null(ScriptException(log));
-		const string shown = "= ExitPopup gameObject.activeInHierarchy = ";
-		Assert.Equal(new[] { "True", "False", "True" }, log.Split('\n').Where(l => l.StartsWith(shown)).Select(l => l.Substring(shown.Length).Trim()));
+		Assert.Equal(new[] { "True", "False", "True" }, Shown(log, "= ExitPopup gameObject.activeInHierarchy = "));
 		Assert.EndsWith("[Application] Quit", log.TrimEnd());
+	}
+
+	// What each of the run's show lines with that start printed, in order.
+	internal static string[] Shown(string log, string prefix)
+	{
+		return log.Split('\n').Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length).Trim()).ToArray();
 	}
 
 	// The first exception a script threw and the engine logged (as Unity does), with the lines after it; null if none.
@@ -221,7 +225,13 @@ public class GameRunTests : IClassFixture<GameRunTests.Level7>
 {
 	public class Level7 : PlayerRunTests.FirstRun
 	{
-		public Level7() : base(table => { var user = table["check_user"]["user_info"]; user["level"] = 7; user["atk"] = 40; user["str"] = 60; }) { }
+		public Level7() : base(Table) { }
+
+		// The shipped table with the account at level 7, attack 40 and strength 60.
+		internal static void Table(JsonObject table)
+		{
+			var user = table["check_user"]["user_info"]; user["level"] = 7; user["atk"] = 40; user["str"] = 60;
+		}
 	}
 
 	readonly Level7 first;
@@ -244,8 +254,8 @@ public class PauseRunTests : IClassFixture<PauseRunTests.NoTickets>
 	{
 		public NoTickets() : base(table =>
 		{
-			var user = table["check_user"]["user_info"]; user["level"] = 7; user["atk"] = 40; user["str"] = 60;
-			user["cash"] = 0;
+			GameRunTests.Level7.Table(table);
+			table["check_user"]["user_info"]["cash"] = 0;
 			table["get_fba_info_m"]["fba_info"]["ticket"] = 0;
 		}) { }
 	}
@@ -263,15 +273,10 @@ public class PauseRunTests : IClassFixture<PauseRunTests.NoTickets>
 		foreach (string effect in "= FishBallAttackController ticket = 0|= FishBallAttackController go_buyRuby.activeInHierarchy = True|= FishBallAttackController go_rubyFBA.activeInHierarchy = False|= GameManager state = Fighting|= GameManager ui.pausePopup.activeInHierarchy = True".Split('|'))
 			Assert.Contains(effect, log);
 		// The fish's distance and hp when the pause opens and 90 frames later.
-		var distances = Shown(log, "= PoGameManager GetDistance() = ");
-		var hps = Shown(log, "= GameManager fish.hp = ");
+		var distances = PlayerRunTests.Shown(log, "= PoGameManager GetDistance() = ");
+		var hps = PlayerRunTests.Shown(log, "= GameManager fish.hp = ");
 		Assert.Equal(distances[0], distances[1]);
 		Assert.Equal(hps[0], hps[1]);
-	}
-
-	static string[] Shown(string log, string prefix)
-	{
-		return log.Split('\n').Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length).Trim()).ToArray();
 	}
 }
 
