@@ -104,6 +104,13 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		Assert.Contains("grade  : 5", log);
 		Assert.Contains(first.server + "update_fishing msg : {\"status\":0", log);
 		Assert.Contains("= UserInfo Instance().coin = 10010", log);
+		// Each step of the tutorial fishing comes before the fish is landed (the tension, buff, jump and box steps); then
+		// the equip-rod tutorial equips a rod (step 4) and the boss tutorial casts for its boss (step 5).
+		foreach (string step in new[] { "TENSION_HIGH_TUTORIAL", "TENSION_LOW_TUTORIAL", "BUFF_TUTORIAL", "JUMP_TOUCH", "GET_BOX" })
+			Assert.Contains("normalFishingTutorialStep : " + step + " ", log);
+		Assert.Contains(first.server + "equip_item msg : {\"status\":0", log);
+		Assert.Contains("tutorial_step  : 4", log);
+		Assert.Contains("tutorial_step  : 5\nfish_seq  : 3048", log.Replace("\r", ""));
 		// The tutorials go on to the fish tutorial's step 8 and its end, which ends the tutorial mode.
 		Assert.Contains(first.server + "update_tutorial_m msg : {\"status\":0", log);
 		Assert.Contains("tutorial_step  : 8", log);

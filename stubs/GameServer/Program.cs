@@ -15,6 +15,7 @@
 //    check_user with a guest id and a Google id links the Google id to the guest's account.
 //    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
 //    restores it when the request says not_delete 1.
+//  - start_fishing hands out the fish the cast asks for where the fish data (bundles/fishdata) has it.
 //  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
 //  - Each account keeps its money (coin, emerald, cash, hook), its items and its fishery (fish, buffs,
 //    level), seeded from the table's check_user, get_aquariuminfo and get_farminfo_m, and the replies
@@ -233,8 +234,18 @@ static class GameServer
 				break;
 			}
 			case "start_fishing":
+			{
+				// The fish asked for, where the fish data has it (a retry asks for none: the table's fish).
+				JsonNode asked = FishData(fields["fish_seq"]);
+				if (asked != null)
+				{
+					reply["fish_info"]["fish_seq"] = asked["fishSeq"].DeepClone();
+					reply["fish_info"]["fish_name"] = asked["fishName"].DeepClone();
+					reply["fish_info"]["fish_code"] = asked["fishCode"].DeepClone();
+				}
 				account.Catch = reply["fish_info"]?.DeepClone();
 				break;
+			}
 			case "update_fishing":
 				// A lost fish hands over nothing; a catch pays the coin and exp of the fish start_fishing
 				// handed out, and its item is a new one.
@@ -521,6 +532,13 @@ static class GameServer
 	{
 		byte[] file = ReadFile(Path.Combine("bundles", "item", "item_" + itemSeq + ".prefab"));
 		return file == null ? null : JsonNode.Parse(file)?["Item"];
+	}
+
+	// The fish data's entry for that fish (the fishdata bundle's <seq>), or null.
+	static JsonNode FishData(string fishSeq)
+	{
+		byte[] file = IsPlainName(fishSeq) ? ReadFile(Path.Combine("bundles", "fishdata", fishSeq + ".prefab")) : null;
+		return file == null ? null : JsonNode.Parse(file)?["FishInfo"];
 	}
 
 	// Replaces "$field" / "$field[]" strings with the request's values; a field the request lacks
