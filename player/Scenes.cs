@@ -8,6 +8,8 @@ public static class Scenes
 	{
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOADING, typeof(LoadingManager));
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOGIN, typeof(LoginController));
+		// "TOUCH THE SCREEN" is hidden until the log-in shows it.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOGIN, "LoginController", """{ "txt_touchTheScreen": "../txt_touchTheScreen" }""");
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY_SELECT, typeof(CharacterSelectControllerNew));
 		// The lobby's UI canvas sits on LobbyController's object (MyRoomController switches its render mode).
 		EngineHost.RegisterScene(SeceneInfo.SECENE_LOBBY, new[] { typeof(LobbyController), typeof(Canvas) }, new[] { typeof(TopHUDController) });
@@ -148,13 +150,17 @@ public static class Scenes
 		// texts they pop are pooled (one per hit in flight). Its object sits under the scene's game root, whose sounds it
 		// mutes and under which it shows the progress. The tournament bar shows one of three type icons and grade icons.
 		// The pause popup sits hidden in the game's popup layer, which is hidden too until the pause shows both.
-		// The fish ball attack screen opens beside it, and a visited fishery too (the attack result visits one).
+		// The fish ball attack screen opens beside it, and a visited fishery too (the attack result visits one), and the
+		// fishery of the game's menu. The boss's clear and fail panels are hidden until the boss fight's end shows one.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "GameManager", """
 			{ "..": "GameRoot", "extremeFish": "tr_ExtremeFish/extremeFishModel/extremeFish", "attackPtcs": 5, "fishDamages": 5,
-			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 }, "gamePopup": "../gamePopup", "pausePopup": "../gamePopup/pausePopup" },
+			  "ui": { "tournamentUI": { "imageTypeIcon": 3, "imageGradeIcon": 3 }, "gamePopup": "../gamePopup", "pausePopup": "../gamePopup/pausePopup",
+			    "anim_boss_clear": "../anim_boss_clear", "anim_boss_fail": "../anim_boss_fail" },
 			  "fishBallAttackController": "../fishBallAttackController",
-			  "scenePopupControllers": { "enemyFisheryInfoManager": "../enemyFisheryInfoManager" } }
+			  "scenePopupControllers": { "enemyFisheryInfoManager": "../enemyFisheryInfoManager", "fishTankManager": "../fishTankManager" } }
 			""");
+		// The fishery's management popup (what the game's menu shows of it) sits beside it.
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishTankManager", """{ "ui": { "fishTankManagementPopup": "../fishTankManagementPopup" } }""");
 		// The fishing line is drawn in the scene from the pole end to the float.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishingControl", """{ "line": "line" }""");
 		// My room opens in the game too, where the lobby is not there.

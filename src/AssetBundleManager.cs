@@ -631,7 +631,7 @@ public class AssetBundleManager : MonoBehaviour
 						{
 							JsonData highestData = data[Param.HIGHEST_VERSION];
 							if (highestData.Keys.Contains(Param.IS_NEED_UPDATE) &&
-								data[Param.IS_NEED_UPDATE].ToString().Equals("1"))
+								highestData[Param.IS_NEED_UPDATE].ToString().Equals("1"))
 							{
 								// Forced update: the popup is shown and no versions are written or
 								// bundles loaded.

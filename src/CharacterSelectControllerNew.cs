@@ -198,8 +198,7 @@ public class CharacterSelectControllerNew : MonoBehaviour
             return;
         }
 
-        // Confirm is accepted only after a duplicate check. A taken name also sets the flag, so
-        // this alone does not mean the name is free.
+        // Confirm is accepted only after a duplicate check that found the name free.
         if (false == isDuplicationCheck)
         {
             OpenNickNameDialog("닉네임 중복확인을 해주세요.");
@@ -491,11 +490,9 @@ public class CharacterSelectControllerNew : MonoBehaviour
                         break;
 
                     case 203:
-                        // A taken name also sets the check flag. This marks the current text as
-                        // checked so the duplicate warning stays shown. selectNickName is not
-                        // updated, so the text-changed handlers compare against the previous
-                        // accepted name.
-                        isDuplicationCheck = true;
+                        // A taken name clears the check flag, so Confirm asks for a check again.
+                        // selectNickName is not updated.
+                        isDuplicationCheck = false;
 
                         // Anything other than MALE, including NONE, shows the female warning.
                         if (selectSex == SEX.MALE)

@@ -250,6 +250,7 @@ public class EnemyFisheryInfoManager : MonoBehaviour
     void StartGame()
     {
         Statics.isRevenge = true;
+        Statics.visitUserSeq = otherSeq;
         Statics.stageInfo = new StageInfo(StageInfo.STAGE_TYPE.FBA, 1, 1);
         int bg = 5;
         // The background follows the local day of week; Monday and the default both give 5, and

@@ -52,6 +52,7 @@ public class FBAMatchingController : MonoBehaviour
         FBADefUserInfo targetInfo = new FBADefUserInfo();
         targetInfo.SetRevengeUserInfo(data[Param.TARGET_INFO], data[Param.BUFF_LIST]);
         UserInfo.Instance().SetFBADefUserInfo(targetInfo);
+        Statics.visitUserSeq = int.Parse(data[Param.TARGET_INFO][Param.USER_SEQ].ToString());
 
         UserInfo.Instance().InitFBAFishInfoList();
         JsonData fishList = data[Param.FBA_FISH_LIST];

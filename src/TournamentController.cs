@@ -307,7 +307,7 @@ public class TournamentController : MonoBehaviour {
 			// Joining while already in a tournament first asks for confirmation. Choosing OK in
 			// that popup still starts the game through RequestJoinTournament.
 			if (tournamentTypeInfo.isJoin) {
-				ShowTournamentPopup (0, tournamentTypeInfo.tournamentLeague);
+				ShowTournamentPopup (0, tournamentTypeInfo.tournamentLeague, tournamentTypeInfo);
 			} else {
 				RequestTournamentRankingM (tournamentTypeInfo);
 			}

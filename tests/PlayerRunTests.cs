@@ -123,6 +123,12 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 	// effects: what the screen shows after the jobs, as the run's `show` lines print it ('|' between lines).
 	public void AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(string example, string requests, string effects, string absent = null)
 	{
+		Checked(example, requests, effects, absent);
+	}
+
+	// The run's log, its requests and effects checked as above.
+	internal string Checked(string example, string requests, string effects, string absent = null)
+	{
 		string log = first.Later(example);
 		Assert.Null(ScriptException(log));
 		Assert.DoesNotContain(first.server + "create_user", log);
@@ -133,6 +139,7 @@ public class PlayerRunTests : IClassFixture<PlayerRunTests.FirstRun>
 		foreach (string effect in (effects ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
 			AssertEffect(effect, log, counted);
 		if (absent != null) Assert.DoesNotContain(absent, log);
+		return log;
 	}
 
 	// The lobby's make screen opens a recipe in its own popup; the back key closes a fish's detail; settings show the
@@ -239,10 +246,19 @@ public class GameRunTests : IClassFixture<GameRunTests.Level7>
 
 	[Theory]
 	[InlineData("stage.txt", "start_fishing update_fishing view_map_m", "= GameManager stageInfo.stageSeq = 2|= ResultManager GetFishGrade() = 1|= StagePopup txt_stageTitle.text = Stage 7|= GameManager stageInfo.stageSeq = 7|= GameManager state = Fail|fishing_fail  : 1|= UserInfo Instance().getItems() +0|= UserInfo Instance().getItems() +1|= FishTankManager gameObject.activeInHierarchy = True")]
-	[InlineData("menuboss.txt", "view_post view_quest_m update_fishing view_map_m", "= ShopController gameObject.activeInHierarchy = True|= MyRoomController gameObject.activeInHierarchy = True|= PostControllerNew gameObject.activeInHierarchy = True|= MissionControllerNew gameObject.activeInHierarchy = True|= GameManager stageInfo.stageSeq = 5|= GameManager ui.anim_boss_clear.gameObject.activeInHierarchy = True|= UnlockMapStagePopup txt_stageLevel.text = Lv.7")]
 	public void ALevel7PlayerFishesInTheGameScene(string example, string requests, string effects)
 	{
 		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs(example, requests, effects);
+	}
+
+	// The game's menu (its fishery too); a boss won, then lost at its retry: the clear panel alone after the first fight's
+	// end, the fail panel alone after the second's.
+	[Fact]
+	public void ALevel7PlayerOpensTheGameMenuAndWinsThenLosesABoss()
+	{
+		string log = new PlayerRunTests(first).Checked("menuboss.txt", "view_post view_quest_m get_aquariuminfo update_fishing view_map_m", "= ShopController gameObject.activeInHierarchy = True|= MyRoomController gameObject.activeInHierarchy = True|= PostControllerNew gameObject.activeInHierarchy = True|= MissionControllerNew gameObject.activeInHierarchy = True|= FishTankManager ui.fishTankManagementPopup.gameObject.activeInHierarchy = True|= GameManager stageInfo.stageSeq = 5|= UnlockMapStagePopup txt_stageLevel.text = Lv.7");
+		Assert.Equal(new[] { "True", "False" }, PlayerRunTests.Shown(log, "= GameManager ui.anim_boss_clear.gameObject.activeInHierarchy = "));
+		Assert.Equal(new[] { "False", "True" }, PlayerRunTests.Shown(log, "= GameManager ui.anim_boss_fail.gameObject.activeInHierarchy = "));
 	}
 }
 
@@ -281,16 +297,27 @@ public class PauseRunTests : IClassFixture<PauseRunTests.NoTickets>
 }
 
 // A won fish ball attack moves an account at step 8 on to the fishery-attack tutorial (step 9), so the tournament and
-// the fish ball attack run on a level-7 account of their own.
-public class LeagueRunTests : IClassFixture<GameRunTests.Level7>
+// the fish ball attack run on a level-7 account of their own, one that has joined the tournament (between rounds, so
+// its join button is the player's choice): the result visits the attack's defender, and the joined tournament's button
+// asks before its OK starts the game.
+public class LeagueRunTests : IClassFixture<LeagueRunTests.Joined>
 {
-	readonly GameRunTests.Level7 first;
-	public LeagueRunTests(GameRunTests.Level7 first) { this.first = first; }
+	public class Joined : PlayerRunTests.FirstRun
+	{
+		public Joined() : base(table =>
+		{
+			GameRunTests.Level7.Table(table);
+			var league = table["get_league_info_m"]["league_list"][0]; league["league_status"] = 2; league["info_seq"] = 1;
+		}) { }
+	}
+
+	readonly Joined first;
+	public LeagueRunTests(Joined first) { this.first = first; }
 
 	[Fact]
 	public void ALevel7PlayerPlaysATournamentAndWinsAFishBallAttack()
 	{
-		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs("league.txt", "set_league_join_m set_league_end_m get_fba_info_m set_fba_find_m set_fba_end_m",
-			"= GameManager stageInfo.tournamentValue = 27|= GameManager fishBallAttackController.gameObject.activeInHierarchy = True|= ResultManager isWin = True");
+		new PlayerRunTests(first).AReturningPlayerLogsInByItselfAndRunsTheLobbysJobs("league.txt", "set_league_join_m set_league_end_m get_fba_info_m set_fba_find_m set_fba_end_m get_fba_atkuserinfo_m",
+			"= GameManager stageInfo.tournamentValue = 27|= GameManager fishBallAttackController.gameObject.activeInHierarchy = True|= ResultManager isWin = True|&other_seq=2 msg : {|= EnemyFisheryInfoManager gameObject.activeInHierarchy = True|= GameManager stageInfo.tournamentViewSeq = 1");
 	}
 }

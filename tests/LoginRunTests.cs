@@ -1,0 +1,59 @@
+using Xunit;
+
+// Runs from a device with no PlayerPrefs against servers of their own: a version check that answers maintenance, or a
+// forced update flagged in highest_version, shows its notice, and a touch on the screen behind it starts nothing; a
+// nickname check that answers the name is taken (status 203) leaves Confirm asking for another check.
+public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFixture<LoginRunTests.ForcedUpdate>, IClassFixture<LoginRunTests.TakenName>
+{
+	public class Maintenance : PlayerRunTests.FirstRun
+	{
+		public Maintenance() : base(table =>
+		{
+			table["check_version"]["server_status"] = 0;
+			table["check_version"]["end_date"] = "2099-01-01 00:00:00";
+		}, "login-notice.txt") { }
+	}
+
+	public class ForcedUpdate : PlayerRunTests.FirstRun
+	{
+		public ForcedUpdate() : base(table => table["check_version"]["highest_version"]["is_need_update"] = 1, "login-notice.txt") { }
+	}
+
+	public class TakenName : PlayerRunTests.FirstRun
+	{
+		public TakenName() : base(table => table["check_nickname"]["status"] = 203, "taken-name.txt") { }
+	}
+
+	readonly Maintenance maintenance;
+	readonly ForcedUpdate update;
+	readonly TakenName taken;
+	public LoginRunTests(Maintenance maintenance, ForcedUpdate update, TakenName taken) { this.maintenance = maintenance; this.update = update; this.taken = taken; }
+
+	[Fact]
+	public void ATouchDuringMaintenanceKeepsItsNotice()
+	{
+		Assert.Null(PlayerRunTests.ScriptException(maintenance.output));
+		Assert.Contains(maintenance.server + "check_version?app_type=A msg : {\"status\":0,\"server_status\":0", maintenance.output);
+		Assert.Contains("= NoticePopup txt_msg.text = The server is under maintenance.", maintenance.output);
+		Assert.Contains("= NoticePopup gameObject.activeInHierarchy = True", maintenance.output);
+	}
+
+	[Fact]
+	public void AForcedUpdateInHighestVersionShowsTheUpdateNoticeThatOpensTheStore()
+	{
+		Assert.Null(PlayerRunTests.ScriptException(update.output));
+		Assert.Contains(update.server + "check_version?app_type=A msg : {\"status\":0", update.output);
+		Assert.Contains("= NoticePopup txt_msg.text = A new version is out.", update.output);
+		Assert.Contains("[Application] OpenURL market://details?id=", update.output);
+	}
+
+	[Fact]
+	public void ConfirmRefusesATakenNickname()
+	{
+		Assert.Null(PlayerRunTests.ScriptException(taken.output));
+		Assert.Contains(taken.server + "check_nickname msg : {\"status\":203}", taken.output);
+		Assert.Contains("= CharacterSelectControllerNew go_manDuplication.activeInHierarchy = True", taken.output);
+		Assert.Contains("= PopupTypeC txt_description.text = 닉네임 중복확인을 해주세요.", taken.output);
+		Assert.DoesNotContain(taken.server + "update_user", taken.output);
+	}
+}
