@@ -1,9 +1,10 @@
 using System;
 using Xunit;
 
-// Two runs that need a server of their own. The account is made at level 10 and its tutorial catch takes it to 11,
-// where closing the level-up popup shows the review popup; then a device with a Korean SIM and no PlayerPrefs
-// signs in with a Google id that server doesn't know, so the terms come before the account is made.
+// Two runs that need a server of their own. The account is made at level 10, one exp short of the next level, and its
+// tutorial catch takes it to 11, where closing the level-up popup shows the review popup; then a device with a Korean
+// SIM and no PlayerPrefs signs in with a Google id that server doesn't know, so the terms come before the account is
+// made.
 public class AccountRunTests : IClassFixture<AccountRunTests.LevelTen>
 {
 	public class LevelTen : PlayerRunTests.FirstRun
@@ -11,7 +12,7 @@ public class AccountRunTests : IClassFixture<AccountRunTests.LevelTen>
 		public LevelTen() : base(table =>
 		{
 			table["check_user"]["user_info"]["level"] = 10;
-			table["update_fishing"]["level"] = 11;
+			table["check_user"]["user_info"]["exp"] = 99;
 		}, "review.txt") { }
 	}
 

@@ -16,15 +16,24 @@
 //    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
 //    restores it when the request says not_delete 1.
 //  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
-//  - Each account keeps its money (coin, emerald, cash, hook), its items and its fishery (fish, buffs,
-//    level), seeded from the table's check_user, get_aquariuminfo and get_farminfo_m, and the replies
-//    that hand over, take or change them answer from it: a catch (the coin and exp of the fish
-//    start_fishing handed out, a new item; nothing for a lost fish), a mail (its money or a new item),
-//    a store item (its price taken, its amount or a new item handed over; 301 when the money doesn't
-//    cover it), a power-up (the item's level raised by enchant_cnt), a sale (the item list's sell
-//    price, the fish's coin), a slot extension (check_user's exten_list price), a buff or fishery
-//    upgrade, and a battle fish's growth (by enchant_cnt, up to 5), evolution, transcend or compose.
-//    check_user and get_aquariuminfo at the next log-in carry the account's state, locks included.
+//  - Each account keeps its money (coin, emerald, cash, hook), exp and level, its items, pieces and
+//    fishery (fish, buffs, level), seeded from the table's check_user, get_aquariuminfo and
+//    get_farminfo_m, and the replies that hand over, take or change them answer from it: a cast (the
+//    stage's hooks, three times as many in triple mode, whose casts view_map_m's x3_cnt counts; a
+//    retry's rubies too), a catch (the coin and exp of the fish start_fishing handed out, the next
+//    level once the exp reaches total_exp, with level_info's total_exp for it; a new item; nothing for
+//    a lost fish), a mail (its money or a new item), a store item (its price taken, its amount or a
+//    new item handed over), a power-up (the item's level raised by enchant_cnt), an item's evolution
+//    (its next item, the item list's changeItemSeq, at rarity 5; else its next rarity), a sale (the
+//    item list's sell price, the fish's coin), a slot extension (check_user's exten_list price), a buff
+//    upgrade, a fishery upgrade (aquarium_exten.txt's price, while the table prices the level reached;
+//    else 601), a tank extension (its aquarium_info coin), a battle fish's growth (by enchant_cnt, up
+//    to 5), evolution (a rarity), transcend (a tier) or compose, a fish ball attack (one of
+//    get_fba_info_m's tickets, or a ruby) and its end (a lost battle keeps the rank points and robs
+//    nothing; a won one hands over the chests it robbed). Each takes the price the client shows, 301
+//    when the money doesn't cover it; an item's reply carries the item list's name, tier, rarity and
+//    sell price. check_user and get_aquariuminfo at the next log-in carry the account's state, locks
+//    included.
 //  - data/<appSeq>/<name>_<index>: the bundle folder files/bundles/<name>, zipped into the engine
 //    stand-in's bundle format (one entry per file). legal?lang=..&type=..: files/legal/<type>.html.
 //    Any other path: the file of that name under files/ (the notice images).
@@ -60,6 +69,11 @@ static class GameServer
 		public JsonArray Buffs;
 		public int AquariumLevel = 1;
 		public JsonNode Catch;
+		// Its triple-mode casts and fish ball attack tickets used (counted from the table's x3_cnt and
+		// get_fba_info_m ticket), and its pieces (check_user's piece_list) once a chest hands one over.
+		public long TripleUses;
+		public long TicketsUsed;
+		public JsonArray Pieces;
 	}
 
 	static readonly string[] Money = { "coin", "emerald", "cash", "hook" };
@@ -73,6 +87,19 @@ static class GameServer
 	const int CODE_NOT_ENOUGH = 301;
 	// The equip slots an extension adds (the add-slot popup's UserInfo.ITEM_ADD_SLOT_UP_COUNT).
 	const int EQUIP_SLOTS_PER_EXTENSION = 5;
+	// The cast's answers for too few hooks (GameManager.StartFishing's 503; 842 in triple mode), the
+	// attack's for no ticket left (NetworkData.NO_TICKET) and the fishery's at its top ("already at max").
+	const int CODE_NOT_ENOUGH_HOOK = 503;
+	const int CODE_NOT_ENOUGH_HOOK_X3 = 842;
+	const int CODE_NO_TICKET = 840;
+	const int CODE_MAX = 601;
+	// The tank's sizes and the coin each size adds to its extension price (AquariumInfo.MAX_EXTEN,
+	// EXTEN_PRICE_ADD); a battle fish's transcend price a level above 3 (ItemInfo.TRANSCEND_PRICE).
+	const int TANK_MAX_SIZE = 40;
+	const int TANK_PRICE_STEP = 50;
+	const int TRANSCEND_PRICE = 50000;
+	// The item list's keys that an item's reply carries as Item(JsonData) reads them.
+	static readonly Dictionary<string, string> ItemKeys = new Dictionary<string, string> { ["itemName"] = "item_name", ["itemTier"] = "item_lv", ["sellCoinCost"] = "sell_coin", ["rarity"] = "rarity" };
 
 	static readonly string Root = AppContext.BaseDirectory;
 	static JsonObject replies;
@@ -202,6 +229,7 @@ static class GameServer
 					info[pair.Key] = pair.Value.DeepClone();
 				reply["access_token_info"] = new JsonObject { ["access_token"] = account.Token };
 				reply["equip_list"] = WithLocks(account, account.Items, "lock_item", "inven_seq");
+				if (account.Pieces != null) reply["piece_list"] = account.Pieces.DeepClone();
 				return reply;
 		}
 
@@ -233,8 +261,25 @@ static class GameServer
 				break;
 			}
 			case "start_fishing":
+			{
+				// A cast takes the stage's hooks (view_map_m's hook, three times as many in triple mode,
+				// whose casts are counted); the retry of a lost fish (fish_history_seq) also its rubies,
+				// 3 for a fish above tier 1, else 2 (the retry popup's).
+				bool triple = fields["x3_mode"] == "1";
+				JsonNode stage = Find((JsonArray)replies["view_map_m"]["stage_list"], "stage_seq", fields["stage_seq"]);
+				long hooks = (stage?["hook"] == null ? 1 : Get(stage, "hook")) * (triple ? 3 : 1);
+				long rubies = fields["fish_history_seq"] == null || account.Catch == null ? 0 : Get(FishData(Get(account.Catch, "fish_seq")), "tier") > 1 ? 3 : 2;
+				if (Get(account.Info, "hook") < hooks)
+					return new JsonObject { ["status"] = triple ? CODE_NOT_ENOUGH_HOOK_X3 : CODE_NOT_ENOUGH_HOOK };
+				if (!Spend(account, "cash", rubies))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				Spend(account, "hook", hooks);
+				reply["hook"] = Get(account.Info, "hook");
+				if (rubies > 0) reply["cash"] = Get(account.Info, "cash");
+				if (triple) account.TripleUses++;
 				account.Catch = reply["fish_info"]?.DeepClone();
 				break;
+			}
 			case "update_fishing":
 				// A lost fish hands over nothing; a catch pays the coin and exp of the fish start_fishing
 				// handed out, and its item is a new one.
@@ -251,6 +296,7 @@ static class GameServer
 					reply["get_exp"] = account.Catch["exp"]?.DeepClone() ?? reply["get_exp"];
 				}
 				Spend(account, "coin", -Get(reply, "coin"));
+				GainExp(account, reply);
 				Keep(account, reply["item"]);
 				break;
 			case "receive_make_item":
@@ -319,16 +365,40 @@ static class GameServer
 			}
 			case "enchant_item":
 			{
-				// The item asked for, its level raised by the levels asked.
+				// The item asked for, its level raised by the levels asked for their emeralds, the item's
+				// tier × 10 a level (ItemPowerUpPopup.updateLevelUpPrice).
 				JsonNode item = Find(account.Items, "inven_seq", fields["inven_seq"]);
 				if (item == null) break;
-				item["enchant_lv"] = Get(item, "enchant_lv") + (long.TryParse(fields["enchant_cnt"], out long count) ? count : 0);
-				var shown = (JsonObject)item.DeepClone();
-				JsonNode data = ItemData(Get(item, "item_seq"));
-				shown["item_name"] = data?["itemName"]?.DeepClone();
-				shown["rarity"] = data?["rarity"]?.DeepClone();
+				long count = long.TryParse(fields["enchant_cnt"], out long asked) ? asked : 0;
+				if (!Spend(account, "emerald", count * Get(ItemData(Get(item, "item_seq")), "itemTier") * 10))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				item["enchant_lv"] = Get(item, "enchant_lv") + count;
+				JsonObject shown = Shown(item);
 				reply["item"] = shown;
 				reply["item_info"] = shown.DeepClone();
+				break;
+			}
+			case "evolution_item":
+			{
+				// An item at rarity 5 with a next item (the item list's changeItemSeq) becomes that item
+				// for its tier × 100 emeralds (ItemUpgradePopup); any other goes up a rarity for its
+				// tier × 50 (ItemComposePopup). Either starts again at level 1.
+				JsonNode item = Find(account.Items, "inven_seq", fields["inven_seq"]);
+				if (item == null) break;
+				JsonNode data = ItemData(Get(item, "item_seq"));
+				long rarity = Get(item["rarity"] == null ? data : item, "rarity");
+				bool upgrade = rarity >= 5 && Get(data, "changeItemSeq") != 0;
+				if (!Spend(account, "emerald", Get(data, "itemTier") * (upgrade ? 100 : 50)))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				if (upgrade)
+				{
+					item["item_seq"] = Get(data, "changeItemSeq");
+					((JsonObject)item).Remove("rarity");
+				}
+				else
+					item["rarity"] = rarity + 1;
+				item["enchant_lv"] = 1;
+				reply["item"] = Shown(item);
 				break;
 			}
 			case "cell_item":
@@ -394,10 +464,13 @@ static class GameServer
 			}
 			case "growth_battlefish":
 			{
-				// The fish grows by enchant_cnt levels, up to 5, from the level it has now.
+				// The fish grows by enchant_cnt levels, up to 5, from the level it has now, for its tier
+				// × 2000 coin a level (FishPowerUpPopup.updateLevelUpPrice).
 				JsonNode fish = Find((JsonArray)account.Aquarium["fish_list"], "my_fish_seq", fields["my_fish_seq"]);
 				if (fish == null) break;
 				int.TryParse(fields["enchant_cnt"], out int count);
+				if (!Spend(account, "coin", count * Get(fish, "fish_tier") * 2000))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
 				fish["fish_level"] = Math.Min(5, Get(fish, "fish_level") + count);
 				reply["fish"]["fish_level"] = fish["fish_level"].DeepClone();
 				reply["fish"]["fish_tier"] = fish["fish_tier"].DeepClone();
@@ -405,25 +478,37 @@ static class GameServer
 			}
 			case "evolution_battlefish":
 			case "ultimate_battlefish":
+			{
+				// The fish goes up a rarity for its tier × 10000 coin (FishUpgradePopup; a second fish
+				// picked as material goes), or up a tier for the transcend price of its level
+				// (FishInfo.getTranscendPrice); it keeps the rest, its change_fish_seq too.
+				var fishes = (JsonArray)account.Aquarium["fish_list"];
+				JsonNode fish = Find(fishes, "my_fish_seq", fields["my_fish_seq1"]);
+				if (fish == null) break;
+				bool evolution = name == "evolution_battlefish";
+				long price = evolution ? Get(fish, "fish_tier") * 10000 : Math.Max(0, TRANSCEND_PRICE * (Get(fish, "fish_level") - 3));
+				if (!Spend(account, "coin", price))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				if (evolution)
+					fish["rarity"] = (fish["rarity"] == null ? 1 : Get(fish, "rarity")) + 1;
+				else
+					fish["fish_tier"] = Get(fish, "fish_tier") + 1;
+				if (evolution && fields["my_fish_seq2"] != fields["my_fish_seq1"] && Find(fishes, "my_fish_seq", fields["my_fish_seq2"]) is JsonNode material)
+					fishes.Remove(material);
+				reply["fish"] = fish.DeepClone();
+				break;
+			}
 			case "mix_battlefish":
 			{
-				// The reply's fish takes the first fish's place (a compose's new fish, both fish's);
-				// an evolution's second fish goes.
+				// The reply's new fish takes both fish's place, for the compose price of the first
+				// fish's tier (FishInfo.COMPOSE_PRICE, 50000 a tier up to 4).
 				var fishes = (JsonArray)account.Aquarium["fish_list"];
-				var gone = new List<string> { fields["my_fish_seq1"] };
-				if (name != "ultimate_battlefish") gone.Add(fields["my_fish_seq2"]);
-				JsonNode first = Find(fishes, "my_fish_seq", fields["my_fish_seq1"]);
-				var fish = (JsonObject)(name == "mix_battlefish" || first == null ? new JsonObject() : first.DeepClone());
-				foreach (var pair in (JsonObject)reply["fish"])
-					fish[pair.Key] = pair.Value?.DeepClone();
-				if (first != null && name != "mix_battlefish")
-				{
-					fish["equip"] = first["equip"].DeepClone();
-					reply["fish"]["equip"] = first["equip"].DeepClone();
-				}
-				foreach (string seq in gone)
+				long tier = Get(Find(fishes, "my_fish_seq", fields["my_fish_seq1"]), "fish_tier");
+				if (!Spend(account, "coin", tier >= 1 && tier <= 4 ? tier * 50000 : 0))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				foreach (string seq in new[] { fields["my_fish_seq1"], fields["my_fish_seq2"] })
 					if (Find(fishes, "my_fish_seq", seq) is JsonNode one) fishes.Remove(one);
-				fishes.Add(fish);
+				fishes.Add(reply["fish"].DeepClone());
 				break;
 			}
 			case "get_farminfo_m":
@@ -443,12 +528,76 @@ static class GameServer
 				break;
 			}
 			case "upgrade_aquarium":
-				reply["aquarium_level"] = ++account.AquariumLevel;
+			{
+				// The fishery's next level for the price aquarium_exten.txt gives the level it has (its
+				// extenType 1 in coin, else cash), while the table prices the level it reaches too.
+				string[] row = Row(Path.Combine("TextData", "aquarium_exten.txt"), account.AquariumLevel);
+				if (row == null || Row(Path.Combine("TextData", "aquarium_exten.txt"), long.Parse(row[1])) == null)
+					return new JsonObject { ["status"] = CODE_MAX };
+				string money = row[2] == "1" ? "coin" : "cash";
+				if (!Spend(account, money, long.Parse(row[3])))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				account.AquariumLevel = int.Parse(row[1]);
+				reply["aquarium_level"] = account.AquariumLevel;
+				reply[money] = Get(account.Info, money);
 				break;
+			}
 			case "exten_aquarium":
-				account.Aquarium["size_lv"] = Get(account.Aquarium, "size_lv") + 1;
-				reply["exten"] = account.Aquarium["size_lv"].DeepClone();
+			{
+				// The tank's next size for the coin its aquarium_info lists (what the extension popups
+				// show), which then rises to TANK_PRICE_STEP a size (AquariumInfo.getUpgradePrice).
+				long size = Get(account.Aquarium, "size_lv");
+				if (size >= TANK_MAX_SIZE)
+					return new JsonObject { ["status"] = CODE_MAX };
+				if (!Spend(account, "coin", Get(account.Aquarium, "coin")))
+					return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+				account.Aquarium["size_lv"] = size + 1;
+				account.Aquarium["coin"] = TANK_PRICE_STEP * (size + 1);
+				reply["exten"] = size + 1;
+				reply["coin"] = Get(account.Info, "coin");
 				break;
+			}
+			case "get_fba_info_m":
+				reply["fba_info"]["ticket"] = Math.Max(0, Get(reply["fba_info"], "ticket") - account.TicketsUsed);
+				break;
+			case "set_fba_find_m":
+				// An attack takes a ticket, or with cash 1 a ruby (all the ticket popup asks for).
+				if (fields["cash"] == "1")
+				{
+					if (!Spend(account, "cash", 1))
+						return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
+					reply["cash"] = Get(account.Info, "cash");
+				}
+				else if (Get(replies["get_fba_info_m"]["fba_info"], "ticket") <= account.TicketsUsed)
+					return new JsonObject { ["status"] = CODE_NO_TICKET };
+				else
+					account.TicketsUsed++;
+				break;
+			case "set_fba_end_m":
+			{
+				// A lost battle keeps the rank points and robs nothing; a won one hands over one of
+				// each chest it robbed (chest_item_list): coin, a piece or an item.
+				if (fields["win"] != "1")
+				{
+					reply["battle_result"]["after_rank_point"] = reply["battle_result"]["before_rank_point"].DeepClone();
+					reply.Remove("chest_list");
+					break;
+				}
+				var chests = new JsonArray();
+				foreach (string seq in Listed(fields, "chest_item_list"))
+				{
+					long itemSeq = long.Parse(seq);
+					chests.Add(new JsonObject { ["item_seq"] = itemSeq, ["item_count"] = 1 });
+					if (MoneyItems.TryGetValue(itemSeq, out string money))
+						Spend(account, money, -1);
+					else if (Get(ItemData(itemSeq), "type") == 8)
+						AddPiece(account, itemSeq);
+					else
+						NewItem(account, itemSeq);
+				}
+				reply["chest_list"] = chests;
+				break;
+			}
 			case "get_farm_emerald_m":
 				Spend(account, "emerald", -Get(reply, "emerald"));
 				break;
@@ -457,6 +606,8 @@ static class GameServer
 			foreach (string money in Money)
 				if (reply.ContainsKey(money))
 					reply[money] = Get(account.Info, money);
+		if (reply.ContainsKey("x3_cnt"))
+			reply["x3_cnt"] = Get(reply, "x3_cnt") + account.TripleUses;
 		return reply;
 	}
 
@@ -467,6 +618,35 @@ static class GameServer
 		if (left < 0) return false;
 		account.Info[money] = left;
 		return true;
+	}
+
+	// A catch's exp joins the account's; crossing total_exp raises the level by one (the reply's level
+	// opens the level-up popup), whose total_exp the level table (level_info) gives when it has the level.
+	static void GainExp(Account account, JsonObject reply)
+	{
+		foreach (string key in new[] { "level", "exp", "total_exp" })
+			if (!account.Info.ContainsKey(key)) account.Info[key] = replies["check_user"]["user_info"][key].DeepClone();
+		long exp = Get(account.Info, "exp") + Get(reply, "get_exp");
+		account.Info["exp"] = exp;
+		reply["exp"] = exp;
+		reply.Remove("level");
+		if (exp < Get(account.Info, "total_exp")) return;
+		long level = Get(account.Info, "level") + 1;
+		string[] row = Row(Path.Combine("bundles", "textdata", "level_info.txt"), level);
+		account.Info["level"] = level;
+		if (row != null) account.Info["total_exp"] = long.Parse(row[2]);
+		reply["level"] = level;
+		reply["total_exp"] = account.Info["total_exp"].DeepClone();
+	}
+
+	// One more of that piece for the account.
+	static void AddPiece(Account account, long itemSeq)
+	{
+		account.Pieces ??= (JsonArray)replies["check_user"]["piece_list"].DeepClone();
+		if (Find(account.Pieces, "item_seq", itemSeq.ToString()) is JsonNode piece)
+			piece["amount"] = Get(piece, "amount") + 1;
+		else
+			account.Pieces.Add(new JsonObject { ["item_seq"] = itemSeq, ["item_type"] = 8, ["amount"] = 1 });
 	}
 
 	// A number the node holds under that key; 0 when it has none.
@@ -521,6 +701,40 @@ static class GameServer
 	{
 		byte[] file = ReadFile(Path.Combine("bundles", "item", "item_" + itemSeq + ".prefab"));
 		return file == null ? null : JsonNode.Parse(file)?["Item"];
+	}
+
+	// The item as a reply carries it: the account's item with the item list's name, tier (item_lv),
+	// sell price and rarity, unless the item has a rarity of its own (a compose's).
+	static JsonObject Shown(JsonNode item)
+	{
+		var shown = (JsonObject)item.DeepClone();
+		JsonNode data = ItemData(Get(item, "item_seq"));
+		foreach (var key in ItemKeys)
+			if (data?[key.Key] != null && (key.Value != "rarity" || item["rarity"] == null))
+				shown[key.Value] = data[key.Key].DeepClone();
+		return shown;
+	}
+
+	// The fish list's entry for that fish (the fishdata bundle's <seq>), or null.
+	static JsonNode FishData(long fishSeq)
+	{
+		byte[] file = ReadFile(Path.Combine("bundles", "fishdata", fishSeq + ".prefab"));
+		return file == null ? null : JsonNode.Parse(file)?["FishInfo"];
+	}
+
+	// The row of a tab-separated table under files/ (a header line, then rows) whose first column is
+	// that number, or null.
+	static string[] Row(string table, long first)
+	{
+		byte[] file = ReadFile(table);
+		if (file == null) return null;
+		string[] lines = Encoding.UTF8.GetString(file).Split('\n');
+		for (int i = 1; i < lines.Length; i++)
+		{
+			string[] row = lines[i].TrimEnd('\r').Split('\t');
+			if (row[0] == first.ToString()) return row;
+		}
+		return null;
 	}
 
 	// Replaces "$field" / "$field[]" strings with the request's values; a field the request lacks
