@@ -25,6 +25,17 @@
 //    price, the fish's coin), a slot extension (check_user's exten_list price), a buff or fishery
 //    upgrade, and a battle fish's growth (by enchant_cnt, up to 5), evolution, transcend or compose.
 //    check_user and get_aquariuminfo at the next log-in carry the account's state, locks included.
+//  - It pays and keeps the rewards: attendance (the day's row of the game's TextData/attendance.txt,
+//    found as the client finds its Resources; the next day kept), a mission's or a stage's (its
+//    quest_list / stage_list entry, then answered with reward_yn 1) and a tournament round's (the
+//    coin of the fish set_league_join_m handed out).
+//  - It keeps the account's mail (view_post's post_list): a taken mail goes (819 when it is asked
+//    again); the rewards whose popups say so arrive there as new mail (a fish book's or fish
+//    theme's entry of view_fish_book_m, the friend reward's "post" of its entry). It keeps the
+//    friends and the requests to it (an accepted request's user joins the friends, a removed
+//    friend goes), which items are worn (one of a kind), the nickname a store ticket changed, and
+//    the defence line-up (up to FishInfo.EQUIP_FISH_MAX_COUNT fish; a fish set on a full line-up
+//    takes the first's place; a defender's number, fba_fish_seq, is its place; the CEO fish).
 //  - data/<appSeq>/<name>_<index>: the bundle folder files/bundles/<name>, zipped into the engine
 //    stand-in's bundle format (one entry per file). legal?lang=..&type=..: files/legal/<type>.html.
 //    Any other path: the file of that name under files/ (the notice images).
@@ -60,6 +71,13 @@ static class GameServer
 		public JsonArray Buffs;
 		public int AquariumLevel = 1;
 		public JsonNode Catch;
+		// Its mail (view_post's post_list), its friends (view_friend's friend_list) and the requests
+		// to it (view_response_friend's response_friend), and the rewards it took ("quest <seq>",
+		// "stage <seq>").
+		public JsonArray Posts;
+		public JsonArray Friends;
+		public JsonArray Requests;
+		public readonly HashSet<string> Claimed = new HashSet<string>();
 	}
 
 	static readonly string[] Money = { "coin", "emerald", "cash", "hook" };
@@ -73,6 +91,10 @@ static class GameServer
 	const int CODE_NOT_ENOUGH = 301;
 	// The equip slots an extension adds (the add-slot popup's UserInfo.ITEM_ADD_SLOT_UP_COUNT).
 	const int EQUIP_SLOTS_PER_EXTENSION = 5;
+	// NetworkData's answer for a mail that is no longer there (PostControllerNew.ReceivePost's 819).
+	const int CODE_NO_ITEM = 819;
+	// The fish ball attack's defenders (FishInfo.EQUIP_FISH_MAX_COUNT).
+	const int FBA_FISH_MAX = 3;
 
 	static readonly string Root = AppContext.BaseDirectory;
 	static JsonObject replies;
@@ -179,6 +201,9 @@ static class GameServer
 					account.Items = (JsonArray)replies["check_user"]["equip_list"].DeepClone();
 					account.Aquarium = (JsonObject)replies["get_aquariuminfo"]["aquarium_info"].DeepClone();
 					account.Buffs = (JsonArray)replies["get_farminfo_m"]["buff_list"].DeepClone();
+					account.Posts = (JsonArray)replies["view_post"]["post_list"].DeepClone();
+					account.Friends = (JsonArray)replies["view_friend"]["friend_list"].DeepClone();
+					account.Requests = (JsonArray)replies["view_response_friend"]["response_friend"].DeepClone();
 					foreach (string key in Money)
 						account.Info[key] = replies["check_user"]["user_info"][key].DeepClone();
 					account.Info["equip_tab"] = replies["check_user"]["user_info"]["equip_tab"].DeepClone();
@@ -258,9 +283,11 @@ static class GameServer
 				break;
 			case "receive_post":
 			{
-				// What the mail holds: money, or a new item.
-				JsonNode post = Find((JsonArray)replies["view_post"]["post_list"], "post_seq", fields["post_seq"]);
-				if (post == null) break;
+				// What the mail holds: money, or a new item; the mail goes.
+				JsonNode post = Find(account.Posts, "post_seq", fields["post_seq"]);
+				if (post == null)
+					return new JsonObject { ["status"] = CODE_NO_ITEM };
+				account.Posts.Remove(post);
 				reply.Remove("coin");
 				long seq = long.TryParse(fields["item_seq"], out long chosen) ? chosen : Get(post, "item_seq");
 				if (MoneyItems.TryGetValue(seq, out string money))
@@ -274,13 +301,14 @@ static class GameServer
 			}
 			case "receive_all_post":
 			{
-				// The money of every mail of that tab.
+				// The money of every mail of that tab; those mails go.
 				long coin = Get(account.Info, "coin");
-				foreach (JsonNode post in (JsonArray)replies["view_post"]["post_list"])
+				foreach (JsonNode post in new List<JsonNode>(account.Posts))
 					if (post["state"].ToString() == fields["state"] && MoneyItems.TryGetValue(Get(post, "item_seq"), out string money))
 					{
 						Spend(account, money, -Get(post, "item_count"));
 						reply[money] = 0;
+						account.Posts.Remove(post);
 					}
 				reply["add_coin"] = Get(account.Info, "coin") - coin;
 				break;
@@ -303,6 +331,8 @@ static class GameServer
 						return new JsonObject { ["status"] = CODE_NOT_ENOUGH };
 				foreach (string money in Money)
 					Spend(account, money, Get(store, money));
+				if (fields["nickname"] != null)
+					account.Info["nickname"] = fields["nickname"];
 				if (MoneyLists.TryGetValue(list, out string kind))
 					Spend(account, kind, -Get(store, "amount"));
 				if (reply["item_list"] is JsonArray handed)
@@ -364,13 +394,18 @@ static class GameServer
 				var aquarium = (JsonObject)account.Aquarium.DeepClone();
 				aquarium["fish_list"] = WithLocks(account, (JsonArray)account.Aquarium["fish_list"], "lock_battlefish", "my_fish_seq");
 				var battle = new JsonArray();
-				foreach (JsonNode one in (JsonArray)account.Aquarium["battle_fish_list"])
-					if (Find((JsonArray)aquarium["fish_list"], "my_fish_seq", one["my_fish_seq"].ToString()) is JsonObject fish)
-					{
-						var kept = (JsonObject)fish.DeepClone();
-						kept["fish_order"] = one["fish_order"].DeepClone();
-						battle.Add(kept);
-					}
+				foreach (JsonNode fish in (JsonArray)aquarium["fish_list"])
+					fish["equip"] = 0;
+				foreach (JsonNode one in LineUp(account))
+				{
+					var fish = (JsonObject)Find((JsonArray)aquarium["fish_list"], "my_fish_seq", one["my_fish_seq"].ToString());
+					fish["equip"] = 1;
+					var kept = (JsonObject)fish.DeepClone();
+					kept["fish_order"] = one["fish_order"].DeepClone();
+					kept["fba_fish_seq"] = one["fish_order"].DeepClone();
+					kept["is_ceo_fish"] = Get(one, "is_ceo_fish");
+					battle.Add(kept);
+				}
 				aquarium["battle_fish_list"] = battle;
 				reply["aquarium_info"] = aquarium;
 				break;
@@ -429,6 +464,135 @@ static class GameServer
 			case "get_farminfo_m":
 				reply["buff_list"] = account.Buffs.DeepClone();
 				break;
+			case "receive_attendance":
+			{
+				// The day's reward of the attendance table; the next day is the account's next.
+				long day = Get(account.Info["attendance_day"] != null ? account.Info : replies["check_user"]["user_info"], "attendance_day");
+				foreach (string[] row in TextData("attendance.txt"))
+					if (row[0] == day.ToString() && MoneyItems.TryGetValue(long.Parse(row[1]), out string money))
+					{
+						Spend(account, money, -long.Parse(row[2]));
+						reply[money] = Get(account.Info, money);
+					}
+				long streak = Get(account.Info["attendance_streak"] != null ? account.Info : replies["check_user"]["user_info"], "attendance_streak") + 1;
+				account.Info["attendance_day"] = day + 1;
+				account.Info["attendance_streak"] = streak;
+				reply["attendance_day"] = day + 1;
+				reply["attendance_streak"] = streak;
+				break;
+			}
+			case "receive_quest_reward_m":
+			case "receive_stage_reward_renewal_m":
+			{
+				// The mission's or stage's reward from its list (money: the amount, hooks the new
+				// total; else a new item), kept as taken.
+				bool quest = name == "receive_quest_reward_m";
+				JsonNode listed = quest ? Find((JsonArray)replies["view_quest_m"]["quest_list"], "quest_seq", fields["quest_seq"])
+					: Find((JsonArray)replies["view_map_m"]["stage_list"], "stage_seq", fields["stage_seq"]);
+				if (listed == null) break;
+				account.Claimed.Add(quest ? "quest " + fields["quest_seq"] : "stage " + fields["stage_seq"]);
+				long seq = Get(listed, "reward_seq"), count = Get(listed, quest ? "reward_cnt" : "amount");
+				reply.Remove("coin");
+				if (!quest)
+					reply["reward_info"] = new JsonObject { ["reward_seq"] = seq, ["amount"] = count };
+				if (MoneyItems.TryGetValue(seq, out string money))
+				{
+					Spend(account, money, -count);
+					if (quest) reply[money] = money == "hook" ? Get(account.Info, money) : count;
+				}
+				else if (quest)
+					reply["item_info"] = NewItem(account, seq);
+				else
+					for (int i = 0; i < count; i++) NewItem(account, seq);
+				break;
+			}
+			case "view_quest_m":
+			case "view_map_m":
+				foreach (JsonNode one in (JsonArray)reply[name == "view_quest_m" ? "quest_list" : "stage_list"])
+					if (account.Claimed.Contains(name == "view_quest_m" ? "quest " + one["quest_seq"] : "stage " + one["stage_seq"]))
+						one["reward_yn"] = 1;
+				break;
+			case "set_league_join_m":
+				account.Catch = reply["fish_info"]?.DeepClone();
+				break;
+			case "set_league_end_m":
+				// A caught fish pays the coin of the fish set_league_join_m handed out.
+				if (fields["catching"] == "1" && account.Catch != null)
+				{
+					reply["coin"] = Get(account.Catch, "coin");
+					Spend(account, "coin", -Get(account.Catch, "coin"));
+				}
+				break;
+			case "view_post":
+				reply["post_list"] = account.Posts.DeepClone();
+				break;
+			case "receive_friend_connect_reward":
+				// The reward goes to the mail; the coin is the account's.
+				Mail(account, reply["post"]);
+				reply.Remove("post");
+				reply["coin"] = Get(account.Info, "coin");
+				break;
+			case "get_fishbookreward_m":
+				Mail(account, Find((JsonArray)replies["view_fish_book_m"]["fish_book_list"], "book_seq", fields["book_seq"]));
+				break;
+			case "get_themebookreward_m":
+				if (fields["theme_type"] == "0")
+					Mail(account, Find((JsonArray)replies["view_fish_book_m"]["fish_theme_list"], "theme_seq", fields["theme_seq"]));
+				break;
+			case "view_friend":
+				reply["friend_list"] = account.Friends.DeepClone();
+				break;
+			case "view_response_friend":
+				reply["response_friend"] = account.Requests.DeepClone();
+				break;
+			case "response_friend":
+			case "remove_friend":
+			{
+				// An answered request goes, an accepted one's user joins the friends; a removed friend goes.
+				JsonArray from = name == "remove_friend" ? account.Friends : account.Requests;
+				JsonNode user = Find(from, "user_seq", fields["other_seq"]);
+				if (user == null) break;
+				from.Remove(user);
+				if (name == "response_friend" && fields["friend_yn"] == "1")
+					account.Friends.Add(user);
+				break;
+			}
+			case "equip_item":
+			case "unequip_item":
+			{
+				// The item is worn (the one of its kind worn before comes off) or comes off.
+				JsonNode item = Find(account.Items, "inven_seq", fields["inven_seq"]);
+				if (item == null) break;
+				if (name == "equip_item")
+					foreach (JsonNode one in account.Items)
+						if (Get(one, "item_type") == Get(item, "item_type"))
+							one["equip"] = 0;
+				item["equip"] = name == "equip_item" ? 1 : 0;
+				break;
+			}
+			case "set_fba_fish":
+			case "set_fba_ceofish":
+			{
+				// The defence line-up: a fish joins at its end (a full one loses its first), or a
+				// defender becomes the CEO fish; each defender's number is its place.
+				JsonArray lineUp = LineUp(account);
+				if (name == "set_fba_ceofish")
+				{
+					foreach (JsonNode one in lineUp)
+						one["is_ceo_fish"] = Get(one, "fish_order").ToString() == fields["fba_fish_seq"] ? 1 : 0;
+					break;
+				}
+				if (Find(lineUp, "my_fish_seq", fields["my_fish_seq"]) == null && Find((JsonArray)account.Aquarium["fish_list"], "my_fish_seq", fields["my_fish_seq"]) != null)
+				{
+					if (lineUp.Count >= FBA_FISH_MAX) lineUp.RemoveAt(0);
+					lineUp.Add(new JsonObject { ["my_fish_seq"] = Value(fields["my_fish_seq"]), ["is_ceo_fish"] = 0 });
+				}
+				var defenders = new JsonArray();
+				foreach (JsonNode one in LineUp(account))
+					defenders.Add(new JsonObject { ["my_fish_seq"] = one["my_fish_seq"].DeepClone(), ["fba_fish_seq"] = one["fish_order"].DeepClone(), ["is_ceo_fish"] = Get(one, "is_ceo_fish") });
+				reply["fba_fish_list"] = defenders;
+				break;
+			}
 			case "upgrade_aquariumbuff":
 			{
 				// The buff's next level, for its up_cash.
@@ -467,6 +631,46 @@ static class GameServer
 		if (left < 0) return false;
 		account.Info[money] = left;
 		return true;
+	}
+
+	// The account's defence line-up (its fishery's battle_fish_list), the fish it no longer has left
+	// out, each defender's fish_order its place (1, 2, ...).
+	static JsonArray LineUp(Account account)
+	{
+		var lineUp = (JsonArray)account.Aquarium["battle_fish_list"];
+		foreach (JsonNode one in new List<JsonNode>(lineUp))
+			if (Find((JsonArray)account.Aquarium["fish_list"], "my_fish_seq", one["my_fish_seq"].ToString()) == null)
+				lineUp.Remove(one);
+		for (int i = 0; i < lineUp.Count; i++)
+			lineUp[i]["fish_order"] = i + 1;
+		return lineUp;
+	}
+
+	// A new mail for the account with what the entry holds (item_seq x item_count), in its tab
+	// (PostInfo.TAB_TYPE: hooks 1, other money 2, items 3).
+	static void Mail(Account account, JsonNode reward)
+	{
+		if (reward == null) return;
+		long seq = Get(reward, "item_seq");
+		int state = !MoneyItems.TryGetValue(seq, out string money) ? 3 : money == "hook" ? 1 : 2;
+		account.Posts.Add(new JsonObject { ["post_seq"] = ++lastSeq, ["state"] = state, ["item_seq"] = seq, ["item_count"] = Get(reward, "item_count"), ["reg_date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+	}
+
+	// The rows after the header of a table of the game's Resources/TextData (UNITY_RESOURCES_PATH, or
+	// the first src/Resources above the server's folder), split at tabs.
+	static List<string[]> TextData(string name)
+	{
+		var rows = new List<string[]>();
+		string folder = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+		for (var dir = new DirectoryInfo(Root); string.IsNullOrEmpty(folder) && dir != null; dir = dir.Parent)
+			if (Directory.Exists(Path.Combine(dir.FullName, "src", "Resources")))
+				folder = Path.Combine(dir.FullName, "src", "Resources");
+		string file = Path.Combine(folder ?? Root, "TextData", name);
+		if (!File.Exists(file)) return rows;
+		string[] lines = File.ReadAllLines(file);
+		for (int i = 1; i < lines.Length; i++)
+			rows.Add(lines[i].Split('\t'));
+		return rows;
 	}
 
 	// A number the node holds under that key; 0 when it has none.
