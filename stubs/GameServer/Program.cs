@@ -15,7 +15,6 @@
 //    check_user with a guest id and a Google id links the Google id to the guest's account.
 //    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
 //    restores it when the request says not_delete 1.
-//  - start_fishing hands out the fish the cast asks for where the fish data (bundles/fishdata) has it.
 //  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
 //  - Each account keeps its money (coin, emerald, cash, hook), exp and level, its items, pieces and
 //    fishery (fish, buffs, level), seeded from the table's check_user, get_aquariuminfo and
@@ -288,14 +287,6 @@ static class GameServer
 			}
 			case "start_fishing":
 			{
-				// The fish asked for, where the fish data has it (a retry asks for none: the table's fish).
-				JsonNode asked = long.TryParse(fields["fish_seq"], out long fishSeq) ? FishData(fishSeq) : null;
-				if (asked != null)
-				{
-					reply["fish_info"]["fish_seq"] = asked["fishSeq"].DeepClone();
-					reply["fish_info"]["fish_name"] = asked["fishName"].DeepClone();
-					reply["fish_info"]["fish_code"] = asked["fishCode"].DeepClone();
-				}
 				// A cast takes the stage's hooks (view_map_m's hook, three times as many in triple mode,
 				// whose casts are counted); the retry of a lost fish (fish_history_seq) also its rubies,
 				// 3 for a fish above tier 1, else 2 (the retry popup's).
