@@ -45,14 +45,16 @@ public static class Scenes
 			  "textAfterRandomOption2": "option2Row/textAfterRandomOption2", "textAfterRandomOption3": "option3Row/textAfterRandomOption3" } }
 			""");
 		// Each tab's grid sits in its own scroll view.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MissionControllerNew", """
+		string missions = """
 			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
 			  "tabOnList": 5, "tabNewIcon": 5, "missionMarkIcon": 5 }
-			""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ShopController", """
+			""";
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MissionControllerNew", missions);
+		string shop = """
 			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
 			  "tabOnList": 7, "tabAnimator": 7 }
-			""");
+			""";
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "ShopController", shop);
 		// Six map pages of five stage buttons; one boss marker per map; one popup per ClearState; the map name shown on its
 		// own banner.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "MapController", """
@@ -75,7 +77,8 @@ public static class Scenes
 			{ "buffInfos": 5, "weekTab": 4, "imageAttendanceReward": 7, "textItemName": 7, "cg_contents": 7, "today": 7,
 			  "rewardAnim": 7, "go_complete": 7 }
 			""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
+		string post = """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""";
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "PostControllerNew", post);
 		// The gacha cards (the single draw's, a multi draw's card and its bonus card): five rarity stars for items, five
 		// rank marks for fish.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_LOBBY, "GachaOpenPopup", """
@@ -166,15 +169,9 @@ public static class Scenes
 		// My room opens in the game too, where the lobby is not there.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MyRoomController", "{ \"lobbyController\": null, " + myRoom);
 		// The in-game menu's shop, mail and missions: the same panels as the lobby's.
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ShopController", """
-			{ "shopItemGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4", "scroll5/grid5", "scroll6/grid6" ],
-			  "tabOnList": 7, "tabAnimator": 7 }
-			""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "PostControllerNew", """{ "postGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2" ], "tabOnList": 3, "tabNewIcon": 3, "tabAlertIcon": 3 }""");
-		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MissionControllerNew", """
-			{ "missionGrid": [ "scroll0/grid0", "scroll1/grid1", "scroll2/grid2", "scroll3/grid3", "scroll4/grid4" ],
-			  "tabOnList": 5, "tabNewIcon": 5, "missionMarkIcon": 5 }
-			""");
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "ShopController", shop);
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "PostControllerNew", post);
+		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "MissionControllerNew", missions);
 		// The fish ball attack screen: each ranking list's grid sits in its own scroll view; the matching screen and a
 		// visited fishery (from its ranking or the attack's result) and the ticket popup with its two offers open beside it.
 		EngineHost.RegisterSceneData(SeceneInfo.SECENE_GAME, "FishBallAttackController", """

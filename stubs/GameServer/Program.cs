@@ -53,6 +53,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -95,6 +96,9 @@ static class GameServer
 	}
 
 	static readonly string[] Money = { "coin", "emerald", "cash", "hook" };
+	// What else of check_user's user_info the account keeps from the start: its slots, exp and level, and
+	// its attendance.
+	static readonly string[] Kept = { "equip_tab", "exp", "level", "total_exp", "attendance_day", "attendance_streak" };
 	// The item list's money items (Coin, Emerald, Ruby, Hook) and the money each of them is.
 	static readonly Dictionary<long, string> MoneyItems = new Dictionary<long, string> { [1001] = "coin", [1002] = "emerald", [1003] = "cash", [1004] = "hook" };
 	// The store lists whose amount is money of a kind.
@@ -231,9 +235,8 @@ static class GameServer
 					account.Posts = (JsonArray)replies["view_post"]["post_list"].DeepClone();
 					account.Friends = (JsonArray)replies["view_friend"]["friend_list"].DeepClone();
 					account.Requests = (JsonArray)replies["view_response_friend"]["response_friend"].DeepClone();
-					foreach (string key in Money)
+					foreach (string key in Money.Concat(Kept))
 						account.Info[key] = replies["check_user"]["user_info"][key].DeepClone();
-					account.Info["equip_tab"] = replies["check_user"]["user_info"]["equip_tab"].DeepClone();
 					accountsById[id] = account;
 					accountsByToken[account.Token] = account;
 				}
@@ -552,14 +555,14 @@ static class GameServer
 			case "receive_attendance":
 			{
 				// The day's reward of the attendance table; the next day is the account's next.
-				long day = Get(account.Info["attendance_day"] != null ? account.Info : replies["check_user"]["user_info"], "attendance_day");
+				long day = Get(account.Info, "attendance_day");
 				string[] row = Row(Path.Combine("TextData", "attendance.txt"), day);
 				if (row != null && MoneyItems.TryGetValue(long.Parse(row[1]), out string money))
 				{
 					Spend(account, money, -long.Parse(row[2]));
 					reply[money] = Get(account.Info, money);
 				}
-				long streak = Get(account.Info["attendance_streak"] != null ? account.Info : replies["check_user"]["user_info"], "attendance_streak") + 1;
+				long streak = Get(account.Info, "attendance_streak") + 1;
 				account.Info["attendance_day"] = day + 1;
 				account.Info["attendance_streak"] = streak;
 				reply["attendance_day"] = day + 1;
@@ -788,8 +791,6 @@ static class GameServer
 	// opens the level-up popup), whose total_exp the level table (level_info) gives when it has the level.
 	static void GainExp(Account account, JsonObject reply)
 	{
-		foreach (string key in new[] { "level", "exp", "total_exp" })
-			if (!account.Info.ContainsKey(key)) account.Info[key] = replies["check_user"]["user_info"][key].DeepClone();
 		long exp = Get(account.Info, "exp") + Get(reply, "get_exp");
 		account.Info["exp"] = exp;
 		reply["exp"] = exp;
