@@ -100,6 +100,12 @@ public class FishTankManagementPopup : MonoBehaviour
 		SetEquipFish(false);
 		setStatus();
 		NextFishTutorialStep(TutorialManager.FISH_STEP.TOUCH_MANAGEMENT_ICON);
+		// The fish ball attack tutorial waits on this screen: it now waits on a fish to register.
+		TutorialManager fbaTutorial = FBATutorialAt(TutorialManager.FBA_TUTORIAL_STEP.SHOW_MANAGEMENT);
+		if (fbaTutorial != null)
+		{
+			fbaTutorial.SetFBATutorialNextStep();
+		}
 	}
 
 	public void OnClickClose()
@@ -216,20 +222,38 @@ public class FishTankManagementPopup : MonoBehaviour
 		fishTankManager.ShowShop();
 	}
 
-	// The lobby's fish tutorial moves on when it waits on this step; true if it did.
-	bool NextFishTutorialStep(TutorialManager.FISH_STEP step)
+	// The lobby's tutorial manager while it runs a tutorial of that type on the player's own fishery; else null.
+	TutorialManager LobbyTutorial(TutorialManager.TUTORIAL_TYPE type)
 	{
 		if (!Statics.IsTutorial() || isVisit || fishTankManager == null || fishTankManager.lobbyController == null)
 		{
-			return false;
+			return null;
 		}
 		TutorialManager tutorialManager = fishTankManager.lobbyController.tutorialManager;
-		if (tutorialManager.GetTutorialType() != TutorialManager.TUTORIAL_TYPE.FISH || tutorialManager.GetFishTutorialStep() != step)
+		return tutorialManager.GetTutorialType() == type ? tutorialManager : null;
+	}
+
+	// The lobby's fish tutorial moves on when it waits on this step; true if it did.
+	bool NextFishTutorialStep(TutorialManager.FISH_STEP step)
+	{
+		TutorialManager tutorialManager = LobbyTutorial(TutorialManager.TUTORIAL_TYPE.FISH);
+		if (tutorialManager == null || tutorialManager.GetFishTutorialStep() != step)
 		{
 			return false;
 		}
 		tutorialManager.SetFishTutorialNextStep();
 		return true;
+	}
+
+	// The lobby's fish ball attack tutorial when it waits on one of these steps; else null.
+	TutorialManager FBATutorialAt(params TutorialManager.FBA_TUTORIAL_STEP[] steps)
+	{
+		TutorialManager tutorialManager = LobbyTutorial(TutorialManager.TUTORIAL_TYPE.FBA);
+		if (tutorialManager == null || System.Array.IndexOf(steps, tutorialManager.GetFBATutorialStep()) < 0)
+		{
+			return null;
+		}
+		return tutorialManager;
 	}
 
 	#region inventory
@@ -525,6 +549,15 @@ public class FishTankManagementPopup : MonoBehaviour
 		fishInfo.isWear = !isClear;
 		SetChangeEquipFishMode(false, null);
 		SetEquipFish(false);
+
+		// The fish picked in the fish ball attack tutorial is registered, in a free place or in place
+		// of another: the tutorial's last texts follow.
+		TutorialManager fbaTutorial = FBATutorialAt(TutorialManager.FBA_TUTORIAL_STEP.SELECT_FISH, TutorialManager.FBA_TUTORIAL_STEP.SELECT_EQUIP_FISH);
+		if (!isClear && fbaTutorial != null)
+		{
+			fbaTutorial.SetFBATutorialStep(TutorialManager.FBA_TUTORIAL_STEP.CHANGE);
+			fbaTutorial.SetFBATutorialNextStep();
+		}
 	}
 
 	/// <summary>

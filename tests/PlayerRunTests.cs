@@ -328,3 +328,74 @@ public class LeagueRunTests : IClassFixture<LeagueRunTests.Joined>
 			"= GameManager stageInfo.tournamentValue = 27|= UserInfo Instance().coin +10|= GameManager fishBallAttackController.gameObject.activeInHierarchy = True|= ResultManager isWin = True|&other_seq=2 msg : {|= EnemyFisheryInfoManager gameObject.activeInHierarchy = True|= UserInfo Instance().coin +0|= GameManager stageInfo.tournamentViewSeq = 1");
 	}
 }
+
+// A level-7 account at tutorial step 9 whose character and nickname are chosen, one catch short of level 8 (exp 95 of
+// its total_exp 100): the log-in opens the lobby on the fish ball attack tutorial, played to its end; then a catch takes
+// it to level 8 and the next one doesn't, and the next log-in keeps what the level-up gave. The same tutorial on a full
+// defence line-up: the fish picked takes the place of the defender touched next.
+public class FBATutorialRunTests : IClassFixture<FBATutorialRunTests.AtStep9>, IClassFixture<FBATutorialRunTests.FullLineUp>
+{
+	public class AtStep9 : PlayerRunTests.FirstRun
+	{
+		public AtStep9() : base(Table, "fba-tutorial.txt") { }
+
+		internal static void Table(JsonObject table)
+		{
+			GameRunTests.Level7.Table(table);
+			var user = table["check_user"]["user_info"]; user["exp"] = 95; user["tutorial_step"] = 9; user["choose_character"] = 1; user["nickname"] = "Fisher01";
+		}
+	}
+
+	public class FullLineUp : PlayerRunTests.FirstRun
+	{
+		public FullLineUp() : base(table =>
+		{
+			AtStep9.Table(table);
+			var aquarium = table["get_aquariuminfo"]["aquarium_info"];
+			foreach (int fish in new[] { 1, 2 })
+				((JsonArray)aquarium["battle_fish_list"]).Add(aquarium["fish_list"][fish].DeepClone());
+		}, "fba-tutorial-full.txt") { }
+	}
+
+	readonly AtStep9 first;
+	readonly FullLineUp full;
+	public FBATutorialRunTests(AtStep9 first, FullLineUp full) { this.first = first; this.full = full; }
+
+	[Fact]
+	public void TheFishBallAttackTutorialEndsAndALevelUpKeepsTheNextLevelsRow()
+	{
+		string log = Ended(first);
+		// The tutorial's text is hidden while the management screen waits on a fish, shown once one is registered.
+		Assert.Equal(new[] { "False", "True" }, PlayerRunTests.Shown(log, "= TutorialManager ui.go_big.activeInHierarchy = "));
+		// The first catch answers level 8 with its row, whose popup shows the attack raised and the reward paid; the
+		// second catch is no level-up.
+		string[] catches = log.Split('\n').Where(l => l.StartsWith(first.server + "update_fishing msg : ")).ToArray();
+		Assert.Equal(2, catches.Length);
+		Assert.Contains("\"level\":8,", catches[0]);
+		Assert.Contains("\"total_exp\":800", catches[0]);
+		Assert.DoesNotContain("\"level\"", catches[1]);
+		Assert.Equal(new[] { "True", "False" }, PlayerRunTests.Shown(log, "= LevelUpPopup gameObject.activeInHierarchy = "));
+		foreach (string effect in "= LevelUpPopup statusAttackBefore.text = 40|= LevelUpPopup statusAttackAfter.text = 47|= LevelUpPopup textReward.text = +800|= UserInfo Instance().level = 8|= UserInfo Instance().levelUpExp = 800|= UserInfo Instance().ATK = 47|= UserInfo Instance().coin = 10820".Split('|'))
+			Assert.Contains(effect, log);
+		PlayerRunTests.AssertEffect("= UserInfo Instance().coin +810", log, new HashSet<string>());
+	}
+
+	[Fact]
+	public void AFishRegisteredInADefendersPlaceEndsTheTutorialToo()
+	{
+		string log = Ended(full);
+		Assert.Contains("= TutorialManager fbaTutorialStep = SELECT_EQUIP_FISH", log);
+		Assert.Contains("= TutorialManager fbaTutorialStep = TEXT_02", log);
+	}
+
+	// The run's log, in which the tutorial's fish was registered with the server and the tutorial ended (its step 10,
+	// tutorial mode off).
+	static string Ended(PlayerRunTests.FirstRun run)
+	{
+		Assert.Null(PlayerRunTests.ScriptException(run.output));
+		Assert.Contains(run.server + "set_fba_fish msg : {\"status\":0", run.output);
+		Assert.Contains("= UserInfo Instance().tutorialStep = 10", run.output);
+		Assert.Contains("= Statics isTutorial = False", run.output);
+		return run.output;
+	}
+}

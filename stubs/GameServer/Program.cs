@@ -16,12 +16,13 @@
 //    delete_user_m marks the account deleted: check_user answers CODE_DELETED_USER for it, and
 //    restores it when the request says not_delete 1.
 //  - lock_item / lock_battlefish turn the lock of that item / fish over and answer its new lock_yn.
-//  - Each account keeps its money (coin, emerald, cash, hook), exp and level, its items, pieces and
+//  - Each account keeps its money (coin, emerald, cash, hook), exp and level (with the stats, maximum
+//    hooks and skill points a level-up raises), its items, pieces and
 //    fishery (fish, buffs, level), seeded from the table's check_user, get_aquariuminfo and
 //    get_farminfo_m, and the replies that hand over, take or change them answer from it: a cast (the
 //    stage's hooks, three times as many in triple mode, whose casts view_map_m's x3_cnt counts; a
 //    retry's rubies too), a catch (the coin and exp of the fish start_fishing handed out, the next
-//    level once the exp reaches total_exp, with level_info's total_exp for it; a new item; nothing for
+//    level once the exp reaches total_exp, with level_info's row for it; a new item; nothing for
 //    a lost fish), a mail (its money or a new item), a store item (its price taken, its amount or a
 //    new item handed over), a power-up (the item's level raised by enchant_cnt), an item's evolution
 //    (its next item, the item list's changeItemSeq, at rarity 5; else its next rarity), a sale (the
@@ -96,9 +97,9 @@ static class GameServer
 	}
 
 	static readonly string[] Money = { "coin", "emerald", "cash", "hook" };
-	// What else of check_user's user_info the account keeps from the start: its slots, exp and level, and
-	// its attendance.
-	static readonly string[] Kept = { "equip_tab", "exp", "level", "total_exp", "attendance_day", "attendance_streak" };
+	// What else of check_user's user_info the account keeps from the start: its slots, exp and level, the
+	// stats, maximum hooks and skill points a level-up raises, and its attendance.
+	static readonly string[] Kept = { "equip_tab", "exp", "level", "total_exp", "atk", "str", "dex", "max_hook", "skill_point", "attendance_day", "attendance_streak" };
 	// The item list's money items (Coin, Emerald, Ruby, Hook) and the money each of them is.
 	static readonly Dictionary<long, string> MoneyItems = new Dictionary<long, string> { [1001] = "coin", [1002] = "emerald", [1003] = "cash", [1004] = "hook" };
 	// The store lists whose amount is money of a kind.
@@ -788,7 +789,9 @@ static class GameServer
 	}
 
 	// A catch's exp joins the account's; crossing total_exp raises the level by one (the reply's level
-	// opens the level-up popup), whose total_exp the level table (level_info) gives when it has the level.
+	// opens the level-up popup) to its row of the level table (level_info: level, exp, totalExp, itemSeq,
+	// itemCount, atk, str, dex, maxHook, skillPoint): its total_exp, the atk, str and dex it adds, its
+	// max_hook and its skill points, and its reward of money (itemCount of the money item itemSeq) paid.
 	static void GainExp(Account account, JsonObject reply)
 	{
 		long exp = Get(account.Info, "exp") + Get(reply, "get_exp");
@@ -799,8 +802,26 @@ static class GameServer
 		long level = Get(account.Info, "level") + 1;
 		string[] row = Row(Path.Combine("bundles", "textdata", "level_info.txt"), level);
 		account.Info["level"] = level;
-		if (row != null) account.Info["total_exp"] = long.Parse(row[2]);
 		reply["level"] = level;
+		if (row != null)
+		{
+			account.Info["total_exp"] = long.Parse(row[2]);
+			string[] stats = { "atk", "str", "dex" };
+			for (int i = 0; i < stats.Length; i++)
+			{
+				account.Info[stats[i]] = Get(account.Info, stats[i]) + long.Parse(row[5 + i]);
+				reply[stats[i]] = Get(account.Info, stats[i]);
+			}
+			account.Info["max_hook"] = long.Parse(row[8]);
+			reply["max_hook"] = long.Parse(row[8]);
+			account.Info["skill_point"] = Get(account.Info, "skill_point") + long.Parse(row[9]);
+			reply["skill_point"] = long.Parse(row[9]);
+			if (MoneyItems.TryGetValue(long.Parse(row[3]), out string money))
+			{
+				Spend(account, money, -long.Parse(row[4]));
+				reply["up_" + money] = long.Parse(row[4]);
+			}
+		}
 		reply["total_exp"] = account.Info["total_exp"].DeepClone();
 	}
 
