@@ -45,9 +45,10 @@ public class CharacterSelectController : MonoBehaviour
 		// choice.
 		selectCharcter = UserInfo.GENDER_MAN;
 
-		// Only the male model is subscribed to onClick; the characterType branch below still tells
+		// Both models are subscribed to onClick; the characterType branch below tells
 		// the two models apart by name.
 		character.onClick += OnClickCharacter;
+		characterWoman.onClick += OnClickCharacter;
 
 
 		cancelBtn.SetActive(false);
