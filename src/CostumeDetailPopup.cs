@@ -51,6 +51,8 @@ public class CostumeDetailPopup : MonoBehaviour
         itemAbility4Value.gameObject.SetActive(false);
         itemAbility4ValueAfterUp.transform.parent.gameObject.SetActive(false);
         itemAbility4ValueAfterDown.transform.parent.gameObject.SetActive(false);
+        markIsHave.SetActive(false);
+        markIsHaveButton.SetActive(false);
 
 
         if (shopInfo.shopType == ShopInfo.SHOP_INFO_TYPE_ITEM)
