@@ -69,7 +69,7 @@ public class DetailitemPieceSlot : MonoBehaviour
         }
 
         // The asset is named by its sequence number, e.g. ".../Lures/12" for itemSeq 12.
-        Item item = Resources.Load<Item>(path + itemSeq);
+        Item item = Resources.Load<Item>(path.Replace("Assets/Resources/", string.Empty) + itemSeq);
 
         // This always takes icon variant 1 of the item.
         return item.getIconSprite(1);
