@@ -177,7 +177,14 @@ public class ExpPopup : MonoBehaviour
 			SetItemInfo(instance);
 			instance.SetOnTouch(() =>
 			{
-				SetItemInfo(instance);
+				if (itemDic.Count > 0)
+				{
+					SetItemInfo(instance);
+				}
+				else
+				{
+					SetFishInfo(instance);
+				}
 			});
 		}
 		else if (fishDic.Count > 0)
