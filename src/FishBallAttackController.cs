@@ -322,6 +322,7 @@ public class FishBallAttackController : MonoBehaviour
         {
             System.DateTime dateTime = System.DateTime.UtcNow;
             hookEndDate = dateTime.AddMilliseconds(hook_date);
+            txt_ticketTimer.gameObject.SetActive(true);
         }
         else
         {
@@ -866,6 +867,7 @@ public class FishBallAttackController : MonoBehaviour
                 if (remainTime <= 0)
                 {
                     txt_remainTime.text = string.Empty;
+                    SetWaitTime();
                     isWait = true;
                     go_startBtn.SetActive(false);
                     go_waitTime.SetActive(true);
