@@ -151,8 +151,10 @@ public partial class FishBookControllerNew : MonoBehaviour
 
         loadSceneType = Statics.loadSceneType;
 
-        // This runs before mapType and stageType are reset below, so this first render uses the
-        // indices still held from the previous opening (0 on the first).
+        // mapType and stageType are reset first, so this first render uses the first map and
+        // first page.
+        mapType = 0;
+        stageType = 0;
         ViewFishBook(Statics.GetServerData(SeceneInfo.SECENE_FISH_BOOK));
 
         txt_stageName.text = GetMapName() + " " + GetFishBookPageName();
