@@ -83,6 +83,7 @@ public class FishDetailPopup : MonoBehaviour
 		this.fishInfo = fishInfo;
 		this.isInGame = isInGame;
 		this.gameManager = gameManager;
+		isVisit = false;
 
 		this.fishTankManagementPopup = fishTankManagementPopup;
 
@@ -584,6 +585,7 @@ public class FishDetailPopup : MonoBehaviour
 	public void SetData(FishInfo fishInfo)
 	{
 		this.fishInfo = fishInfo;
+		isVisit = false;
 		SetUI ();
 	}
 
