@@ -355,10 +355,10 @@ public class FishInfo : MonoBehaviour {
             }
         }
 
-        iconSpriteName = ItemDatabase.Instance.GetAllBattleFishDictionary () [fishSeq.ToString ()].iconSpriteName;
-        iconImageName = ItemDatabase.Instance.GetAllBattleFishDictionary () [fishSeq.ToString ()].iconImageName;
         if (ItemDatabase.Instance.GetAllBattleFishDictionary ().ContainsKey (fishSeq.ToString ())) {
             FishInfo tempFishInfo = ItemDatabase.Instance.GetAllBattleFishDictionary () [fishSeq.ToString ()];
+            iconSpriteName = tempFishInfo.iconSpriteName;
+            iconImageName = tempFishInfo.iconImageName;
 
             iconBg = ItemBgManager.Instance.GetFishBg (getBattleFishTier ());
             fishSkillID1 = tempFishInfo.fishSkillID1;
@@ -703,7 +703,7 @@ public class FishInfo : MonoBehaviour {
 		GameObject fish = null;
 		GameObject originFish = FishResources.Load<GameObject>(fishCode);
 		if (originFish == null) {			
-			fish = Instantiate (originFish,
+			fish = Instantiate (FishResources.Load<GameObject>("F091N05A"),
 				position, Quaternion.Euler (0, UnityEngine.Random.Range (0f, 1000f), 0));
 		} else {
 			fish = Instantiate (originFish,
