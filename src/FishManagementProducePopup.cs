@@ -187,14 +187,14 @@ public class FishManagementProducePopup : MonoBehaviour
         string message = string.Empty;
         switch(buffInfo.buffType) {
             case FishTankBuffInfo.BUFF_TYPE.BUFF_TYPE_DEFENSE:
-                // The defense and HP buffs are also stored on UserInfo so other screens can read
-                // the current values.
-                UserInfo.Instance().fishTankBuffInfoDefense = buffInfo;
+                // The player's own defense and HP buffs are also stored on UserInfo so other
+                // screens can read the current values.
+                if (!isVisit) UserInfo.Instance().fishTankBuffInfoDefense = buffInfo;
                 ui = uiDefense;
                 message = Localization.Instance.Get("fish_tank_produce_description_defense_s");
                 break;
             case FishTankBuffInfo.BUFF_TYPE.BUFF_TYPE_HP:
-                UserInfo.Instance().fishTankBuffInfoHp = buffInfo;
+                if (!isVisit) UserInfo.Instance().fishTankBuffInfoHp = buffInfo;
                 ui = uiHP;
                 message = Localization.Instance.Get("fish_tank_produce_description_hp_s");
                 break;
@@ -287,9 +287,8 @@ public class FishManagementProducePopup : MonoBehaviour
         // time, endTime is 5400.
         DateTime nowTime = DateTime.UtcNow.ToLocalTime();
         DateTime tomorrowTime = nowTime.AddDays(1);
-        // The time is cut to the date string plus 00:00, so this parse depends on the device
-        // culture accepting MM/dd/yyyy.
-        DateTime defEndTime = Convert.ToDateTime(tomorrowTime.ToString("MM/dd/yyyy") + " 00:00");
+        // The time is cut to the start of the next day, 00:00 local time.
+        DateTime defEndTime = tomorrowTime.Date;
         TimeSpan remaindedTime = defEndTime - nowTime;
         endTime = (int)remaindedTime.TotalSeconds;
         StartCoroutine("CheckEndTimer");
