@@ -557,7 +557,7 @@ public class FishPowerUpPopup : MonoBehaviour
 		tier = this.fishInfo.getBattleFishTier();
 		int expPerLevel = 0;
 		rarity = this.fishInfo.rarity;
-		expPerLevel = this.fishInfo.getMaterialExp();
+		expPerLevel = this.fishInfo.getNextLevelExp();
 		// Example: exp 30 plus materials worth 50 and 40 with 100 per level gives total 120, so 1
 		// level gained and 20 left over. An expPerLevel of 0 with any selection throws
 		// DivideByZeroException here.
