@@ -42,6 +42,7 @@ public class FishTankFBALogPopup : MonoBehaviour
     /// </summary>
     public void Open( FishTankManager fishTankManager ) {
         this.fishTankManager = fishTankManager;
+        isBack = false;
         this.gameObject.SetActive( true );
         requestGetFBALogList();
     }
@@ -117,6 +118,13 @@ public class FishTankFBALogPopup : MonoBehaviour
                         {
                             JsonData fishData = data[Param.FBA_HISTORY];
                             FBALogInfoList.Clear();
+                            for (int k = 0; k < go_fbaLogGridList.Length; k++)
+                            {
+                                for (int c = 0; c < go_fbaLogGridList[k].transform.childCount; c++)
+                                {
+                                    Destroy(go_fbaLogGridList[k].transform.GetChild(c).gameObject);
+                                }
+                            }
                             for (int i = 0; i < fishData.Count; i++)
                             {
                                 FBALogInfo fDic = new FBALogInfo(fishData[i]);
