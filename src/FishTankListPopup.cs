@@ -59,6 +59,8 @@ public class FishTankListPopup : MonoBehaviour
     /// </summary>
     public void Open()
     {
+        isVisit = false;
+        upgradeBtn.SetActive(true);
         this.gameObject.SetActive(true);
         if (UserInfo.Instance().accessToken != null)
         {
@@ -75,8 +77,8 @@ public class FishTankListPopup : MonoBehaviour
 	}
 
     /// <summary>
-    /// Visit mode hides the upgrade button and draws only the passed aquarium. isVisit is never
-    /// reset here, so a later Open on the same object still draws in visit mode.
+    /// Visit mode hides the upgrade button and draws only the passed aquarium. A later Open
+    /// resets isVisit and shows the upgrade button again.
     /// </summary>
     public void VisitOpen(AquariumInfo aquarimInfo)
     {
