@@ -58,6 +58,7 @@ public class FishTankManager : MonoBehaviour
 
 	private bool isFromLobby;
 	private bool isOnFishViewMode;
+	private float fishCameraNearClip;
 
 	[HideInInspector]
 	public LobbyController lobbyController;
@@ -103,8 +104,9 @@ public class FishTankManager : MonoBehaviour
 
 		stopAnimationFishViewMove ();
 
-		// The visit flag is consumed by resetting loadSceneType to 0. isVisit is never set back to
-		// false in this class, so it lasts for the life of this component.
+		// The visit flag is consumed by resetting loadSceneType to 0. isVisit is set again on each
+		// Show, so it lasts only for this visit.
+		isVisit = false;
 		if (Statics.loadSceneType == FISH_TANK_SCENE_TYPE_TO_VISIT) {
 			Statics.loadSceneType = 0;
 			isVisit = true;
@@ -178,6 +180,7 @@ public class FishTankManager : MonoBehaviour
 			stopAnimationFishViewMove ();
 		}
 
+		isVisit = false;
 		if (Statics.loadSceneType == FISH_TANK_SCENE_TYPE_TO_VISIT) {
 			Statics.loadSceneType = 0;
 			isVisit = true;
@@ -1090,11 +1093,17 @@ public class FishTankManager : MonoBehaviour
 			ui.canvas.worldCamera = ui.mainCamera;
 			// An orthographic camera accepts a negative near plane, so objects slightly behind the
 			// camera are still drawn.
+			if (!ui.canvas.worldCamera.orthographic) {
+				fishCameraNearClip = ui.canvas.worldCamera.nearClipPlane;
+			}
 			ui.canvas.worldCamera.orthographic = true;
 			ui.canvas.worldCamera.nearClipPlane = -2;
 		} else {
 			ui.canvas.renderMode = RenderMode.ScreenSpaceOverlay;
 			ui.canvas.worldCamera = ui.mainCamera;
+			if (ui.canvas.worldCamera.orthographic) {
+				ui.canvas.worldCamera.nearClipPlane = fishCameraNearClip;
+			}
 			ui.canvas.worldCamera.orthographic = false;
 			// Leaving camera mode also ends the close-up of all fish.
 			SetFishViewDetail (false);
