@@ -98,9 +98,8 @@ public class FishTankProducePopup : MonoBehaviour
 
 	public void CheckBack()
 	{
-		// Throws if no reward popup has been opened yet, since itemRewardPopup is only assigned in
-		// OpenRewardPopup.
-		if (this.itemRewardPopup.gameObject.activeSelf)
+		// itemRewardPopup is only assigned in OpenRewardPopup, so it may still be null here.
+		if (this.itemRewardPopup != null && this.itemRewardPopup.gameObject.activeSelf)
 		{
 			this.itemRewardPopup.close();
 		}
@@ -190,8 +189,7 @@ public class FishTankProducePopup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The green bonus suffixes are gated on the money buff's addPercent alone, even though each
-	/// label gets a different buff's addPercent.
+	/// Each green bonus suffix is shown when its own buff's addPercent is above zero.
 	/// </summary>
 	public void SetBuffList()
 	{
@@ -202,10 +200,19 @@ public class FishTankProducePopup : MonoBehaviour
 		int addPercent = UserInfo.Instance().fishTankBuffInfoMoney.addPercent;
 		if (addPercent > 0)
 		{
-			text4 = text4 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoMoney.addPercent + "%)</color>";
-			text5 = text5 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoMaterial.addPercent + "%)</color>";
-			text2 = text2 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoDefense.addPercent + "%)</color>";
-			text3 = text3 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoHp.addPercent + "%)</color>";
+			text2 = text2 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoMoney.addPercent + "%)</color>";
+		}
+		if (UserInfo.Instance().fishTankBuffInfoMaterial.addPercent > 0)
+		{
+			text3 = text3 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoMaterial.addPercent + "%)</color>";
+		}
+		if (UserInfo.Instance().fishTankBuffInfoDefense.addPercent > 0)
+		{
+			text4 = text4 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoDefense.addPercent + "%)</color>";
+		}
+		if (UserInfo.Instance().fishTankBuffInfoHp.addPercent > 0)
+		{
+			text5 = text5 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoHp.addPercent + "%)</color>";
 		}
 		this.txt_buffPercent01.text = text2;
 		this.txt_buffPercent02.text = text3;
@@ -233,11 +240,13 @@ public class FishTankProducePopup : MonoBehaviour
 				{
 				case 0:
 				{
-					// The reward item always comes from the material entry's boxSeq, whichever
-					// type was claimed; an id missing from the dictionary throws before the timer
-					// reset.
-					Item item = ItemDatabase.Instance.GetAllItemDictionary()[UserInfo.Instance().fishTankProduceInfoMaterial.boxSeq];
-					this.OpenRewardPopup(type, item);
+					// The reward item comes from the claimed type's boxSeq; an id missing from the
+					// dictionary skips the dialog but still resets the timer.
+					Item item;
+					if (ItemDatabase.Instance.GetAllItemDictionary().TryGetValue((type == FishTankProduceInfo.PRODUCE_TYPE.PRODUCE_TYPE_MONEY) ? UserInfo.Instance().fishTankProduceInfoMoney.boxSeq : UserInfo.Instance().fishTankProduceInfoMaterial.boxSeq, out item))
+					{
+						this.OpenRewardPopup(type, item);
+					}
 					switch (type)
 					{
 					case FishTankProduceInfo.PRODUCE_TYPE.PRODUCE_TYPE_MONEY:
