@@ -71,13 +71,13 @@ public class FishTranscendPopup : MonoBehaviour
         maxTranscend.SetActive(false);
         buttonTranscend.interactable = false;
 
-        // SetUI must run before the coin check because it fills price. SelectFish runs after it
-        // and turns the button back on, and the coin check runs last, so its interactable value is
-        // the one that stays.
-        SetUI(fishInfo);
+        // SetUI must run before the coin check because it fills price. SelectFish runs before it,
+        // so the max state set by SetUI stays, and the coin check runs last, so its interactable
+        // value is the one that stays.
         SelectFish(afterFishInfo);
+        SetUI(fishInfo);
 
-        if (UserInfo.Instance().coin < price)
+        if (UserInfo.Instance().coin < price || fishInfo.level >= 10)
         {
             activeBg.SetActive(false);
             inActiveBg.SetActive(true);
