@@ -284,7 +284,7 @@ public class FlashNoticeController : MonoBehaviour
 
     /// <summary>
     /// Loads an image from the local cache or the web and assigns it to imageNotice when done. The
-    /// cache file is named with the Base64 of the URL's UTF-8 bytes, under persistentDataPath. The
+    /// cache file is named with the Base64 of the URL's UTF-8 bytes ('/' as '_'), under persistentDataPath. The
     /// returned WWW is still in progress.
     /// </summary>
     public WWW getCachedWWW(string url)
@@ -293,7 +293,7 @@ public class FlashNoticeController : MonoBehaviour
 
         string filePath = Application.persistentDataPath;
         byte[] bytesToEncode = Encoding.UTF8.GetBytes(url); 
-        filePath += "/" + Convert.ToBase64String(bytesToEncode);
+        filePath += "/" + Convert.ToBase64String(bytesToEncode).Replace('/', '_');
 
         string pathForDecrypt = filePath;
 
