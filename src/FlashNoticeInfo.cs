@@ -62,7 +62,7 @@ public class FlashNoticeInfo : MonoBehaviour
     public string getImageUrl()
     {
         string imageUrlTemp = string.Empty;
-        if (Localization.Instance.currentLanguage.Equals("English"))
+        if (Localization.Instance.currentLanguage.Equals("English") && !string.IsNullOrEmpty(imageUrl))
         {
             string[] data = imageUrl.Split('.');
             imageUrlTemp = string.Format("{0}_en.{1}", data[0], data[1]);
