@@ -1059,17 +1059,21 @@ public class FriendController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns only -1 or 0. With isHigh set, -1 means value1 is smaller; otherwise -1 means value1
+	/// Returns -1, 0 or 1. With isHigh set, -1 means value1 is smaller; otherwise -1 means value1
 	/// is larger.
 	/// </summary>
 	public int CheckSortValue(int value1, int value2, bool isHigh) {
 		if(isHigh) {
 			if(value1 < value2)
 				return -1;
+			if(value1 > value2)
+				return 1;
 			return 0;
 		} else {
 			if(value1 > value2)
 				return -1;
+			if(value1 < value2)
+				return 1;
 			return 0;
 		}
 	}
