@@ -178,6 +178,14 @@ public class FriendSlot : MonoBehaviour
 
 		
 		// 버튼 클릭 리스너 설정.
+		removeButton.onClick.RemoveAllListeners();
+		presentButton.onClick.RemoveAllListeners();
+		presentWaitButton.onClick.RemoveAllListeners();
+		requestButton.onClick.RemoveAllListeners();
+		requestCancelButton.onClick.RemoveAllListeners();
+		rejectionButton.onClick.RemoveAllListeners();
+		acceptButton.onClick.RemoveAllListeners();
+		visitButton.onClick.RemoveAllListeners();
 		removeButton.onClick.AddListener(delegate { OnClickItemClick(0); } );
 		// Raw numbers here do not match FRIEND_BUTTON_TYPE: remove sends 0, present 1 and
 		// present-wait 2, while the enum gives VISIT 0, REMOVE 1, PRESENT 2; receivers must go by
