@@ -293,8 +293,8 @@ public class GachaOpenPopup : MonoBehaviour
             gachaItemSlotList[i].textItemCount.gameObject.transform.parent.gameObject.SetActive(false);
 
         }
-        // plusItemInfo must not be null here. In the item-list response path it stays null when no
-        // entry is flagged as bonus.
+        // plusItemInfo must not be null here. The item-list response path closes the popup instead
+        // of calling this when no entry is flagged as bonus.
         if (plusItemInfo.item.type == Item.ITEM_TYPE.BATTLE_FISH.GetHashCode())
         {
             gachaItemSlotPlus.imageStars[0].transform.parent.gameObject.SetActive(false);
@@ -851,7 +851,14 @@ public class GachaOpenPopup : MonoBehaviour
                                         }
                                     }
 
-                                    setData(itemInfoList, plusItemInfo, shopInfo, shopController);
+                                    if (plusItemInfo != null)
+                                    {
+                                        setData(itemInfoList, plusItemInfo, shopInfo, shopController);
+                                    }
+                                    else
+                                    {
+                                        Close();
+                                    }
                                 }
                             }
                             else if (data.Keys.Contains(Param.FISH_LIST))
