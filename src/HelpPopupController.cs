@@ -42,13 +42,13 @@ public class HelpPopupController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// guideFinger is never assigned in this class, so these handlers need it set some other way
-	/// before use.
+	/// guideFinger is never assigned in this class, so these handlers skip it while it is
+	/// unset.
 	/// </summary>
 	public void OnClick_ChangeHelp(int helpIndex){
 		changeHelp(helpIndex);
 		
-		if(guideFinger.activeSelf){
+		if(guideFinger != null && guideFinger.activeSelf){
 			guideFinger.SetActive(false);
 		}
 	}
@@ -56,7 +56,7 @@ public class HelpPopupController : MonoBehaviour {
 	public void OnClick_ChangeHelpSub(int helpSubIndex){
 		changeHelpSub(helpSubIndex);
 		
-		if(guideFinger.activeSelf){
+		if(guideFinger != null && guideFinger.activeSelf){
 			guideFinger.SetActive(false);
 		}
 	}
@@ -101,6 +101,10 @@ public class HelpPopupController : MonoBehaviour {
 		if(currentHelpSubInfo != null)
 		{
 			currentHelpSubInfo.buttonHighLight.SetActive(false);
+			for(int i=0; i<currentHelpSubInfo.pageList.Length; i++)
+			{
+				currentHelpSubInfo.pageList[i].SetActive(false);
+			}
 		}else{
 			if(currentHelpSubInfo == currentHelpInfo.helpSubInfoList[index])
 			{
