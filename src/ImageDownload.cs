@@ -29,7 +29,8 @@ public class ImageDownload
 
 		yield return www;
 
-		Texture2D m_Tex = www.texture;
+		Texture2D m_Tex = new Texture2D(2, 2);
+		if (!string.IsNullOrEmpty(www.error) || !m_Tex.LoadImage(www.bytes)) m_Tex = null;
 
 		// Without a texture the image keeps its current sprite.
 		if (m_Tex != null)

@@ -39,6 +39,18 @@ namespace UnityEngine
 			return new Texture2D(64, 64);
 		}
 		static int BigEndian(byte[] d, int i) { return (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3]; }
+
+		// Takes the size of PNG or JPEG bytes (a JPEG as FromBytes reads it); other bytes leave the texture as it was.
+		public bool LoadImage(byte[] data)
+		{
+			bool png = data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P';
+			bool jpeg = data != null && data.Length >= 2 && data[0] == 0xFF && data[1] == 0xD8;
+			if (!png && !jpeg) return false;
+			Texture2D image = FromBytes(data);
+			width = image.width;
+			height = image.height;
+			return true;
+		}
 	}
 
 	public class Sprite : Object
