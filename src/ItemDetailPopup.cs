@@ -563,7 +563,7 @@ public class ItemDetailPopup : MonoBehaviour
                         if((UnityEngine.Object) this.myRoomController.gameManager != (UnityEngine.Object) null)
                             this.myRoomController.gameManager.ChangeSpecialBuff();
                         // Finishing the equip-rod tutorial reports tutorial step 4 to the server.
-                        if(Statics.IsTutorial() && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD)
+                        if(Statics.IsTutorial() && (UnityEngine.Object) this.gameManager != (UnityEngine.Object) null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD)
                             this.RequestUpdateStep(4);
                         // Fishing grade can change with equipment, so the achievement value is
                         // refreshed after every successful equip.
@@ -1120,7 +1120,6 @@ public class ItemDetailPopup : MonoBehaviour
 
     public void setEnableButton(bool isEnable, Button button)
     {
-        isEnable = false;
         if((UnityEngine.Object) button == (UnityEngine.Object) null)
             return;
         button.gameObject.SetActive(isEnable);
