@@ -332,6 +332,7 @@ public class ItemMakePopup : MonoBehaviour
 					// map, so no zero-count entry stays listed.
 					int currentCount = itemInfo.currentStackAmount - itemInfo.makeItemCount;
 					if (currentCount == 0) {
+						itemInfo.currentStackAmount = currentCount;
 						myRoomController.RemoveItem (itemInfo);
 						UserInfo.Instance().getItems().Remove (itemInfo.invenSeq);
 					} else {
