@@ -423,7 +423,8 @@ public class ItemOption : MonoBehaviour
             Destroy(instObj);
         } else
         {
-            itemOption = Resources.Load("ItemOptions/"+optionName) as ItemOption;
+            GameObject prefabObj = Resources.Load("ItemOptions/"+optionName) as GameObject;
+            itemOption = prefabObj != null ? prefabObj.GetComponent<ItemOption>() : null;
         }
         
         return itemOption;
