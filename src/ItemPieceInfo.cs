@@ -2,7 +2,7 @@ using UnityEngine;
 
 using LitJson;
 
-public class ItemPieceInfo : MonoBehaviour
+public class ItemPieceInfo
 {
     public Sprite icon;
     public Sprite iconBg;
