@@ -122,7 +122,7 @@ public class ItemPowerUpPopup : MonoBehaviour {
             animatorEffect.enabled = false;
 		}
 
-		if (itemInfo.item.type == Item.ITEM_TYPE.ROD.GetHashCode()){
+		if (itemInfo.item.type == Item.ITEM_TYPE.ROD.GetHashCode() || itemInfo.item.type == Item.ITEM_TYPE.BATTLE_FISH.GetHashCode()){
 			
 			optionTypeUI.textAfterRandomOption1.transform.parent.gameObject.SetActive (false);
 			optionTypeUI.textAfterRandomOption2.transform.parent.gameObject.SetActive (false);
@@ -480,13 +480,11 @@ public class ItemPowerUpPopup : MonoBehaviour {
 			popup.ShowDialog (PopupTypeC.POPUP_TYPE.TEXT_ONLY, PopupTypeC.POPUP_BTN_TYPE.OK_OR_CANCEL, Localization.Instance.Get ("common_not_enough_emerald"), cb);
 		} else {
 
-            // The count-based request is always sent first. The material-based request follows
-            // only when materials are selected and the target is rod, line, lure or master, so one
-            // tap can send two enchant requests.
-            RequestNewPowerUp();
-
+            // The material-based request is sent only when materials are selected and the target
+            // is rod, line, lure or master. Otherwise the count-based request is sent.
             if (selectItemList.Count == 0)
             {
+                RequestNewPowerUp();
                 return;
             }
 
@@ -498,7 +496,7 @@ public class ItemPowerUpPopup : MonoBehaviour {
                 RequestPowerUp();
                 break;
 			default:
-
+                RequestNewPowerUp();
 				break;
 			}
         }
@@ -878,8 +876,8 @@ public class ItemPowerUpPopup : MonoBehaviour {
 			return;
 		}
 
-		// In the simple path only line and lure power-up items count at their fixed upgradeExp.
-		// Every other material, including rod and master power-up items, is valued by
+		// In the simple path line, lure and master power-up items count at their fixed upgradeExp.
+		// Every other material, including rod power-up items, is valued by
 		// GetExp(enchant, tier, rarity).
 		int rodExp = 0;
 		int tier = itemInfo.item.itemTier;
@@ -887,7 +885,8 @@ public class ItemPowerUpPopup : MonoBehaviour {
 		List<int> keyList = new List<int> (selectItemList.Keys);
 		for (int i = 0; i < keyList.Count; i++) {
 			if (selectItemList [keyList [i]].item.type == Item.ITEM_TYPE.LINE_POWERUP_ITEM.GetHashCode () ||
-			    selectItemList [keyList [i]].item.type == Item.ITEM_TYPE.LURE_POWERUP_ITEM.GetHashCode ()) {
+			    selectItemList [keyList [i]].item.type == Item.ITEM_TYPE.LURE_POWERUP_ITEM.GetHashCode () ||
+			    selectItemList [keyList [i]].item.type == Item.ITEM_TYPE.MASTER_POWERUP_ITEM.GetHashCode ()) {
 				rodExp += selectItemList [keyList [i]].item.upgradeExp;
 			} else {
 				int rarity = selectItemList [keyList [i]].item.rarity;
@@ -1136,8 +1135,8 @@ public class ItemPowerUpPopup : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Battle fish materials are matched and removed by myFishSeq, and all others by invenSeq. This
-	/// only works if the key used when adding matches this key.
+	/// Battle fish materials are matched by myFishSeq, and all others by invenSeq. Every entry is
+	/// removed from the selection by invenSeq, the key used when adding.
 	/// </summary>
 	public void RemoveCheckItemSlot(ItemInfo removeItemInfo) {
 		int count = gridPowerUpItems.transform.childCount;
@@ -1152,7 +1151,7 @@ public class ItemPowerUpPopup : MonoBehaviour {
 
                     if (item.itemInfo.item.battleFishInfo.myFishSeq == removeItemInfo.item.battleFishInfo.myFishSeq) {
 
-                        selectItemList.Remove(item.itemInfo.item.battleFishInfo.myFishSeq);
+                        selectItemList.Remove(item.itemInfo.invenSeq);
                         Destroy(itemTransform);
                     }                
                 }
