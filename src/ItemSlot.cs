@@ -378,14 +378,15 @@ public class ItemSlot : MonoBehaviour {
     }
 
     /// <summary>
-    /// AddListener adds without clearing first, so calling this again on a reused slot fires
-    /// onClickItemClick once for each call. Any exception while filling the UI disables the button
+    /// Existing listeners are cleared before AddListener, so a reused slot fires onClickItemClick
+    /// once per tap. Any exception while filling the UI disables the button
     /// and hides the slot.
     /// </summary>
     public void setItemInfo(ItemInfo itemInfo) {
         this.itemInfo = itemInfo;
 
         try {
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() => { onClickItemClick(); });
             button.enabled = true;
             SetItemInfoUI(itemInfo, true, true);
@@ -417,11 +418,12 @@ public class ItemSlot : MonoBehaviour {
     }
 
     /// <summary>
-    /// Has the same listener stacking and hide-on-failure behaviour as setItemInfo.
+    /// Has the same listener reset and hide-on-failure behaviour as setItemInfo.
     /// </summary>
     public void setFishInfo(FishInfo fishInfo) {
         this.fishInfo = fishInfo;
         try {
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() => { onClickFishClick(); });
             button.enabled = true;
             SetFishInfoUI(fishInfo, true, true);
