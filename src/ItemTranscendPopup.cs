@@ -229,7 +229,7 @@ public class ItemTranscendPopup : MonoBehaviour {
 	/// </summary>
 	public void OnAcnimationItemChange()
 	{
-		itemSlot1.SetItemInfoUI(itemInfo, true, true, false, false, false, 0, false);
+		SetUI(itemInfo);
 		isEventEnd = true;
 	}
 
@@ -332,6 +332,7 @@ public class ItemTranscendPopup : MonoBehaviour {
 						// The target slot, the detail popup and the result slot all take the
 						// server's item, so later steps read the new level.
 						targetItemSlot.itemInfo = resultItem;
+						this.itemInfo = resultItem;
 						this.myRoomController.selectItemDetailPopup.SetItemInfo(resultItem);
 						itemSlotResult.SetItemInfoUI(resultItem, true, true, false, false, false, 0, false);
 					}
