@@ -14,15 +14,16 @@ public static class JResources
     //캐시 오브젝트를 불러들인다.
     public static T Load<T>(string path) where T : Object
     {
-        // A failed load caches null, and the key ignores T, so a path returns its first result
-        // until ClearCache.
-        if (!resourceCache.ContainsKey(path))
+        // A failed load caches null, and the key holds T and the path, so a path and type
+        // return their first result until ClearCache.
+        string key = typeof(T).FullName + "|" + path;
+        if (!resourceCache.ContainsKey(key))
         {
-            resourceCache[path] = Resources.Load<T>(path);
+            resourceCache[key] = Resources.Load<T>(path);
         }
 
         Object obj = null;
-        resourceCache.TryGetValue(path, out obj);
+        resourceCache.TryGetValue(key, out obj);
         return (T)obj;
     }
 
