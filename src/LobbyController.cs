@@ -1441,6 +1441,14 @@ public class LobbyController : MonoBehaviour
                     // shown by RequestGetFbaInfo is stopped when this second request returns OK.
                     this.RequestGetFbaAchieveList(jsonData);
                 }
+                else
+                {
+                    Statics.StopProgress();
+                }
+            }
+            else
+            {
+                Statics.StopProgress();
             }
         };
         httpManager.GET(NetworkData.URL_GET_FBA_INFO_M, dictionary, 0);
