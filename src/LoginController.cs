@@ -99,7 +99,7 @@ public class LoginController : MonoBehaviour {
 		print ("CheckPermissions");
 		if (permissionCheck != null && permissions != null) {
 			string[] deninedPermissions = permissionCheck.DeninedPermissions (permissions);
-			print ("deninedPermissions " + deninedPermissions.Length);
+			print ("deninedPermissions " + (deninedPermissions != null ? deninedPermissions.Length : 0));
 			if (deninedPermissions != null) {
 				if (deninedPermissions.Length > 0)
 					permissionCheck.RequestPermissions (deninedPermissions, MULTIPLE_PERMISSION);
@@ -155,6 +155,8 @@ public class LoginController : MonoBehaviour {
 					isPermissionCheck = true;
 					ShowPermissionCheckPopup ();	
 				}
+			} else {
+				CheckAssetBundle ();
 			}
 		} else {
 			print ("OnRequestResult else");
@@ -701,6 +703,12 @@ public class LoginController : MonoBehaviour {
                             ++spriteDownCount;
                             StartCoroutine(getCachedWWW(UserInfo.Instance().flashNoticeList[keyList[i]]));
                         }
+                        if (spriteDownCount <= 0)
+                        {
+                            Statics.StopProgress();
+                            txt_touchTheScreen.gameObject.SetActive (true);
+                            this.enabled = true;
+                        }
 
                         break;
                     case (int)NetworkData.ERROR_CODE.CODE_ETC:
@@ -749,7 +757,7 @@ public class LoginController : MonoBehaviour {
         string url = info.getImageUrl();
         string filePath = Application.persistentDataPath;
         byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(url);
-        filePath += "/" + System.Convert.ToBase64String(plainTextBytes);
+        filePath += "/" + System.Convert.ToBase64String(plainTextBytes).Replace('/', '_');
 
         string loadFilepath = filePath;
 
@@ -808,7 +816,7 @@ public class LoginController : MonoBehaviour {
         string url = info.getImageUrl();
         string filePath = Application.persistentDataPath;
         byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(url);
-        filePath += "/" + System.Convert.ToBase64String(plainTextBytes);
+        filePath += "/" + System.Convert.ToBase64String(plainTextBytes).Replace('/', '_');
 
         string loadFilepath = filePath;
 

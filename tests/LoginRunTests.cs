@@ -1,8 +1,10 @@
+using System.Text.Json.Nodes;
 using Xunit;
 
 // Runs from a device with no PlayerPrefs against servers of their own: a version check that answers maintenance, or a
 // forced update flagged in highest_version, shows its notice, and a touch on the screen behind it starts nothing; a
-// nickname check that answers the name is taken (status 203) leaves Confirm asking for another check.
+// nickname check that answers the name is taken (status 203) leaves Confirm asking for another check; a log-in with no
+// notice image to load still shows its touch text.
 public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFixture<LoginRunTests.ForcedUpdate>, IClassFixture<LoginRunTests.TakenName>
 {
 	public class Maintenance : PlayerRunTests.FirstRun
@@ -21,7 +23,13 @@ public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFix
 
 	public class TakenName : PlayerRunTests.FirstRun
 	{
-		public TakenName() : base(table => table["check_nickname"]["status"] = 203, "taken-name.txt") { }
+		// Its server has no event and no flash notice either, so the log-in has no notice image to wait for.
+		public TakenName() : base(table =>
+		{
+			table["check_nickname"]["status"] = 203;
+			table["get_noticelist"]["event_list"] = new JsonArray();
+			table["get_noticelist"]["news_list"][0]["is_flash"] = 0;
+		}, "taken-name.txt") { }
 	}
 
 	readonly Maintenance maintenance;
@@ -45,6 +53,13 @@ public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFix
 		Assert.Contains(update.server + "check_version?app_type=A msg : {\"status\":0", update.output);
 		Assert.Contains("= NoticePopup txt_msg.text = A new version is out.", update.output);
 		Assert.Contains("[Application] OpenURL market://details?id=", update.output);
+	}
+
+	[Fact]
+	public void ALogInWithNoNoticeToLoadStillOffersTheTouch()
+	{
+		Assert.Contains(taken.server + "get_noticelist", taken.output);
+		Assert.Contains("= LoginController txt_touchTheScreen.gameObject.activeInHierarchy = True", taken.output);
 	}
 
 	[Fact]
