@@ -232,7 +232,7 @@ public class MapController : MonoBehaviour
                 {
                     SoundManager.ins.PlayMainBgm();
                 }
-                lobbyController.TopBarBackDelegate();
+                if (lobbyController != null) lobbyController.TopBarBackDelegate();
             }
         }
 
@@ -338,7 +338,7 @@ public class MapController : MonoBehaviour
                     {
                         SoundManager.ins.PlayMainBgm();
                     }
-                    lobbyController.TopBarBackDelegate();
+                    if (lobbyController != null) lobbyController.TopBarBackDelegate();
                 }
                 break;
             case TOP_MENU_TYPE.MAIL:
@@ -927,7 +927,7 @@ public class MapController : MonoBehaviour
                         lobbyController.fishBookController.InitTab(2);
                         lobbyController.fishBookController.ShowFishBook(FishBookBackDelegate, string.Empty);
                         break;
-                    case -1:
+                    default:
                         Statics.StopProgress();
                         break;
                 }
