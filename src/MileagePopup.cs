@@ -30,9 +30,9 @@
 
          float f_gaugeX = rect_gauge.rect.width/2;
          print(" rect_gauge.position.x - " + rect_gauge.localPosition.x + ", " + UserInfo.Instance().mileage + ", " + img_gauge.fillAmount);
-         // Lerp also clamps its fraction, so the marker stops at the bar's right end; rect.x
-         // shifts by the gauge's pivot offset.
-         rect_point.anchoredPosition = new Vector2(Mathf.Lerp(-f_gaugeX, f_gaugeX, img_gauge.fillAmount) + rect_gauge.rect.x, rect_point.anchoredPosition.y);
+         // Lerp also clamps its fraction, so the marker stops at the bar's right end; rect
+         // .center.x shifts by the gauge's pivot offset.
+         rect_point.anchoredPosition = new Vector2(Mathf.Lerp(-f_gaugeX, f_gaugeX, img_gauge.fillAmount) + rect_gauge.rect.center.x, rect_point.anchoredPosition.y);
  
          // Everything is reset first so reopening after a mileage change leaves no stale tier
          // shown.

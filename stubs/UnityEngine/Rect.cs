@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rect: a rectangle value (x, y, width, height).
+// Stand-in for Unity's UnityEngine.Rect: a rectangle value (x, y, width, height) and its centre.
 using System;
 using System.Globalization;
 
@@ -10,6 +10,7 @@ namespace UnityEngine
 		public float y { get; set; }
 		public float width { get; set; }
 		public float height { get; set; }
+		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
 		public Rect(float x, float y, float width, float height)
 		{
