@@ -1718,30 +1718,32 @@ public class MyRoomController : MonoBehaviour {
 						if(itemInfo1.Value.isNew && !itemInfo2.Value.isNew){
 							return -1;
 						} else if(!itemInfo1.Value.isNew && itemInfo2.Value.isNew){
-							return 0;
+							return 1;
 						} else {
 							if(itemInfo1.Value.item.itemTier > itemInfo2.Value.item.itemTier) {
 								return -1;
 							} else if(itemInfo1.Value.item.itemTier < itemInfo2.Value.item.itemTier) {
-								return 0;
+								return 1;
 							} else {
 								if(itemInfo1.Value.item.rarity > itemInfo2.Value.item.rarity) {
 									return -1;
 								} else if(itemInfo1.Value.item.rarity < itemInfo2.Value.item.rarity) {
-									return 0;
+									return 1;
 								} else {
 									if(itemInfo1.Value.enchantLevel > itemInfo2.Value.enchantLevel) {
 										return -1;
 									} else if(itemInfo1.Value.enchantLevel < itemInfo2.Value.enchantLevel) {
-										return 0;
+										return 1;
 									} else {
 										if(itemInfo1.Value.item.itemSeq < itemInfo2.Value.item.itemSeq) {
 											return -1;
 										} else if(itemInfo1.Value.item.itemSeq > itemInfo2.Value.item.itemSeq) {
-											return 0;
+											return 1;
 										} else {
 											if(itemInfo1.Value.invenSeq > itemInfo2.Value.invenSeq) {
 												return -1;
+											} else if(itemInfo1.Value.invenSeq < itemInfo2.Value.invenSeq) {
+												return 1;
 											} else {
 												return 0;
 											}
@@ -1841,6 +1843,8 @@ public class MyRoomController : MonoBehaviour {
 		costumeCamera.SetActive(true);
 		character.gameObject.SetActive(true);
 		gameObject.SetActive(true);
+		StopCoroutine("IEnum_inputCheck");
+		StartCoroutine("IEnum_inputCheck");
 		TopHUDController.Instance.SetButtonDelegate(OnClickTopButtonDelegate, SeceneInfo.SCREEN_MY_ROOM, true);
 		print("ShopBackDelegate 212121212 ");
 		if(isItemSelectMode){
