@@ -276,9 +276,9 @@ public class NoticeController : MonoBehaviour
         {
             imageNotice.gameObject.transform.parent.gameObject.SetActive(false);
 
-            // A web view for the first slot starts only when none exists and a notice has been
-            // selected.
-            if (webViewObject == null && selectNotice != -1)
+            // A web view for the first slot starts only when none exists, a notice has been
+            // selected and the grid holds a slot.
+            if (webViewObject == null && selectNotice != -1 && noticeGrid[selectTab].transform.childCount > 0)
             {
                 NoticeSlot noticeSlot = noticeGrid[selectTab].transform.GetChild(0).GetComponent("NoticeSlot") as NoticeSlot;
                 StartWebView(noticeSlot.noticeInfo.noticeUrl);
@@ -314,6 +314,12 @@ public class NoticeController : MonoBehaviour
 
     public void StartWebView(string url)
     {
+        if (webViewObject != null)
+        {
+            GameObject objectTemp = webViewObject.gameObject;
+            Destroy(webViewObject);
+            Destroy(objectTemp);
+        }
         webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
         webViewObject.Init((msg) =>
         {
