@@ -79,7 +79,7 @@ public class NoticeInfo : MonoBehaviour
 			// Only the parts before and after the first dot are kept. For "a/b.png" this gives
 			// "a/b_en.png".
 			string[] imageurls = imageUrl.Split('.');
-			result = string.Format("{0}_en.{1}", imageurls[0], imageurls[1]);
+			result = imageurls.Length > 1 ? string.Format("{0}_en.{1}", imageurls[0], imageurls[1]) : this.imageUrl;
 		} else
 		{
 			result = this.imageUrl;
