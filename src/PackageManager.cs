@@ -29,9 +29,9 @@ public class PackageManager : UnityEngine.MonoBehaviour {
         if (content == string.Empty) {
             return;
         }
-        // RemoveEmptyEntries drops blank lines. The "\r" left by Windows line endings is trimmed
-        // from the last column below.
-        string[] rows = content.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+        // RemoveEmptyEntries drops blank lines. Windows line endings are split on as well, and any
+        // stray "\r" is trimmed from the last column below.
+        string[] rows = content.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int row = 1; row < rows.Length; row++) {
             string[] columns = rows[row].Split('\t');
             int lastColumn = columns.Length - 1;
