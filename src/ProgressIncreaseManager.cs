@@ -36,7 +36,6 @@ public class ProgressIncreaseManager : MonoBehaviour
 	IEnumerator Increase(Image image, float start ,float end, float duration)
 	{
 		float t = 0;
-		float increaseTime = end-start;
 
 		// The duration is clamped to 0.3 to 1 seconds whatever the caller passes.
 		if(duration > 1)
@@ -52,9 +51,8 @@ public class ProgressIncreaseManager : MonoBehaviour
 		while (true)
 		{
 			t += Time.deltaTime / duration;
-			// When end is not above start this is true on the first frame, and the fill jumps
-			// straight to end.
-			if(t > increaseTime)
+			// Once the normalized time passes 1 the loop ends and the fill is set to end.
+			if(t > 1)
 			{
 				break;
 			}
