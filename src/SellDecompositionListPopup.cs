@@ -479,10 +479,11 @@ public class SellDecompositionListPopup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends a decomposition for one item. Add throws if that item is already in selectItemList.
+	/// Sends a decomposition for one item. Any earlier selection is dropped so only this item is sent.
 	/// </summary>
 	public void RequestDecompositionSingleItem (ItemInfo itemInfo)
 	{
+		selectItemList.Clear ();
 		selectItemList.Add (itemInfo.invenSeq, itemInfo);
         RequestDecompositionItems();
 	}
