@@ -552,7 +552,9 @@ public class SettingController : MonoBehaviour {
                 // If the status cannot be parsed it stays at -1 and is treated like a non-success
                 // status.
                 int status = -1;
-                int.TryParse((resultData[Param.STATUS]).ToString(), out status);
+                if (!int.TryParse(System.Convert.ToString(resultData[Param.STATUS]), out status)) {
+                    status = -1;
+                }
 
 
                 switch (status) {
