@@ -1069,8 +1069,8 @@ public class ShopController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fetches the shop from the server and adds its entries to the shared dictionary, using the
-	/// same keys as SetViewStore. Only status 0 changes anything.
+	/// Fetches the shop from the server and replaces the entries and slots of the shared dictionary,
+	/// using the same keys as SetViewStore. Only status 0 changes anything.
 	/// </summary>
 	private void RequestViewStore()
 	{
@@ -1097,12 +1097,24 @@ public class ShopController : MonoBehaviour {
 					break;
 				case 0:
 
-					JsonData eventList = jsonData[Param.EVENT_LIST] ;
-					for (int i = 0; i < eventList.Count; ++i)
+					ShopDatabase.Instance.GetShopDictionary ().Clear ();
+					foreach (GameObject grid in shopItemGrid)
 					{
-						ShopInfo item = new ShopInfo (eventList [i], ShopInfo.SHOP_INFO_TYPE_ETC,ShopInfo.SHOP_CATEGORY.ITEM.GetHashCode(), itemResource);
-						Debug.Log("eventList : " + item.itemName);
-						ShopDatabase.Instance.GetShopDictionary ().Add (item.shopItemSeq + string.Empty, item);
+						foreach (Transform child in grid.transform)
+						{
+							Destroy (child.gameObject);
+						}
+					}
+
+					if (jsonData.Keys.Contains(Param.EVENT_LIST))
+					{
+						JsonData eventList = jsonData[Param.EVENT_LIST] ;
+						for (int i = 0; i < eventList.Count; ++i)
+						{
+							ShopInfo item = new ShopInfo (eventList [i], ShopInfo.SHOP_INFO_TYPE_ETC,ShopInfo.SHOP_CATEGORY.ITEM.GetHashCode(), itemResource);
+							Debug.Log("eventList : " + item.itemName);
+							ShopDatabase.Instance.GetShopDictionary ().Add (item.shopItemSeq + string.Empty, item);
+						}
 					}
 
 					JsonData gold_list = jsonData[Param.COIN_LIST] ;
