@@ -313,9 +313,9 @@ public class ShopSlot : MonoBehaviour
     public void OnClickItemDetailsClick()
     {
         print("OnClickItemDetailsClick : " + shopInfo.itemName);
-        if (this.onClicInfokDelegate != null)
+        if (this.onClickItemDetailsDelegate != null)
         {
-            onClicInfokDelegate(shopInfo);
+            onClickItemDetailsDelegate(shopInfo);
         }
     }
     public void OnClick_buy()
