@@ -77,7 +77,7 @@ public class SoftNaviManager : MonoBehaviour
     {
         if (viewInstance != null && hasFocus)
         {
-            viewInstance.Call("setSystemUiVisibility", 5894);
+            activityInstance.Call("runOnUiThread", new AndroidJavaRunnable(SoftNaviManager.Run));
         }
     }
 }
