@@ -253,16 +253,14 @@ public class SoundManager : MonoBehaviour
     {
         for (int i = 0; i < commonSource.Length; i++)
         {
-            if (!commonSource[i].isPlaying)
+            if (commonSource[i].isPlaying)
             {
-                //사운드가 재생 중이 아닐때 실행
+                //사운드가 재생 중일때 실행
                 CommonEffect effect = myroomSound.Find(x => x.effectName.Equals(name));
                 if (effect != null && commonSource[i].clip == effect.clip)
                 {
                     commonSource[i].Stop();
                 }
-
-                break;
             }
         }
     }
