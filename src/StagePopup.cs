@@ -361,6 +361,7 @@ public class StagePopup : MonoBehaviour {
 				switch (_status) 
 				{
 					case -1:
+					default:
 						Statics.StopProgress ();
 						break;
 					case 0:
