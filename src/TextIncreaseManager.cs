@@ -26,8 +26,8 @@ public class TextIncreaseManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// These fields are shared by every running animation, so a later call changes the format of
-	/// one already counting.
+	/// These fields hold the settings of the latest call; each animation copies them when it
+	/// starts, so a later call does not change the format of one already counting.
 	/// </summary>
 	private bool isFishResult;
 	private bool isFormat;
@@ -53,6 +53,8 @@ public class TextIncreaseManager : MonoBehaviour
 	
 	IEnumerator Increase(Text text, float startValue, float target, float duration, bool isScaleAnim = false)
 	{
+		bool isFormat = this.isFormat;
+		string format = this.format;
 		float t = 0;
 		float scaleT = 0;
 		while (true)
@@ -106,6 +108,10 @@ public class TextIncreaseManager : MonoBehaviour
         {
             text.text = target.ToString("N0");
         }
+		if(isScaleAnim)
+		{
+			text.gameObject.transform.localScale = Vector3.one;
+		}
 		yield return null;
 	}
 	
@@ -133,6 +139,9 @@ public class TextIncreaseManager : MonoBehaviour
     /// </summary>
     IEnumerator IncreaseDot(Text text, float target, int dot, float duration, float lastScale, bool isScaleAnim = false)
     {
+        bool isFormat = this.isFormat;
+        string format = this.format;
+        bool isFishResult = this.isFishResult;
         float t = 0;
         // The shown value is divided by 10^dot. Target 12345 with dot 2 shows "123.45".
         float dotValue = Mathf.Pow(10, dot);
