@@ -443,9 +443,9 @@ public class TopHUDController : MonoBehaviour {
         // One hook refills every 600 seconds; the remaining time until full refill drives the
         // whole countdown.
         System.TimeSpan remainTime = UserInfo.Instance().GetHookEndTime() - System.DateTime.UtcNow;
-        // The cast to ulong is taken before the negative check, so a past end time does not become
-        // 0 here; the check below can never be true for an unsigned value.
-        userTimeRemaining = (ulong)remainTime.TotalSeconds;
+        // A past end time counts as 0 seconds left; the check below can never be true for an
+        // unsigned value.
+        userTimeRemaining = remainTime.TotalSeconds > 0 ? (ulong)remainTime.TotalSeconds : 0UL;
         if (userTimeRemaining < 0)
         {
             userTimeRemaining = 0;
