@@ -56,8 +56,8 @@ public class TournamentResultPopupController : MonoBehaviour
             rankingSlot.SetRankingInfo(tournamentRankingInfo);
         }
 
-        // A missing MY_RANK key reads as null here, which hides the player's own slot.
-        if(data[Param.MY_RANK] != null)
+        // A missing or null MY_RANK entry hides the player's own slot.
+        if(data.Keys.Contains(Param.MY_RANK) && data[Param.MY_RANK] != null)
         {
             JsonData myRank = data[Param.MY_RANK];
             // Rank 0 marks this entry as the player's own rather than a list position.
