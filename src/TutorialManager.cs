@@ -1379,7 +1379,7 @@ public class TutorialManager : MonoBehaviour, IPointerDownHandler, IPointerClick
 
     void TensionBarOn(bool isOn)
     {
-        SetChangePos(isOn, gm.ui.cg_tension.transform);
+        SetOnThirdObj(isOn, gm.ui.cg_tension.transform);
     }
 
     void BoxOn(bool isOn)
