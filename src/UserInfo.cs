@@ -1170,7 +1170,7 @@ public class UserInfo {
 				// Collection pieces go only into collectItemList, not into the piece dictionary.
 				if(itemPieceInfo.itemType == Item.ITEM_TYPE.COLLECT_ITEM.GetHashCode())
 				{
-					collectItemList.Add (itemPieceInfo.itemSeq, true);
+					collectItemList[itemPieceInfo.itemSeq] = true;
 				}
 				else
 				{
