@@ -92,6 +92,16 @@ public class VisitUserInfo {
 		critical = int.Parse (userInfo [Param.CRI].ToString ());
 	    
 	    
+		getItems ().Clear ();
+		getBattleFishs ().Clear ();
+		equipRod = null;
+		equipCostume = null;
+		equipLine = null;
+		equipLure = null;
+		equipMaster = null;
+		equipBattleFish1 = null;
+		equipBattleFish2 = null;
+		equipBattleFish3 = null;
 		setInvenData (data);
 		setMyItem ();
 
@@ -111,6 +121,15 @@ public class VisitUserInfo {
 	{
 		switch ((Item.ITEM_TYPE)
 		       itemInfo.item.type) { 
+		case Item.ITEM_TYPE.BATTLE_FISH:
+			if (equipBattleFish1 == null) {
+				equipBattleFish1 = itemInfo;
+			} else if (equipBattleFish2 == null) {
+				equipBattleFish2 = itemInfo;
+			} else if (equipBattleFish3 == null) {
+				equipBattleFish3 = itemInfo;
+			}
+			break;
 		case Item.ITEM_TYPE.ROD: 
 			equipRod = itemInfo;
 			break; 
@@ -281,6 +300,7 @@ public class VisitUserInfo {
 			for (int i = 0; i < battleItemList.Count; i++) {
 				ItemInfo itemInfo = new ItemInfo ();
 				itemInfo.setBattleFishItem (battleItemList [i]);
+				getBattleFishs () [i] = itemInfo;
 			}
 		}
 	}
