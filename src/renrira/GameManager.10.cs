@@ -1005,6 +1005,9 @@ namespace renrira
                             Statics.SetServerDataOnly(SeceneInfo.SECENE_FISH_BOOK, Json);
                             scenePopupControllers.fishBookController.ShowFishBook(FishBookBackDelegate, string.Empty);
                             break;
+                        default:
+                            Statics.StopProgress();
+                            break;
                     }
                 }
                 else if (resultCode == NetworkData.RESULT_ERROR)
