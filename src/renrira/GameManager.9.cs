@@ -207,7 +207,7 @@ namespace renrira
                 // Full strength for the first 75% of the duration, then a linear fade to zero. At
                 // 87.5%, 4 * 0.875 - 3 = 0.5, so the damper is 0.5.
                 float damper = 1.0f - Mathf.Clamp(4.0f * percentComplete - 3.0f, 0.0f, 1.0f);
-                float x = UnityEngine.Random.Range(0.0f, 0.5f) * 2.0f - 1.0f;
+                float x = UnityEngine.Random.Range(0.0f, 1.0f) * 2.0f - 1.0f;
                 x *= magnitude * damper;
 
                 root_cam.position = new Vector3(originalCamPos.x + x, originalCamPos.y, originalCamPos.z);
@@ -230,8 +230,8 @@ namespace renrira
                 elapsed += Time.deltaTime;
                 float percentComplete = elapsed / duration;
                 float damper = 1.0f - Mathf.Clamp(4.0f * percentComplete - 3.0f, 0.0f, 1.0f);
-                float x = UnityEngine.Random.Range(0.0f, 0.5f) * 2.0f - 1.0f;
-                float y = UnityEngine.Random.Range(0.0f, 0.5f) * 2.0f - 1.0f;
+                float x = UnityEngine.Random.Range(0.0f, 1.0f) * 2.0f - 1.0f;
+                float y = UnityEngine.Random.Range(0.0f, 1.0f) * 2.0f - 1.0f;
                 x *= magnitude * damper;
                 y *= magnitude * damper;
 
@@ -920,6 +920,7 @@ namespace renrira
                 if (aSources[i].isPlaying == false)
                 {
                     aSources[i].PlayOneShot(sound);
+                    break;
                 }
             }
         }
@@ -932,6 +933,7 @@ namespace renrira
                 if (aSources[i].isPlaying == false)
                 {
                     aSources[i].PlayOneShot(sound);
+                    break;
                 }
             }
         }
