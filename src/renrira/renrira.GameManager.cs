@@ -831,6 +831,7 @@ namespace renrira
                     switch (status)
                     {
                         case -1:
+                        default:
                             Statics.StopProgress();
                             break;
 
