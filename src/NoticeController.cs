@@ -169,7 +169,7 @@ public class NoticeController : MonoBehaviour
     {
         string filePath = Application.persistentDataPath;
         byte[] bytesToEncode = Encoding.UTF8.GetBytes(url); 
-        filePath += "/" + Convert.ToBase64String(bytesToEncode);
+        filePath += "/" + Convert.ToBase64String(bytesToEncode).Replace('/', '_');
 
         string pathForDecrypt = filePath;
 
