@@ -1194,6 +1194,7 @@ public class LobbyController : MonoBehaviour
                         fishBookController.ShowFishBook(new FishBookControllerNew.BackDelegate(FishBookBackDelegate), string.Empty);
                         break;
                     default:
+                        Statics.StopProgress();
                         break;
                 }
             }
