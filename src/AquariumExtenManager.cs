@@ -34,13 +34,12 @@ public class AquariumExtenManager : MonoBehaviour
         string txtContent = CommonUtils.ReadFile(ABPath.AQUARIUM_EXTEN, false);
         if (txtContent != string.Empty)
         {
-            string[] lineContent = txtContent.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] lineContent = txtContent.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             for (int i = 1; i < lineContent.Length; i++)
             {
                 string[] dataContent = lineContent[i].Split('\t');
                 ushort len = (ushort)(dataContent.Length - 1);
-                // Strips the carriage return left by CRLF line endings before int.Parse reads the
-                // last column.
+                // Strips a stray carriage return before int.Parse reads the last column.
                 dataContent[len] = dataContent[len].Trim('\r');
                 if (dataContent.Length > 0)
                 {

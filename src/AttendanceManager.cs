@@ -44,11 +44,11 @@ public class AttendanceManager : UnityEngine.MonoBehaviour {
         if (content == string.Empty) {
             return;
         }
-        string[] rows = content.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] rows = content.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int row = 1; row < rows.Length; row++) {
             string[] columns = rows[row].Split('\t');
             int lastColumn = columns.Length - 1;
-            // Trims the "\r" of a CRLF file so the text id doesn't end with it.
+            // Trims a stray "\r" so the text id doesn't end with it.
             columns[lastColumn] = columns[lastColumn].Trim('\r');
             if (columns.Length <= 0) {
                 continue;

@@ -61,7 +61,7 @@ public class LevelManager : UnityEngine.MonoBehaviour {
         if (content == string.Empty) {
             return;
         }
-        string[] rows = content.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] rows = content.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int row = 1; row < rows.Length; row++) {
             string[] columns = rows[row].Split('\t');
             int lastColumn = columns.Length - 1;

@@ -211,14 +211,13 @@ public class UnlockMapStagePopup : MonoBehaviour {
         string Text = CommonUtils.ReadFile(ABPath.STAGEDB, false);
         if (Text != string.Empty)
         {
-            string[] strArr = Text.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] strArr = Text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
 
             // Starts at 1 to skip the header row.
             for (int i = 1; i < strArr.Length; ++i)
             {
                 string[] strArrData = strArr[i].Split('\t');
-                // Strips the carriage return left on the last column of files with CRLF line
-                // endings, since the split was only on "\n".
+                // Strips a stray carriage return from the last column.
                 strArrData[strArrData.Length - 1] = strArrData[strArrData.Length - 1].Trim('\r');
                 if (strArrData.Length > 0)
                 {
