@@ -1194,6 +1194,7 @@ public class LobbyController : MonoBehaviour
                         fishBookController.ShowFishBook(new FishBookControllerNew.BackDelegate(FishBookBackDelegate), string.Empty);
                         break;
                     default:
+                        Statics.StopProgress();
                         break;
                 }
             }
@@ -1441,6 +1442,14 @@ public class LobbyController : MonoBehaviour
                     // shown by RequestGetFbaInfo is stopped when this second request returns OK.
                     this.RequestGetFbaAchieveList(jsonData);
                 }
+                else
+                {
+                    Statics.StopProgress();
+                }
+            }
+            else
+            {
+                Statics.StopProgress();
             }
         };
         httpManager.GET(NetworkData.URL_GET_FBA_INFO_M, dictionary, 0);
