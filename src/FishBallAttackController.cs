@@ -333,16 +333,16 @@ public class FishBallAttackController : MonoBehaviour
 
         // Offset in days to the next Monday. Sunday (DayOfWeek 0) needs +0 because Monday is the
         // next day; every other day needs +7 to reach the following week.
-        int boo = 7; // 일요일이 아닌 경우
+        int weekOffset = 7; // 일요일이 아닌 경우
 
         if ((int)curDate.DayOfWeek < 1)
         {
-            boo = 0; // 일요일인 경우
+            weekOffset = 0; // 일요일인 경우
         }
 
         // Worked example: Wednesday gives 1 - 3 + 7 = 5 days ahead, Monday gives 1 - 1 + 7 = 7,
         // and Sunday gives 1 - 0 + 0 = 1.
-        DateTime endDate = curDate.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(curDate.DayOfWeek) + boo);
+        DateTime endDate = curDate.AddDays(Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(curDate.DayOfWeek) + weekOffset);
         // Dropping the time of day makes the season end at local midnight starting Monday.
         DateTime nextMonday = endDate.Date;
         print("EndDate : " + nextMonday + ", " + curDate);

@@ -57,21 +57,21 @@ public class FishTankFBALogPopup : MonoBehaviour
 	/// </summary>
 	public void UpdateTankList() {
         for( int i=0; i<FBALogInfoList.Count; i++ ){
-            FBALogInfo aa = FBALogInfoList[i];
+            FBALogInfo logInfo = FBALogInfoList[i];
             GameObject newChildGameObject = UnityEngine.Object.Instantiate(fbaLogSlotPrefab) as GameObject;
             newChildGameObject.transform.parent = go_fbaLogGridList[0].transform;
             newChildGameObject.transform.localScale = new Vector3(1, 1, 1);
             FBALogSlot fBALogSlot = newChildGameObject.GetComponent("FBALogSlot") as FBALogSlot;
-            fBALogSlot.SetData(aa, fishTankManager);
+            fBALogSlot.SetData(logInfo, fishTankManager);
         }
 
         for( int i=0; i<FBALogInfoList.Count; i++ ){
-            FBALogInfo aa = FBALogInfoList[i];
+            FBALogInfo logInfo = FBALogInfoList[i];
             GameObject newChildGameObject = UnityEngine.Object.Instantiate(fbaLogSlotPrefab) as GameObject;
-            print ("haha : " + aa.tabType);
+            print ("haha : " + logInfo.tabType);
             // An entry whose tabType matches none of these cases keeps no parent and stays at the
             // scene root.
-            switch( aa.tabType ){
+            switch( logInfo.tabType ){
                 case FBALogInfo.FBA_TAB_TYPE.ATK:
                     newChildGameObject.transform.parent = go_fbaLogGridList[1].transform;
                     break;
@@ -85,7 +85,7 @@ public class FishTankFBALogPopup : MonoBehaviour
             
             newChildGameObject.transform.localScale = new Vector3(1, 1, 1);
             FBALogSlot fBALogSlot = newChildGameObject.GetComponent("FBALogSlot") as FBALogSlot;
-            fBALogSlot.SetData(aa, fishTankManager);
+            fBALogSlot.SetData(logInfo, fishTankManager);
         }
     }
 
@@ -127,8 +127,8 @@ public class FishTankFBALogPopup : MonoBehaviour
                             }
                             for (int i = 0; i < fishData.Count; i++)
                             {
-                                FBALogInfo fDic = new FBALogInfo(fishData[i]);
-                                FBALogInfoList.Add(fDic);
+                                FBALogInfo info = new FBALogInfo(fishData[i]);
+                                FBALogInfoList.Add(info);
                             }
                             init();
                         }
@@ -209,9 +209,9 @@ public class FishTankFBALogPopup : MonoBehaviour
 
         //공격 방어 슬릇
         for( int i=0; i<FBALogInfoList.Count; i++ ){
-            FBALogInfo aa = FBALogInfoList[i];
+            FBALogInfo logInfo = FBALogInfoList[i];
             GameObject newChildGameObject = UnityEngine.Object.Instantiate(fbaLogSlotPrefab) as GameObject;
-            switch( aa.tabType ){
+            switch( logInfo.tabType ){
                 case FBALogInfo.FBA_TAB_TYPE.ATK:
                     newChildGameObject.transform.parent = go_fbaLogGridList[1].transform;
                     break;
@@ -224,7 +224,7 @@ public class FishTankFBALogPopup : MonoBehaviour
             }
             newChildGameObject.transform.localScale = new Vector3(1, 1, 1);
             FBALogSlot fBALogSlot = newChildGameObject.GetComponent("FBALogSlot") as FBALogSlot;
-            fBALogSlot.SetData(aa, OnClickVisitButton);
+            fBALogSlot.SetData(logInfo, OnClickVisitButton);
         }
 
         // Revenge opens straight on grid 3, otherwise on the all-entries grid 0.

@@ -409,7 +409,7 @@ public class FishTankListPopup : MonoBehaviour
                     // Status 301 is handled as too few coins and offers the coin shop. 601 shows
                     // the maximum-extension notice and waits for a touch to close it.
                     case 301:
-						string aa = ShopText.Instance.GetEnoughCoin();
+						string message = ShopText.Instance.GetEnoughCoin();
                         ToggleBuyPopup(FISHTANK_POPUP_TYPE.CLOSE.GetHashCode(), fishTank);
 						PopupTypeC popup1 = PopupTypeC.Create(transform);
 						PopupTypeC.OnDialogSelect selectDele1 = delegate(PopupTypeC.RESULT_TYPE resultType) {
@@ -425,7 +425,7 @@ public class FishTankListPopup : MonoBehaviour
 								popup1.close();
 							}
 						};
-						popup1.ShowDialog(PopupTypeC.POPUP_TYPE.TEXT_ONLY, PopupTypeC.POPUP_BTN_TYPE.OK_OR_CANCEL, aa, selectDele1, string.Empty, false, string.Empty);
+						popup1.ShowDialog(PopupTypeC.POPUP_TYPE.TEXT_ONLY, PopupTypeC.POPUP_BTN_TYPE.OK_OR_CANCEL, message, selectDele1, string.Empty, false, string.Empty);
                         break;
                     case 601:
                         ToggleBuyPopup(FISHTANK_POPUP_TYPE.CLOSE.GetHashCode(), fishTank);
