@@ -61,7 +61,7 @@ public class ItemDetailPopup : MonoBehaviour
         // The popup lives under a container object that may itself be inactive, so that parent is
         // switched on as well.
         this.gameObject.transform.parent.gameObject.SetActive(true);
-        if((UnityEngine.Object) this.go_title_equipBg != (UnityEngine.Object) null)
+        if(this.go_title_equipBg != null)
             this.go_title_equipBg.SetActive(false);
         this.buttonUi.closeButton.SetActive(isVisibleCloseButton);
     }
@@ -79,11 +79,11 @@ public class ItemDetailPopup : MonoBehaviour
             this.SetUI();
         else
             this.SetUIInGame();
-        if((UnityEngine.Object) this.go_title_equipBg != (UnityEngine.Object) null)
+        if(this.go_title_equipBg != null)
             this.go_title_equipBg.SetActive(itemInfo.isWear);
         this.gameObject.SetActive(true);
         ((Component) this.gameObject.transform.parent).gameObject.SetActive(true);
-        if((UnityEngine.Object) myRoomController != (UnityEngine.Object) null)
+        if(myRoomController != null)
         {
             myRoomController.bottomItemMenu.SetActive(true);
             myRoomController.bottomCharacterMenu.SetActive(false);
@@ -127,7 +127,7 @@ public class ItemDetailPopup : MonoBehaviour
     /// </summary>
     public bool checkBackKey()
     {
-        if(this.PopupTypeC != (UnityEngine.Object) null && this.PopupTypeC.gameObject.activeSelf)
+        if(this.PopupTypeC != null && this.PopupTypeC.gameObject.activeSelf)
         {
             this.PopupTypeC.gameObject.SetActive(false);
             return true;
@@ -152,7 +152,7 @@ public class ItemDetailPopup : MonoBehaviour
             this.costumeViewPopup.Close();
             return true;
         }
-        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null && this.myRoomController.sellDecompositionListPopup.gameObject.activeSelf)
+        if(this.myRoomController != null && this.myRoomController.sellDecompositionListPopup.gameObject.activeSelf)
         {
             this.myRoomController.sellDecompositionListPopup.Close();
             return true;
@@ -181,10 +181,10 @@ public class ItemDetailPopup : MonoBehaviour
         }
         else
         {
-            if ((UnityEngine.Object)this.myRoomController != (UnityEngine.Object)null)
+            if (this.myRoomController != null)
                 this.myRoomController.selectItemDetailPopup.gameObject.SetActive(false);
 
-            if ((UnityEngine.Object)this.myRoomController != (UnityEngine.Object)null)
+            if (this.myRoomController != null)
             {
                 this.myRoomController.SetOnDefaultInventoryButtons();
                 this.myRoomController.bottomItemMenu.SetActive(false);
@@ -199,7 +199,7 @@ public class ItemDetailPopup : MonoBehaviour
                     this.myRoomController.OnSelectBottomPopup();
                 }
 
-                if ((UnityEngine.Object)this.myRoomController.itemSlotSelect != (UnityEngine.Object)null)
+                if (this.myRoomController.itemSlotSelect != null)
                 {
                     this.myRoomController.itemSlotSelect.SetSelect(false);
                     this.myRoomController.itemSlotSelect = (ItemSlot)null;
@@ -214,7 +214,7 @@ public class ItemDetailPopup : MonoBehaviour
                         // it and the loop goes on to the next slot.
                         try
                         {
-                            if ((int)this.myRoomController.equipItemSlotList[index].itemInfo.invenSeq == (int)this.itemInfo.invenSeq)
+                            if (this.myRoomController.equipItemSlotList[index].itemInfo.invenSeq == this.itemInfo.invenSeq)
                             {
                                 this.myRoomController.equipItemSlotList[index].SetSelect(false);
                                 this.myRoomController.itemSlotSelect = (ItemSlot)null;
@@ -222,7 +222,7 @@ public class ItemDetailPopup : MonoBehaviour
                         }
                         catch (System.Exception ex)
                         {
-                            Debug.Log((object)("setui error : " + ex.ToString()));
+                            Debug.Log("setui error : " + ex.ToString());
                         }
                     }
                 }
@@ -239,12 +239,12 @@ public class ItemDetailPopup : MonoBehaviour
         switch((ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE) type)
         {
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.CLOSE:
-                Debug.Log((object) "ITEM_POPUP_BUTTON_TYPE.CLOSE");
+                Debug.Log("ITEM_POPUP_BUTTON_TYPE.CLOSE");
                 // The close delegate runs before Close and stays registered until
                 // SetInitOnClickCloseDelegate clears it.
                 if(this.onClickCloseDelegate != null)
                 {
-                    Debug.Log((object) "onClickCloseDelegateonClickCloseDelegateonClickCloseDelegateonClickCloseDelegate");
+                    Debug.Log("onClickCloseDelegateonClickCloseDelegateonClickCloseDelegateonClickCloseDelegate");
                     this.onClickCloseDelegate();
                 }
                 this.Close();
@@ -252,7 +252,7 @@ public class ItemDetailPopup : MonoBehaviour
             // Puts the room into sell mode, then pre-checks this item's inventory slot and adds it
             // to the sell list, so the list opens with this item chosen.
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.SELL:
-                if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                if(this.myRoomController != null)
                 {
                     this.myRoomController.OnClickSell();
                     ItemSlot itemSlot = this.myRoomController.FindItemSlot(this.itemInfo);
@@ -262,7 +262,7 @@ public class ItemDetailPopup : MonoBehaviour
                 }
                 break;
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.OPTION:
-                Debug.Log((object) "??");
+                Debug.Log("??");
                 this.gameObject.SetActive(false);
                 break;
             // The same button opens power-up, upgrade or compose, depending on the
@@ -275,7 +275,7 @@ public class ItemDetailPopup : MonoBehaviour
                         // the room to the ROD equip sub-tab so the sub-popup sees the matching
                         // inventory.
                         this.gameObject.SetActive(false);
-                        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                        if(this.myRoomController != null)
                         {
                             switch((Item.ITEM_TYPE) this.itemInfo.item.type)
                             {
@@ -283,7 +283,7 @@ public class ItemDetailPopup : MonoBehaviour
                                 case Item.ITEM_TYPE.LINE:
                                 case Item.ITEM_TYPE.LURE:
                                 case Item.ITEM_TYPE.MASTER:
-                                    Debug.Log((object)"POWERUP");
+                                    Debug.Log("POWERUP");
                                     this.myRoomController.SetOnDetailClose();
                                     this.myRoomController.OnClickEquipSubTab(MyRoomController.EQUIP_SUB_TAB.ROD.GetHashCode());
                                     break;
@@ -299,9 +299,9 @@ public class ItemDetailPopup : MonoBehaviour
                         }
                         break;
                     case ItemDetailPopup.POWERUP_BUTTON_TYPE.UPGRADE:
-                        Debug.Log((object) "upgrade");
+                        Debug.Log("upgrade");
                         this.gameObject.SetActive(false);
-                        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                        if(this.myRoomController != null)
                         {
                             switch((Item.ITEM_TYPE) this.itemInfo.item.type)
                             {
@@ -317,7 +317,7 @@ public class ItemDetailPopup : MonoBehaviour
                         break;
                     case ItemDetailPopup.POWERUP_BUTTON_TYPE.COMPOSE:
                         this.gameObject.SetActive(false);
-                        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                        if(this.myRoomController != null)
                         {
                             // Compose sends rods to the ROD sub-tab. Line, lure and master go to
                             // the ETC sub-tab.
@@ -338,7 +338,7 @@ public class ItemDetailPopup : MonoBehaviour
                 }
                 break;
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.WEAR:
-                Debug.Log((object)("ITEM_POPUP_BUTTON_TYPE.WEAR - " + isInGame));
+                Debug.Log("ITEM_POPUP_BUTTON_TYPE.WEAR - " + isInGame);
                 // In game the wear button reads "change". It does not equip anything here; it
                 // closes and opens the room.
                 if(isInGame)
@@ -380,7 +380,7 @@ public class ItemDetailPopup : MonoBehaviour
                 }
                 else if(this.itemInfo.item.type == Item.ITEM_TYPE.BOX_ITEM.GetHashCode())
                 {
-                    Debug.Log((object)"box open");
+                    Debug.Log("box open");
                     break;
                 }
                 else if(this.itemInfo.isWear)
@@ -390,14 +390,14 @@ public class ItemDetailPopup : MonoBehaviour
                 }
                 else
                 {
-                    if((UnityEngine.Object) this.gameManager != (UnityEngine.Object) null)
+                    if(this.gameManager != null)
                     {
-                        Debug.Log((object)"gameManagergameManagergameManagergameManagergameManagergameManager");
+                        Debug.Log("gameManagergameManagergameManagergameManagergameManagergameManager");
                     }
 
                     // The tutorial step advances before the request is sent, so it moves on even
                     // if the equip request later fails.
-                    if(Statics.IsTutorial() && (UnityEngine.Object) this.gameManager != (UnityEngine.Object) null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD && this.gameManager.tutorialManager.GetEquipTutorialStep() == TutorialManager.EQUIP_TUTORIAL_STEP.EQUIP)
+                    if(Statics.IsTutorial() && this.gameManager != null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD && this.gameManager.tutorialManager.GetEquipTutorialStep() == TutorialManager.EQUIP_TUTORIAL_STEP.EQUIP)
                     {
                         this.gameManager.tutorialManager.SetEquipRodTutorialNextStep();
                     }
@@ -407,7 +407,7 @@ public class ItemDetailPopup : MonoBehaviour
                 }
             // Same pre-check flow as SELL, but the room is put into decomposition mode.
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.DECOMPOSE:
-                if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                if(this.myRoomController != null)
                 {
                     this.myRoomController.OnClickDecomposition();
                     ItemSlot itemSlot = this.myRoomController.FindItemSlot(this.itemInfo);
@@ -432,14 +432,14 @@ public class ItemDetailPopup : MonoBehaviour
                 this.RequestItemLock(!this.itemInfo.isLock);
                 break;
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.SHOP:
-                if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                if(this.myRoomController != null)
                 {
                     this.myRoomController.ShowShop();
                     break;
                 }
                 break;
             case ItemDetailPopup.ITEM_POPUP_BUTTON_TYPE.MAKE:
-                if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+                if(this.myRoomController != null)
                 {
                     this.myRoomController.OnClickItemMake();
                     break;
@@ -489,13 +489,13 @@ public class ItemDetailPopup : MonoBehaviour
         Statics.ShowProgress((Transform)this.transform.parent);
         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
         dictionary.Add(Param.ACCESS_TOKEN, UserInfo.Instance().accessToken);
-        dictionary.Add(Param.CHOOSE_CHARACTER, UserInfo.Instance().selectCharacter.ToString() + (object) string.Empty);
-        Debug.Log((object) ("누가입니:" + UserInfo.Instance().selectCharacter.ToString() + " / " + this.itemInfo.invenSeq));
-        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + (object) string.Empty);
-        ServerRequest serverRequest = new ServerRequest((MonoBehaviour) this, ((Component) this).transform.parent);
+        dictionary.Add(Param.CHOOSE_CHARACTER, UserInfo.Instance().selectCharacter.ToString() + string.Empty);
+        Debug.Log("누가입니:" + UserInfo.Instance().selectCharacter.ToString() + " / " + this.itemInfo.invenSeq);
+        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + string.Empty);
+        ServerRequest serverRequest = new ServerRequest(this, this.transform.parent);
         serverRequest.OnDone = (ServerRequest.wwwResultDelegate) ((www, resultCode) =>
         {
-            Debug.Log((object)"requestEquip OnDone");
+            Debug.Log("requestEquip OnDone");
             if(resultCode != NetworkData.RESULT_OK)
             {
                 Statics.StopProgress();
@@ -507,7 +507,7 @@ public class ItemDetailPopup : MonoBehaviour
                 // int.TryParse writes 0 to status when parsing fails, so the -1 start value
                 // survives only when the server sends -1.
                 int.TryParse(jsonData[Param.STATUS].ToString(), out status);
-                Debug.Log((object)("URL_EQUIP_ITEM status : " + status));
+                Debug.Log("URL_EQUIP_ITEM status : " + status);
                 switch (status)
                 {
                     case -1:
@@ -539,7 +539,7 @@ public class ItemDetailPopup : MonoBehaviour
                         // The worn flags are set first so ItemChange and the inventory rebuild
                         // already see the swap.
                         this.ItemChange(false);
-                        string msg = string.Format(Localization.Instance.Get("myroom_message_equip"), (object) this.itemInfo.item.getPrintName());
+                        string msg = string.Format(Localization.Instance.Get("myroom_message_equip"), this.itemInfo.item.getPrintName());
                         this.ShowMessage(msg);
                         // Plays the highlight animation on the equip slot now holding this item.
                         // Slots with a null itemInfo throw and are skipped by the catch.
@@ -547,9 +547,9 @@ public class ItemDetailPopup : MonoBehaviour
                         {
                             try
                             {
-                                if((int) this.myRoomController.equipItemSlotList[index].itemInfo.invenSeq == (int) this.itemInfo.invenSeq)
+                                if(this.myRoomController.equipItemSlotList[index].itemInfo.invenSeq == this.itemInfo.invenSeq)
                                 {
-                                    this.myRoomController.itemSlotSelect = (ItemSlot) null;
+                                    this.myRoomController.itemSlotSelect = null;
                                     this.myRoomController.equipItemSlotList[index].SetSelect(false);
                                     this.myRoomController.equipItemSlotList[index].StartAnimationLight();
                                     this.myRoomController.equipItemSlotList[index].StartAnimationSelect();
@@ -557,13 +557,13 @@ public class ItemDetailPopup : MonoBehaviour
                             }
                             catch(System.Exception ex)
                             {
-                                Debug.Log((object)("setui error : " + ex.ToString()));
+                                Debug.Log("setui error : " + ex.ToString());
                             }
                         }
-                        if((UnityEngine.Object) this.myRoomController.gameManager != (UnityEngine.Object) null)
+                        if(this.myRoomController.gameManager != null)
                             this.myRoomController.gameManager.ChangeSpecialBuff();
                         // Finishing the equip-rod tutorial reports tutorial step 4 to the server.
-                        if(Statics.IsTutorial() && (UnityEngine.Object) this.gameManager != (UnityEngine.Object) null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD)
+                        if(Statics.IsTutorial() && this.gameManager != null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD)
                             this.RequestUpdateStep(4);
                         // Fishing grade can change with equipment, so the achievement value is
                         // refreshed after every successful equip.
@@ -585,18 +585,18 @@ public class ItemDetailPopup : MonoBehaviour
         Statics.ShowProgress((Transform)this.transform.parent);
         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
         dictionary.Add(Param.ACCESS_TOKEN, UserInfo.Instance().accessToken);
-        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + (object) string.Empty);
-        ServerRequest serverRequest = new ServerRequest((MonoBehaviour) this, ((Component) this).transform.parent);
+        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + string.Empty);
+        ServerRequest serverRequest = new ServerRequest(this, this.transform.parent);
         serverRequest.OnDone = (ServerRequest.wwwResultDelegate) ((www, resultCode) =>
         {
-            Debug.Log((object)"URL_UNEQUIP_ITEM ????");
+            Debug.Log("URL_UNEQUIP_ITEM ????");
 
                 if (resultCode != NetworkData.RESULT_OK)
                 {
                     if (resultCode == NetworkData.RESULT_ERROR)
-                        Debug.Log((object)"URL_UNEQUIP_ITEM RESULT_ERROR");
+                        Debug.Log("URL_UNEQUIP_ITEM RESULT_ERROR");
                     else if (resultCode == NetworkData.RESULT_TIMEOUT)
-                        Debug.Log((object)"URL_UNEQUIP_ITEM RESULT_TIMEOUT");
+                        Debug.Log("URL_UNEQUIP_ITEM RESULT_TIMEOUT");
                     Statics.StopProgress();
                 }
                 else
@@ -604,7 +604,7 @@ public class ItemDetailPopup : MonoBehaviour
                     JsonData jsonData = JsonMapper.ToObject(www.text.Trim());
                     int status = -1;
                     int.TryParse(jsonData[Param.STATUS].ToString(), out status);
-                    Debug.Log((object)("URL_UNEQUIP_ITEM status : " + status));
+                    Debug.Log("URL_UNEQUIP_ITEM status : " + status);
                     switch (status)
                     {
                         case -1:
@@ -620,8 +620,8 @@ public class ItemDetailPopup : MonoBehaviour
                             }
 
                             this.ItemChange(true);
-                            Debug.Log((object)"URL_UNEQUIP_ITEM OK");
-                            string msg = string.Format(Localization.Instance.Get("myroom_message_unequip"), (object)this.itemInfo.item.getPrintName());
+                            Debug.Log("URL_UNEQUIP_ITEM OK");
+                            string msg = string.Format(Localization.Instance.Get("myroom_message_unequip"), this.itemInfo.item.getPrintName());
                             this.ShowMessage(msg);
                             break;
                     }
@@ -629,7 +629,7 @@ public class ItemDetailPopup : MonoBehaviour
                 }
         });
         serverRequest.POST(NetworkData.URL_UNEQUIP_ITEM, dictionary);
-        Debug.Log((object)"URL_UNEQUIP_ITEM POST");
+        Debug.Log("URL_UNEQUIP_ITEM POST");
     }
 
     /// <summary>
@@ -641,11 +641,11 @@ public class ItemDetailPopup : MonoBehaviour
         Statics.ShowProgress((Transform)this.transform.parent);
         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
         dictionary.Add(Param.ACCESS_TOKEN, UserInfo.Instance().accessToken);
-        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + (object) string.Empty);
-        ServerRequest serverRequest = new ServerRequest((MonoBehaviour) this, ((Component) this).transform.parent);
+        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + string.Empty);
+        ServerRequest serverRequest = new ServerRequest(this, this.transform.parent);
         serverRequest.OnDone = (ServerRequest.wwwResultDelegate) ((www, resultCode) =>
         {
-            Debug.Log((object)"requestUsePosion OnDone");
+            Debug.Log("requestUsePosion OnDone");
 
             if(resultCode != NetworkData.RESULT_OK)
             {
@@ -713,7 +713,7 @@ public class ItemDetailPopup : MonoBehaviour
         dictionary.Add(Param.ACCESS_TOKEN, UserInfo.Instance().accessToken);
         dictionary.Add(Param.TUTORIAL_STEP, step.ToString());
         // The request is parented to this object, not to its parent as in the other requests.
-        ServerRequest serverRequest = new ServerRequest((MonoBehaviour) this, ((Component) this).transform);
+        ServerRequest serverRequest = new ServerRequest(this, this.transform);
         serverRequest.OnDone = (ServerRequest.wwwResultDelegate) ((www, resultCode) =>
         {
 
@@ -745,11 +745,11 @@ public class ItemDetailPopup : MonoBehaviour
     {
         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
         dictionary.Add(Param.ACCESS_TOKEN, UserInfo.Instance().accessToken);
-        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + (object) string.Empty);
-        ServerRequest serverRequest = new ServerRequest((MonoBehaviour) this, ((Component) this).transform.parent);
+        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + string.Empty);
+        ServerRequest serverRequest = new ServerRequest(this, this.transform.parent);
         serverRequest.OnDone = (ServerRequest.wwwResultDelegate) ((www, resultCode) =>
         {
-            Debug.Log((object) "RquiplItem OnDone");
+            Debug.Log("RquiplItem OnDone");
 
                 if (resultCode == NetworkData.RESULT_OK)
                 {
@@ -768,11 +768,11 @@ public class ItemDetailPopup : MonoBehaviour
     {
         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
         dictionary.Add(Param.ACCESS_TOKEN, UserInfo.Instance().accessToken);
-        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + (object) string.Empty);
-        ServerRequest serverRequest = new ServerRequest((MonoBehaviour) this, ((Component) this).transform.parent);
+        dictionary.Add(Param.INVEN_SEQ, this.itemInfo.invenSeq.ToString() + string.Empty);
+        ServerRequest serverRequest = new ServerRequest(this, this.transform.parent);
         serverRequest.OnDone = (ServerRequest.wwwResultDelegate) ((www, resultCode) =>
         {
-            Debug.Log((object)"URL_LOCK_ITEM OnDone");
+            Debug.Log("URL_LOCK_ITEM OnDone");
 
                 if (resultCode == NetworkData.RESULT_OK)
                 {
@@ -814,17 +814,17 @@ public class ItemDetailPopup : MonoBehaviour
             if(isAnimation)
             {
                 this.buttonUi.sliderLock.transform.localPosition = vector3_2;
-                ((Behaviour) this.buttonUi.animatorLock).enabled = true;
+                this.buttonUi.animatorLock.enabled = true;
                 this.buttonUi.animatorLock.Play("item_lock_ani");
             }
             else
             {
-                ((Behaviour) this.buttonUi.animatorLock).enabled = false;
+                this.buttonUi.animatorLock.enabled = false;
                 this.buttonUi.sliderLock.transform.localPosition = vector3_1;
             }
             this.buttonUi.imageLock.gameObject.SetActive(true);
             this.buttonUi.imageUnLock.gameObject.SetActive(false);
-            if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+            if(this.myRoomController != null)
                 this.setEnableButton(false, this.buttonUi.sell);
         }
         else
@@ -832,19 +832,19 @@ public class ItemDetailPopup : MonoBehaviour
             if(isAnimation)
             {
                 this.buttonUi.sliderLock.transform.localPosition = vector3_1;
-                ((Behaviour) this.buttonUi.animatorLock).enabled = true;
+                this.buttonUi.animatorLock.enabled = true;
                 this.buttonUi.animatorLock.Play("item_unlock_ani");
             }
             else
             {
-                ((Behaviour) this.buttonUi.animatorLock).enabled = false;
+                this.buttonUi.animatorLock.enabled = false;
                 this.buttonUi.sliderLock.transform.localPosition = vector3_2;
             }
             this.buttonUi.imageLock.gameObject.SetActive(false);
             this.buttonUi.imageUnLock.gameObject.SetActive(true);
             // Unlocking re-enables sell only for items that are not worn. Locking always disables
             // it.
-            if(!this.itemInfo.IsWear() && (UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+            if(!this.itemInfo.IsWear() && this.myRoomController != null)
                 this.setEnableButton(true, this.buttonUi.sell);
         }
     }
@@ -858,7 +858,7 @@ public class ItemDetailPopup : MonoBehaviour
         CommonMessagePopup commonMessagePopup = CommonMessagePopup.Create(transform);
         // During the equip-rod tutorial at TEXT_03, the tutorial overlay is brought back once the
         // 1.5-second message ends.
-        if(Statics.IsTutorial() && (UnityEngine.Object) this.gameManager != (UnityEngine.Object) null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD && this.gameManager.tutorialManager.GetEquipTutorialStep() == TutorialManager.EQUIP_TUTORIAL_STEP.TEXT_03)
+        if(Statics.IsTutorial() && this.gameManager != null && this.gameManager.tutorialManager.GetTutorialType() == TutorialManager.TUTORIAL_TYPE.EQUIP_ROD && this.gameManager.tutorialManager.GetEquipTutorialStep() == TutorialManager.EQUIP_TUTORIAL_STEP.TEXT_03)
             commonMessagePopup.ShowItemSlotPlusMessage(msg, new CommonMessagePopup.OnDone(this.OnEquipEnd), 1.5f);
         else
             commonMessagePopup.ShowItemSlotPlusMessage(msg, (CommonMessagePopup.OnDone) null, 1.5f);
@@ -880,7 +880,7 @@ public class ItemDetailPopup : MonoBehaviour
         this.lineLureUi.uiObject.SetActive(false);
         this.costumeUi.uiObject.SetActive(false);
         this.buttonUi.wear.gameObject.SetActive(true);
-        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+        if(this.myRoomController != null)
         {
             this.buttonUi.sell.gameObject.SetActive(false);
             this.buttonUi.decomposition.gameObject.SetActive(false);
@@ -907,7 +907,7 @@ public class ItemDetailPopup : MonoBehaviour
     public void SetUI()
     {
         this.InitUI();
-        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+        if(this.myRoomController != null)
         {
             // A worn item is selected through its equip slot, and that slot's select mark is
             // turned off; other items go through their inventory slot.
@@ -917,7 +917,7 @@ public class ItemDetailPopup : MonoBehaviour
                 {
                     try
                     {
-                        if((int) this.myRoomController.equipItemSlotList[index].itemInfo.invenSeq == (int) this.itemInfo.invenSeq)
+                        if(this.myRoomController.equipItemSlotList[index].itemInfo.invenSeq == this.itemInfo.invenSeq)
                         {
                             this.myRoomController.equipItemSlotList[index].objectSelect.SetActive(false);
                             this.myRoomController.SetSelectItemSlot(this.myRoomController.equipItemSlotList[index]);
@@ -925,7 +925,7 @@ public class ItemDetailPopup : MonoBehaviour
                     }
                     catch(System.Exception ex)
                     {
-                        Debug.Log((object)("setui error : " + ex.ToString()));
+                        Debug.Log("setui error : " + ex.ToString());
                     }
                 }
             }
@@ -933,8 +933,8 @@ public class ItemDetailPopup : MonoBehaviour
                 this.myRoomController.SetSelectItemSlot(this.myRoomController.FindItemSlot(this.itemInfo));
         }
         this.SetItemIcon(this.itemInfo, true, true, true, true, false);
-        int enchantLevel = (int) this.itemInfo.enchantLevel;
-        int rarity = (int) this.itemInfo.item.rarity;
+        int enchantLevel = this.itemInfo.enchantLevel;
+        int rarity = this.itemInfo.item.rarity;
         // First switch: pick the stat panel. Types without a case use the line/lure panel.
         switch((Item.ITEM_TYPE) this.itemInfo.item.type)
         {
@@ -962,8 +962,8 @@ public class ItemDetailPopup : MonoBehaviour
             case Item.ITEM_TYPE.BATTLE_FISH:
                 this.buttonUi.wear.gameObject.SetActive(false);
                 this.buttonUi.textWearButton.gameObject.SetActive(false);
-                enchantLevel = (int) this.itemInfo.item.battleFishInfo.level;
-                rarity = (int) this.itemInfo.item.battleFishInfo.rarity;
+                enchantLevel = this.itemInfo.item.battleFishInfo.level;
+                rarity = this.itemInfo.item.battleFishInfo.rarity;
                 break;
             case Item.ITEM_TYPE.USE_ITEM:
                 this.lineLureUi.uiObject.SetActive(true);
@@ -983,7 +983,7 @@ public class ItemDetailPopup : MonoBehaviour
         else
         {
             this.buttonUi.wear.gameObject.SetActive(true);
-            if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+            if(this.myRoomController != null)
                 this.setEnableButton(true, this.buttonUi.sell);
             // Line and lure get no wear, sell or decompose buttons in this view.
             if(this.itemInfo.item.type == Item.ITEM_TYPE.LINE.GetHashCode() || this.itemInfo.item.type == Item.ITEM_TYPE.LURE.GetHashCode())
@@ -1023,7 +1023,7 @@ public class ItemDetailPopup : MonoBehaviour
                     // button is hidden.
                     if(this.itemInfo.item.type == Item.ITEM_TYPE.MASTER.GetHashCode() && !UserInfo.Instance().isOpenMasterSlot())
                     {
-                        Debug.Log((object) "not open masterSlot");
+                        Debug.Log("not open masterSlot");
                         this.buttonUi.wear.gameObject.SetActive(false);
                     }
                     else
@@ -1058,7 +1058,7 @@ public class ItemDetailPopup : MonoBehaviour
                         this.SetPowerUpButton(ItemDetailPopup.POWERUP_BUTTON_TYPE.COMPOSE);
                     else if(this.itemInfo.item.type == Item.ITEM_TYPE.LINE.GetHashCode() || this.itemInfo.item.type == Item.ITEM_TYPE.LURE.GetHashCode())
                     {
-                        if((int) this.itemInfo.item.changeItemSeq != 0)
+                        if(this.itemInfo.item.changeItemSeq != 0)
                         {
                             this.SetPowerUpButton(ItemDetailPopup.POWERUP_BUTTON_TYPE.COMPOSE);
                         }
@@ -1068,7 +1068,7 @@ public class ItemDetailPopup : MonoBehaviour
                         }
                         // Checked after the COMPOSE choice, so a low player level hides the button
                         // even when changeItemSeq is set.
-                        if(UserInfo.Instance().level < (int) this.itemInfo.item.changeLvLimit)
+                        if(UserInfo.Instance().level < this.itemInfo.item.changeLvLimit)
                             this.buttonUi.powerUp.gameObject.SetActive(false);
                     }
                 }
@@ -1120,7 +1120,7 @@ public class ItemDetailPopup : MonoBehaviour
 
     public void setEnableButton(bool isEnable, Button button)
     {
-        if((UnityEngine.Object) button == (UnityEngine.Object) null)
+        if(button == null)
             return;
         button.gameObject.SetActive(isEnable);
     }
@@ -1133,8 +1133,8 @@ public class ItemDetailPopup : MonoBehaviour
     {
         this.InitUI();
         this.SetItemIcon(this.itemInfo, true, true, true, false, false);
-        int num1 = (int) this.itemInfo.enchantLevel;
-        int num2 = (int) this.itemInfo.item.rarity;
+        int num1 = this.itemInfo.enchantLevel;
+        int num2 = this.itemInfo.item.rarity;
         this.buttonUi.textWearButton.text = Localization.Instance.Get("myroom_change");
         this.buttonUi.wear.interactable = true;
         this.buttonUi.wear.gameObject.SetActive(true);
@@ -1195,11 +1195,11 @@ public class ItemDetailPopup : MonoBehaviour
     {
         this.InitUI();
         this.SetItemIcon(this.itemInfo, true, true, true, false, false);
-        int num1 = (int) this.itemInfo.enchantLevel;
-        int num2 = (int) this.itemInfo.item.rarity;
+        int num1 = this.itemInfo.enchantLevel;
+        int num2 = this.itemInfo.item.rarity;
         this.buttonUi.wear.interactable = false;
         this.buttonUi.wear.gameObject.SetActive(false);
-        if((UnityEngine.Object) this.myRoomController != (UnityEngine.Object) null)
+        if(this.myRoomController != null)
             this.setEnableButton(false, this.buttonUi.sell);
         switch((Item.ITEM_TYPE) this.itemInfo.item.type)
         {
@@ -1218,8 +1218,8 @@ public class ItemDetailPopup : MonoBehaviour
             case Item.ITEM_TYPE.BATTLE_FISH:
                 this.buttonUi.wear.gameObject.SetActive(false);
                 this.buttonUi.textWearButton.gameObject.SetActive(false);
-                num1 = (int) this.itemInfo.item.battleFishInfo.level;
-                num2 = (int) this.itemInfo.item.battleFishInfo.rarity;
+                num1 = this.itemInfo.item.battleFishInfo.level;
+                num2 = this.itemInfo.item.battleFishInfo.rarity;
                 break;
             case Item.ITEM_TYPE.ROD_POWERUP_ITEM:
             case Item.ITEM_TYPE.ROD_EVOLUTION_ITEM:
@@ -1229,7 +1229,7 @@ public class ItemDetailPopup : MonoBehaviour
                 this.lineLureUi.uiObject.SetActive(true);
                 break;
             default:
-                Debug.Log((object) "@@ materialUI on");
+                Debug.Log("@@ materialUI on");
                 this.lineLureUi.uiObject.SetActive(true);
                 break;
         }
@@ -1276,35 +1276,35 @@ public class ItemDetailPopup : MonoBehaviour
     /// </summary>
     private void SetRodData()
     {
-        if((UnityEngine.Object) this.rodUi.textItemCategory != (UnityEngine.Object) null)
+        if(this.rodUi.textItemCategory != null)
             this.rodUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
-        if((UnityEngine.Object) this.rodUi.textItemName != (UnityEngine.Object) null)
+        if(this.rodUi.textItemName != null)
             this.rodUi.textItemName.text = this.itemInfo.getPrintName();
-        TextColorManager.Instance.SetItemGrade(this.rodUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.rodUi.textItemGrade, this.itemInfo.item.itemTier);
         this.rodUi.imageRod.sprite = AssetBundleManager.Instance.GetAsset<Sprite>(ABPath.AB_IMAGE, this.itemInfo.item.meshName);
         this.rodUi.textAtk.text = this.itemInfo.printPowerValue();
         this.checkDecomposition();
         System.Collections.Generic.List<ItemOption> optionInfoNomal = this.itemInfo.item.optionInfoNomal;
         float num1 = 0.0f;
-        Debug.Log((object) ("optionInfoRandom: " + optionInfoNomal.Count));
+        Debug.Log("optionInfoRandom: " + optionInfoNomal.Count);
         // Always runs three times, so rows for missing options are hidden rather than left showing
         // the last item's data.
         for(int index = 0; index < this.ROD_RANDOMOPTION_MAX_COUNT; ++index)
         {
             if(optionInfoNomal.Count > index)
             {
-                Debug.Log((object) ("optionInfoRandom [i].wOptionID : " + optionInfoNomal[index].wOptionID));
+                Debug.Log("optionInfoRandom [i].wOptionID : " + optionInfoNomal[index].wOptionID);
                 // Option id 4 gets no row of its own. Its value is kept in num1 and added to the
                 // enchant attack below. If several entries have id 4, the last one wins.
                 if(optionInfoNomal[index].wOptionID == (short) 4)
                 {
                     num1 = optionInfoNomal[index].getDefaultValue(this.itemInfo.item.itemTier, this.itemInfo.item.rarity, this.itemInfo.item.level);
                     if(index == 0)
-                        this.SetOptionInfo(this.rodUi.textOption1, this.rodUi.textOptionValue1, this.rodUi.textAfterOption1Up, this.rodUi.textAfterOption1Down, (GameObject) null, (string) null, false, 0.0f);
+                        this.SetOptionInfo(this.rodUi.textOption1, this.rodUi.textOptionValue1, this.rodUi.textAfterOption1Up, this.rodUi.textAfterOption1Down, null, null, false, 0.0f);
                     else if(index == 1)
-                        this.SetOptionInfo(this.rodUi.textOption2, this.rodUi.textOptionValue2, this.rodUi.textAfterOption2Up, this.rodUi.textAfterOption2Down, (GameObject) null, (string) null, false, 0.0f);
+                        this.SetOptionInfo(this.rodUi.textOption2, this.rodUi.textOptionValue2, this.rodUi.textAfterOption2Up, this.rodUi.textAfterOption2Down, null, null, false, 0.0f);
                     else if(index == 2)
-                        this.SetOptionInfo(this.rodUi.textOption3, this.rodUi.textOptionValue3, this.rodUi.textAfterOption3Up, this.rodUi.textAfterOption3Down, (GameObject) null, (string) null, false, 0.0f);
+                        this.SetOptionInfo(this.rodUi.textOption3, this.rodUi.textOptionValue3, this.rodUi.textAfterOption3Up, this.rodUi.textAfterOption3Down, null, null, false, 0.0f);
                 }
                 else
                 {
@@ -1315,7 +1315,7 @@ public class ItemDetailPopup : MonoBehaviour
                     // the worn rod lacks it, resultPower stays the full value and shows as a gain.
                     for(int index1 = 0; index1 < equip.item.optionInfoNomal.Count; ++index1)
                     {
-                        if((int) equip.item.optionInfoNomal[index1].wOptionID == (int) optionInfoNomal[index].wOptionID)
+                        if(equip.item.optionInfoNomal[index1].wOptionID == optionInfoNomal[index].wOptionID)
                         {
                             float defaultValue = equip.item.optionInfoNomal[index1].getDefaultValue(this.itemInfo.item.itemTier, this.itemInfo.item.rarity, this.itemInfo.item.level);
                             resultPower = num2 - defaultValue;
@@ -1332,11 +1332,11 @@ public class ItemDetailPopup : MonoBehaviour
                 }
             }
             else if(index == 0)
-                this.SetOptionInfo(this.rodUi.textOption1, this.rodUi.textOptionValue1, this.rodUi.textAfterOption1Up, this.rodUi.textAfterOption1Down, (GameObject) null, (string) null, false, 0.0f);
+                this.SetOptionInfo(this.rodUi.textOption1, this.rodUi.textOptionValue1, this.rodUi.textAfterOption1Up, this.rodUi.textAfterOption1Down, null, null, false, 0.0f);
             else if(index == 1)
-                this.SetOptionInfo(this.rodUi.textOption2, this.rodUi.textOptionValue2, this.rodUi.textAfterOption2Up, this.rodUi.textAfterOption2Down, (GameObject) null, (string) null, false, 0.0f);
+                this.SetOptionInfo(this.rodUi.textOption2, this.rodUi.textOptionValue2, this.rodUi.textAfterOption2Up, this.rodUi.textAfterOption2Down, null, null, false, 0.0f);
             else if(index == 2)
-                this.SetOptionInfo(this.rodUi.textOption3, this.rodUi.textOptionValue3, this.rodUi.textAfterOption3Up, this.rodUi.textAfterOption3Down, (GameObject) null, (string) null, false, 0.0f);
+                this.SetOptionInfo(this.rodUi.textOption3, this.rodUi.textOptionValue3, this.rodUi.textAfterOption3Up, this.rodUi.textAfterOption3Down, null, null, false, 0.0f);
         }
         string str;
         // A non-zero option-4 value tints the enchant figure. Example: enchant bonus 10 and num1
@@ -1345,7 +1345,7 @@ public class ItemDetailPopup : MonoBehaviour
             str = TextColorManager.Instance.MakeColorText("7EE517FF", Mathf.Abs(this.itemInfo.GetRodEnchantBonus() + num1).ToString());
         else
             str = Mathf.Abs(this.itemInfo.GetRodEnchantBonus() + num1).ToString();
-        if((UnityEngine.Object) this.rodUi.textEnchantAtk != (UnityEngine.Object) null)
+        if(this.rodUi.textEnchantAtk != null)
             this.rodUi.textEnchantAtk.text = str;
         // A worn rod has nothing to compare against, so only the "none" markers show.
         if(this.itemInfo.isWear)
@@ -1363,7 +1363,7 @@ public class ItemDetailPopup : MonoBehaviour
                 int num3 = (int) this.itemInfo.getPowerValue() - num2;
                 if(num3 > 0)
                 {
-                    if((UnityEngine.Object) this.rodUi.go_atkNone != (UnityEngine.Object) null)
+                    if(this.rodUi.go_atkNone != null)
                         this.rodUi.go_atkNone.SetActive(false);
                     this.rodUi.textAfterAtkUp.transform.parent.gameObject.SetActive(true);
                     this.rodUi.textAfterAtkDown.transform.parent.gameObject.SetActive(false);
@@ -1371,7 +1371,7 @@ public class ItemDetailPopup : MonoBehaviour
                 }
                 else if(num3 < 0)
                 {
-                    if((UnityEngine.Object) this.rodUi.go_atkNone != (UnityEngine.Object) null)
+                    if(this.rodUi.go_atkNone != null)
                         this.rodUi.go_atkNone.SetActive(false);
                     this.rodUi.textAfterAtkUp.transform.parent.gameObject.SetActive(false);
                     this.rodUi.textAfterAtkDown.transform.parent.gameObject.SetActive(true);
@@ -1381,43 +1381,43 @@ public class ItemDetailPopup : MonoBehaviour
                 {
                     this.rodUi.textAfterAtkUp.transform.parent.gameObject.SetActive(false);
                     this.rodUi.textAfterAtkDown.transform.parent.gameObject.SetActive(false);
-                    if((UnityEngine.Object) this.rodUi.go_atkNone != (UnityEngine.Object) null)
+                    if(this.rodUi.go_atkNone != null)
                         this.rodUi.go_atkNone.SetActive(true);
                 }
-                Debug.Log((object)("optionAddDmg : " + num1));
+                Debug.Log("optionAddDmg : " + num1);
                 // num1 is truncated and added on both sides, so it cancels out. Example: bonuses
                 // 10 and 8 with num1 2.5 give 12 - 10 = 2.
                 int resultPower1 = equip.GetRodEnchantBonus() + (int) num1;
                 int resultPower2 = this.itemInfo.GetRodEnchantBonus() + (int) num1 - resultPower1;
                 if(resultPower2 > 0)
                 {
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkUp != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkUp != null)
                         this.rodUi.textEnchantAfterAtkUp.text = Mathf.Abs(resultPower2).ToString();
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkUp != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkUp != null)
                         this.rodUi.textEnchantAfterAtkUp.transform.parent.gameObject.SetActive(true);
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkDown != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkDown != null)
                         this.rodUi.textEnchantAfterAtkDown.transform.parent.gameObject.SetActive(false);
-                    if((UnityEngine.Object) this.rodUi.go_EnchantAtkNone != (UnityEngine.Object) null)
+                    if(this.rodUi.go_EnchantAtkNone != null)
                         this.rodUi.go_EnchantAtkNone.SetActive(false);
                 }
                 else if(resultPower2 < 0)
                 {
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkDown != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkDown != null)
                         this.rodUi.textEnchantAfterAtkDown.text = Mathf.Abs(resultPower2).ToString();
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkUp != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkUp != null)
                         this.rodUi.textEnchantAfterAtkUp.transform.parent.gameObject.SetActive(false);
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkDown != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkDown != null)
                         this.rodUi.textEnchantAfterAtkDown.transform.parent.gameObject.SetActive(true);
-                    if((UnityEngine.Object) this.rodUi.go_EnchantAtkNone != (UnityEngine.Object) null)
+                    if(this.rodUi.go_EnchantAtkNone != null)
                         this.rodUi.go_EnchantAtkNone.SetActive(false);
                 }
                 else
                 {
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkUp != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkUp != null)
                         this.rodUi.textEnchantAfterAtkUp.transform.parent.gameObject.SetActive(false);
-                    if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkDown != (UnityEngine.Object) null)
+                    if(this.rodUi.textEnchantAfterAtkDown != null)
                         this.rodUi.textEnchantAfterAtkDown.transform.parent.gameObject.SetActive(false);
-                    if((UnityEngine.Object) this.rodUi.go_EnchantAtkNone != (UnityEngine.Object) null)
+                    if(this.rodUi.go_EnchantAtkNone != null)
                         this.rodUi.go_EnchantAtkNone.SetActive(true);
                 }
             }
@@ -1427,7 +1427,7 @@ public class ItemDetailPopup : MonoBehaviour
             }
         }
         this.rodUi.textLevelTop.text = "Lv." + this.itemInfo.enchantLevel.ToString();
-        this.rodUi.textLevel.text = string.Format("{0}/{1}", (object) this.itemInfo.exp, (object) this.itemInfo.item.GetNextUpExp());
+        this.rodUi.textLevel.text = string.Format("{0}/{1}", this.itemInfo.exp, this.itemInfo.item.GetNextUpExp());
         // Float division. Example: 30 of 120 exp fills 0.25. A zero next-level exp gives infinity
         // or NaN rather than an exception.
         this.rodUi.imageLevelGauge.fillAmount = (float) this.itemInfo.exp / (float) this.itemInfo.item.GetNextUpExp();
@@ -1451,7 +1451,7 @@ public class ItemDetailPopup : MonoBehaviour
         // the rest.
         for(int index = 0; index < this.rodUi.stars.Length; ++index)
         {
-            if((int) this.itemInfo.item.rarity > index)
+            if(this.itemInfo.item.rarity > index)
                 this.rodUi.stars[index].gameObject.SetActive(true);
             else
                 this.rodUi.stars[index].gameObject.SetActive(false);
@@ -1466,29 +1466,29 @@ public class ItemDetailPopup : MonoBehaviour
     public void SetSpecialBuff(Image imgSkill, Text txtSkill, ItemOption option, ItemInfo rod)
     {
         float f = 0.0f;
-        Sprite sprite = (Sprite) null;
-        if((int) option.wOptionID > 400 && (int) option.wOptionID <= 405)
+        Sprite sprite = null;
+        if(option.wOptionID > 400 && option.wOptionID <= 405)
         {
             // Example: rarity 3, tier 2 gives 30 - 2 × (1 + 2.2) = 23.6 seconds, shown as 23.
-            f = 30f - ((float) ((int) rod.item.rarity - 1) * (1f + 2.2f * (float) ((int) rod.item.itemTier - 1)));
+            f = 30f - ((float) (rod.item.rarity - 1) * (1f + 2.2f * (float) (rod.item.itemTier - 1)));
             sprite = Resources.Load<Sprite>("Images/ic_Special_03");
         }
-        else if((int) option.wOptionID > 410 && (int) option.wOptionID <= 415)
+        else if(option.wOptionID > 410 && option.wOptionID <= 415)
         {
             // Example: rarity 3, tier 2 gives 30 - 2 × (1 + 0.2) = 27.6 seconds, shown as 27.
             // Rarity 1 always gives 30.
-            f = 30f - ((float) ((int) rod.item.rarity - 1) * (1f + 0.2f * (float) ((int) rod.item.itemTier - 1)));
+            f = 30f - ((float) (rod.item.rarity - 1) * (1f + 0.2f * (float) (rod.item.itemTier - 1)));
             sprite = Resources.Load<Sprite>("Images/ic_Special_01");
         }
-        else if((int) option.wOptionID > 420 && (int) option.wOptionID <= 425)
+        else if(option.wOptionID > 420 && option.wOptionID <= 425)
         {
-            f = 30f - ((float) ((int) rod.item.rarity - 1) * (1f + 0.2f * (float) ((int) rod.item.itemTier - 1)));
+            f = 30f - ((float) (rod.item.rarity - 1) * (1f + 0.2f * (float) (rod.item.itemTier - 1)));
             sprite = Resources.Load<Sprite>("Images/ic_Special_02");
         }
         imgSkill.sprite = sprite;
         string str = TextColorManager.Instance.MakeColorText("4CF0FFFF", Localization.Instance.Get("option_" + option.wOptionID.ToString()));
         // The cooldown is cast to int, so fractions are dropped, not rounded.
-        txtSkill.text = string.Format("{0} \n" + Localization.Instance.Get("skill_cool_time"), (object) str) + " " + string.Format(Localization.Instance.Get("common_sec_d"), (object) (int) f);
+        txtSkill.text = string.Format("{0} \n" + Localization.Instance.Get("skill_cool_time"), str) + " " + string.Format(Localization.Instance.Get("common_sec_d"), (int) f);
     }
 
     /// <summary>
@@ -1498,11 +1498,11 @@ public class ItemDetailPopup : MonoBehaviour
     private void SetLineLureData()
     {
         string str = "M";
-        if((UnityEngine.Object) this.lineLureUi.go_gauge != (UnityEngine.Object) null)
+        if(this.lineLureUi.go_gauge != null)
             this.lineLureUi.go_gauge.SetActive(true);
-        if((UnityEngine.Object) this.lineLureUi.textTitleItemCategory != (UnityEngine.Object) null)
+        if(this.lineLureUi.textTitleItemCategory != null)
             this.lineLureUi.textTitleItemCategory.text = this.itemInfo.item.getPrintItemTypeCategory();
-        if((UnityEngine.Object) this.lineLureUi.textItemCategory != (UnityEngine.Object) null)
+        if(this.lineLureUi.textItemCategory != null)
             this.lineLureUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
         if(this.itemInfo.item.type == Item.ITEM_TYPE.LURE.GetHashCode())
         {
@@ -1526,18 +1526,18 @@ public class ItemDetailPopup : MonoBehaviour
             this.lineLureUi.txt_revolutionLevel.transform.parent.parent.gameObject.SetActive(false);
         }
         this.lineLureUi.textItemName.text = this.itemInfo.getPrintName();
-        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, this.itemInfo.item.itemTier);
         this.lineLureUi.textDataName.text = this.itemInfo.printPowerTitle();
         this.lineLureUi.textValue.text = this.itemInfo.printPowerValue() + str;
         if(this.itemInfo.isWear)
         {
             this.InvisibleAfterData(ItemDetailPopup.ITEM_TYPE.LINE);
         }
-        this.lineLureUi.textLevelGauge.text = string.Format("{0}/{1}", (object) this.itemInfo.exp, (object) this.itemInfo.item.GetNextUpExp());
+        this.lineLureUi.textLevelGauge.text = string.Format("{0}/{1}", this.itemInfo.exp, this.itemInfo.item.GetNextUpExp());
         this.lineLureUi.imageLevelGauge.fillAmount = (float) this.itemInfo.exp / (float) this.itemInfo.item.GetNextUpExp();
-        this.lineLureUi.txt_revolutionLevel.text = string.Format(Localization.Instance.Get("myroom_upgrade_level"), (object) this.itemInfo.item.changeLvLimit);
+        this.lineLureUi.txt_revolutionLevel.text = string.Format(Localization.Instance.Get("myroom_upgrade_level"), this.itemInfo.item.changeLvLimit);
         // The requirement text turns red while the player's level is below changeLvLimit.
-        if(UserInfo.Instance().level >= (int) this.itemInfo.item.changeLvLimit)
+        if(UserInfo.Instance().level >= this.itemInfo.item.changeLvLimit)
             this.lineLureUi.txt_revolutionLevel.color = Color.white;
         else
             this.lineLureUi.txt_revolutionLevel.color = Color.red;
@@ -1551,7 +1551,7 @@ public class ItemDetailPopup : MonoBehaviour
     private void SetCostumeData()
     {
         this.costumeUi.textItemName.text = this.itemInfo.getPrintName();
-        TextColorManager.Instance.SetItemGrade(this.costumeUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.costumeUi.textItemGrade, this.itemInfo.item.itemTier);
         this.costumeUi.textTitleItemCategory.text = this.itemInfo.item.getPrintItemTypeCategory();
         this.costumeUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
         this.costumeUi.textOption1.gameObject.SetActive(true);
@@ -1671,7 +1671,7 @@ public class ItemDetailPopup : MonoBehaviour
         this.lineLureUi.textValue.text = this.itemInfo.item.upgradeExp.ToString();
         this.lineLureUi.textTitleItemCategory.text = this.itemInfo.item.getPrintItemTypeCategory();
         this.lineLureUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
-        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, this.itemInfo.item.itemTier);
         this.lineLureUi.textDescription.text = Localization.Instance.Get("myroom_reinforce_meterial_description_line_and_lure");
         this.lineLureUi.go_gauge.SetActive(false);
         this.lineLureUi.uiObject.SetActive(true);
@@ -1690,7 +1690,7 @@ public class ItemDetailPopup : MonoBehaviour
         this.lineLureUi.textValue.text = string.Empty;
         this.lineLureUi.textTitleItemCategory.text = this.itemInfo.item.getPrintItemTypeCategory();
         this.lineLureUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
-        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, this.itemInfo.item.itemTier);
         this.lineLureUi.textDescription.text = this.itemInfo.item.description;
         if(this.isVisit)
         {
@@ -1718,7 +1718,7 @@ public class ItemDetailPopup : MonoBehaviour
         this.lineLureUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
         this.lineLureUi.textDataName.text = this.itemInfo.printPowerTitle();
         this.lineLureUi.textValue.text = this.itemInfo.printPowerValue();
-        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, this.itemInfo.item.itemTier);
         switch((Item.ITEM_TYPE) this.itemInfo.item.type)
         {
             case Item.ITEM_TYPE.POINT_USER_ITEM:
@@ -1745,7 +1745,7 @@ public class ItemDetailPopup : MonoBehaviour
         this.lineLureUi.textValue.text = this.itemInfo.item.upgradeExp.ToString();
         this.lineLureUi.textTitleItemCategory.text = this.itemInfo.item.getPrintItemTypeCategory();
         this.lineLureUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
-        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, this.itemInfo.item.itemTier);
         this.lineLureUi.textDescription.text = Localization.Instance.Get("myroom_reinforce_meterial_description_rod_and_master");
         this.lineLureUi.go_gauge.SetActive(false);
         this.lineLureUi.uiObject.SetActive(true);
@@ -1763,7 +1763,7 @@ public class ItemDetailPopup : MonoBehaviour
         this.lineLureUi.textValue.text = string.Empty;
         this.lineLureUi.textTitleItemCategory.text = this.itemInfo.item.getPrintItemTypeCategory();
         this.lineLureUi.textItemCategory.text = this.itemInfo.item.getPrintItemTypeName();
-        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, (int) this.itemInfo.item.itemTier);
+        TextColorManager.Instance.SetItemGrade(this.lineLureUi.textItemGrade, this.itemInfo.item.itemTier);
         this.lineLureUi.textDescription.text = Localization.Instance.Get("myroom_upgrade_meterial_description_rod_and_master");
         this.lineLureUi.go_gauge.SetActive(false);
         this.lineLureUi.uiObject.SetActive(true);
@@ -1789,7 +1789,7 @@ public class ItemDetailPopup : MonoBehaviour
             textValue.text = strArray[1].Replace("+", string.Empty);
             if((double) resultPower > 0.0)
             {
-                if((UnityEngine.Object) goNone != (UnityEngine.Object) null)
+                if(goNone != null)
                     goNone.SetActive(false);
                 afterTextUp.transform.parent.gameObject.SetActive(true);
                 afterTextDown.transform.parent.gameObject.SetActive(false);
@@ -1797,7 +1797,7 @@ public class ItemDetailPopup : MonoBehaviour
             }
             else if((double) resultPower < 0.0)
             {
-                if((UnityEngine.Object) goNone != (UnityEngine.Object) null)
+                if(goNone != null)
                     goNone.SetActive(false);
                 afterTextUp.transform.parent.gameObject.SetActive(false);
                 afterTextDown.transform.parent.gameObject.SetActive(true);
@@ -1807,7 +1807,7 @@ public class ItemDetailPopup : MonoBehaviour
             {
                 afterTextUp.transform.parent.gameObject.SetActive(false);
                 afterTextDown.transform.parent.gameObject.SetActive(false);
-                if((UnityEngine.Object) goNone != (UnityEngine.Object) null)
+                if(goNone != null)
                     goNone.SetActive(true);
             }
         }
@@ -1815,7 +1815,7 @@ public class ItemDetailPopup : MonoBehaviour
         {
             afterTextUp.transform.parent.gameObject.SetActive(false);
             afterTextDown.transform.parent.gameObject.SetActive(false);
-            if((UnityEngine.Object) goNone != (UnityEngine.Object) null)
+            if(goNone != null)
                 goNone.SetActive(false);
         }
         textName.gameObject.SetActive(isVisible);
@@ -1849,13 +1849,13 @@ public class ItemDetailPopup : MonoBehaviour
             case ItemDetailPopup.ITEM_TYPE.ROD:
                 this.rodUi.textAfterAtkUp.transform.parent.gameObject.SetActive(false);
                 this.rodUi.textAfterAtkDown.transform.parent.gameObject.SetActive(false);
-                if((UnityEngine.Object) this.rodUi.go_atkNone != (UnityEngine.Object) null)
+                if(this.rodUi.go_atkNone != null)
                     this.rodUi.go_atkNone.SetActive(true);
-                if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkUp != (UnityEngine.Object) null)
+                if(this.rodUi.textEnchantAfterAtkUp != null)
                     this.rodUi.textEnchantAfterAtkUp.transform.parent.gameObject.SetActive(false);
-                if((UnityEngine.Object) this.rodUi.textEnchantAfterAtkDown != (UnityEngine.Object) null)
+                if(this.rodUi.textEnchantAfterAtkDown != null)
                     this.rodUi.textEnchantAfterAtkDown.transform.parent.gameObject.SetActive(false);
-                if((UnityEngine.Object) this.rodUi.go_EnchantAtkNone != (UnityEngine.Object) null)
+                if(this.rodUi.go_EnchantAtkNone != null)
                 {
                     this.rodUi.go_EnchantAtkNone.SetActive(true);
                     break;
@@ -1973,7 +1973,7 @@ public class ItemDetailPopup : MonoBehaviour
     /// </summary>
     public void SetPowerUpButton(ItemDetailPopup.POWERUP_BUTTON_TYPE type)
     {
-        if((UnityEngine.Object) this.buttonUi.powerUp == (UnityEngine.Object) null)
+        if(this.buttonUi.powerUp == null)
             return;
         this.powerUpButtonType = type;
         this.buttonUi.powerUp.gameObject.SetActive(true);
@@ -1982,7 +1982,7 @@ public class ItemDetailPopup : MonoBehaviour
             case ItemDetailPopup.POWERUP_BUTTON_TYPE.POWERUP:
                 // Hidden when one more level is not possible, and always for an item whose itemSeq
                 // is 1.
-                if(!this.itemInfo.IsLevelUpPossible(1) || (int) this.itemInfo.item.itemSeq == 1)
+                if(!this.itemInfo.IsLevelUpPossible(1) || this.itemInfo.item.itemSeq == 1)
                     this.buttonUi.powerUp.gameObject.SetActive(false);
                 this.buttonUi.textPowerUp.text = Localization.Instance.Get("myroom_reinforce");
                 break;
