@@ -258,61 +258,61 @@ public class FishInfo : MonoBehaviour {
     public void SetFishInfo(JsonData data)
     {
         if (data.Keys.Contains (Param.FISH_SEQ)) {
-            fishSeq = int.Parse ((data[Param.FISH_SEQ] as object).ToString ());
+            fishSeq = int.Parse (data[Param.FISH_SEQ].ToString ());
         }
         // This key is read without a presence check, unlike the other keys.
-        fishName = (data[Param.FISH_NAME] as object).ToString ();
+        fishName = data[Param.FISH_NAME].ToString ();
 
         // Rarity is taken from USER_FISH_RARITY if present, otherwise from RARITY, otherwise 1. A
         // user-owned value therefore overrides the table value.
         if (data.Keys.Contains (Param.USER_FISH_RARITY)) {
-            rarity = int.Parse ((data [Param.USER_FISH_RARITY] as object).ToString ());
+            rarity = int.Parse (data [Param.USER_FISH_RARITY].ToString ());
         } else if (data.Keys.Contains (Param.RARITY)) {
-            rarity = int.Parse ((data [Param.RARITY] as object).ToString ());
+            rarity = int.Parse (data [Param.RARITY].ToString ());
         } else {
             rarity = 1;
         }
 
         if (data.Keys.Contains (Param.CATCH_YN)) {
-            catchYn = int.Parse ((data [Param.CATCH_YN] as object).ToString ());
+            catchYn = int.Parse (data [Param.CATCH_YN].ToString ());
         }
 
         if (data.Keys.Contains (Param.FISH_CODE)) {
-            fishCode = (data[Param.FISH_CODE] as object).ToString ();
+            fishCode = data[Param.FISH_CODE].ToString ();
         }
         if (data.Keys.Contains (Param.LENGTH)) {
-            size = int.Parse ((data[Param.LENGTH] as object).ToString ());
+            size = int.Parse (data[Param.LENGTH].ToString ());
         }
         // INVEN_SEQ takes precedence over MY_FISH_SEQ when both are present.
         if (data.Keys.Contains (Param.INVEN_SEQ)) {
-            myFishSeq = int.Parse ((data[Param.INVEN_SEQ] as object).ToString ());
+            myFishSeq = int.Parse (data[Param.INVEN_SEQ].ToString ());
 		} else if (data.Keys.Contains (Param.MY_FISH_SEQ)) {
-			myFishSeq = int.Parse ((data[Param.MY_FISH_SEQ] as object).ToString ());
+			myFishSeq = int.Parse (data[Param.MY_FISH_SEQ].ToString ());
 		}
         if (data.Keys.Contains (Param.COIN)) {
-            coin = int.Parse ((data[Param.COIN] as object).ToString ());
+            coin = int.Parse (data[Param.COIN].ToString ());
         }
         if (data.Keys.Contains (Param.EXP)) {
-            exp = int.Parse ((data[Param.EXP] as object).ToString ());
+            exp = int.Parse (data[Param.EXP].ToString ());
         }
         if (data.Keys.Contains (Param.CURRENT_GROWTH)) {
-            growthTime = int.Parse ((data[Param.CURRENT_GROWTH] as object).ToString ());
+            growthTime = int.Parse (data[Param.CURRENT_GROWTH].ToString ());
         }
         if (data.Keys.Contains (Param.GROWTH_TIME)) {
-            growthTimeMax = int.Parse ((data[Param.GROWTH_TIME] as object).ToString ());
+            growthTimeMax = int.Parse (data[Param.GROWTH_TIME].ToString ());
         }
         if (data.Keys.Contains (Param.GROWTH_RATE)) {
-            growthRate = int.Parse ((data[Param.GROWTH_RATE] as object).ToString ());
+            growthRate = int.Parse (data[Param.GROWTH_RATE].ToString ());
         }
 
 		// This is the reference point for currentGrowthTime. The server's growth seconds count as
 		// of the moment this record is read.
 		benchMarkTime = DateTime.Now;
         if (data.Keys.Contains (Param.FISH_TYPE)) {
-            type = int.Parse ((data [Param.FISH_TYPE] as object).ToString ());
+            type = int.Parse (data [Param.FISH_TYPE].ToString ());
         }
         if (data.Keys.Contains (Param.FISH_LEVEL)) {
-            level = int.Parse ((data [Param.FISH_LEVEL] as object).ToString ());
+            level = int.Parse (data [Param.FISH_LEVEL].ToString ());
         }
         // A missing or zero level becomes 1, so the (level - 1) term in the HP formula starts at
         // 0.
@@ -321,33 +321,33 @@ public class FishInfo : MonoBehaviour {
         }
         // Without FISH_EXP, exp is reset to 0 and the fish is flagged as a new inventory item.
         if (data.Keys.Contains (Param.FISH_EXP)) {
-            exp = int.Parse ((data [Param.FISH_EXP] as object).ToString ());
+            exp = int.Parse (data [Param.FISH_EXP].ToString ());
             isNewInvenItem = false;
         } else {
             exp = 0;
             isNewInvenItem = true;
         }
         if (data.Keys.Contains (Param.STR)) {
-            str = int.Parse ((data[Param.STR] as object).ToString ());
+            str = int.Parse (data[Param.STR].ToString ());
         }
         if (data.Keys.Contains (Param.DEX)) {
-            dex = int.Parse ((data[Param.DEX] as object).ToString ());
+            dex = int.Parse (data[Param.DEX].ToString ());
         }
         if (data.Keys.Contains (Param.HP)) {
-            hp = int.Parse ((data[Param.HP] as object).ToString ());
+            hp = int.Parse (data[Param.HP].ToString ());
         }
         if (data.Keys.Contains (Param.DP)) {
-            dp = int.Parse ((data[Param.DP] as object).ToString ());
+            dp = int.Parse (data[Param.DP].ToString ());
         }
         if (data.Keys.Contains (Param.CHANGE_FISH_SEQ)) {
-            changeItemSeq = int.Parse ((data[Param.CHANGE_FISH_SEQ] as object).ToString ());
+            changeItemSeq = int.Parse (data[Param.CHANGE_FISH_SEQ].ToString ());
         }
         if (data.Keys.Contains (Param.LOCK_YN)) {
-            isLock = int.Parse ((data [Param.LOCK_YN] as object).ToString ()) == 1 ? true : false;
+            isLock = int.Parse (data [Param.LOCK_YN].ToString ()) == 1 ? true : false;
         }
         // IS_FBA_FISH is read later and, when present, overwrites the isWear value set here.
         if (data.Keys.Contains (Param.EQUIP)) {
-            int equip = int.Parse ((data [Param.EQUIP] as object).ToString ());
+            int equip = int.Parse (data [Param.EQUIP].ToString ());
             if (equip > 0) {
                 isWear = true;
             } else {
@@ -379,14 +379,14 @@ public class FishInfo : MonoBehaviour {
             iconSprite = AssetBundleManager.Instance.GetAsset<Sprite> (ABPath.AB_FISH, ItemDatabase.Instance.GetAllBattleFishDictionary () [fishSeq.ToString ()].iconSpriteName);
         }
         if (data.Keys.Contains (Param.IS_FBA_FISH)) {
-            isWear = int.Parse ((data[Param.IS_FBA_FISH] as object).ToString ()) == 1 ? true : false;
+            isWear = int.Parse (data[Param.IS_FBA_FISH].ToString ()) == 1 ? true : false;
         }
         if (data.Keys.Contains (Param.FBA_FISH_SEQ)) {
-            fbaFishSeq = int.Parse ((data[Param.FBA_FISH_SEQ] as object).ToString ());
+            fbaFishSeq = int.Parse (data[Param.FBA_FISH_SEQ].ToString ());
         }
 
         if (data.Keys.Contains (Param.FISH_TIER)) {
-            tier = int.Parse ((data[Param.FISH_TIER] as object).ToString ());
+            tier = int.Parse (data[Param.FISH_TIER].ToString ());
         }
         // Rarity bonuses must run before the tier/level multiplier below, so the two compound.
         // Example: hp 100, rarity 3 gives 150, then tier 3 level 2 gives 150 × 1.55, truncated to
@@ -395,11 +395,11 @@ public class FishInfo : MonoBehaviour {
         //레벨에 따라 health
 		hp = (int)(hp * ((1 + (GetFishGrade(tier) - 1) * 0.25 + (level - 1) * 0.05)));
         if (data.Keys.Contains (Param.IS_CEO_FISH)) {
-            isCeoFish = int.Parse ((data[Param.IS_CEO_FISH] as object).ToString ()) == 1 ? true : false;
+            isCeoFish = int.Parse (data[Param.IS_CEO_FISH].ToString ()) == 1 ? true : false;
         }
 
 		if (data.Keys.Contains (Param.EXP_OVER_REWARD)) {
-			expOverReward = int.Parse ((data[Param.EXP_OVER_REWARD] as object).ToString ());
+			expOverReward = int.Parse (data[Param.EXP_OVER_REWARD].ToString ());
 		} else {
 			expOverReward = 0;
 		}
