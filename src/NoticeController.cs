@@ -234,13 +234,7 @@ public class NoticeController : MonoBehaviour
 
     public void Close()
     {
-        // Both the component and its GameObject are destroyed.
-        if (webViewObject != null)
-        {
-            GameObject objectTemp = webViewObject.gameObject;
-            Destroy(webViewObject);
-            Destroy(objectTemp);
-        }
+        DestroyWebView();
         gameObject.SetActive(false);
     }
 
@@ -290,12 +284,7 @@ public class NoticeController : MonoBehaviour
         {
             imageNotice.gameObject.transform.parent.gameObject.SetActive(true);
 
-            if (webViewObject != null)
-            {
-                GameObject objectTemp = webViewObject.gameObject;
-                Destroy(webViewObject);
-                Destroy(objectTemp);
-            }
+            DestroyWebView();
             noticeGrid[0].transform.parent.gameObject.SetActive(false);
             noticeGrid[1].transform.parent.gameObject.SetActive(true);
         }
@@ -312,7 +301,10 @@ public class NoticeController : MonoBehaviour
         flashNoticeController.OpenSingle(lobbyController, noticeSlot.noticeInfo);
     }
 
-    public void StartWebView(string url)
+    /// <summary>
+    /// Destroys the open web view, both the component and its GameObject.
+    /// </summary>
+    void DestroyWebView()
     {
         if (webViewObject != null)
         {
@@ -320,6 +312,11 @@ public class NoticeController : MonoBehaviour
             Destroy(webViewObject);
             Destroy(objectTemp);
         }
+    }
+
+    public void StartWebView(string url)
+    {
+        DestroyWebView();
         webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
         webViewObject.Init((msg) =>
         {
