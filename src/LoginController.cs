@@ -703,12 +703,7 @@ public class LoginController : MonoBehaviour {
                             ++spriteDownCount;
                             StartCoroutine(getCachedWWW(UserInfo.Instance().flashNoticeList[keyList[i]]));
                         }
-                        if (spriteDownCount <= 0)
-                        {
-                            Statics.StopProgress();
-                            txt_touchTheScreen.gameObject.SetActive (true);
-                            this.enabled = true;
-                        }
+                        ShowTouchWhenImagesLoaded();
 
                         break;
                     case (int)NetworkData.ERROR_CODE.CODE_ETC:
@@ -749,6 +744,19 @@ public class LoginController : MonoBehaviour {
         {
             Debug.Log(async.progress);
             yield return null;
+        }
+    }
+
+    /// <summary>
+    /// Once no notice image is left to load, the progress stops and the touch text shows.
+    /// </summary>
+    void ShowTouchWhenImagesLoaded()
+    {
+        if (spriteDownCount <= 0)
+        {
+            Statics.StopProgress();
+            txt_touchTheScreen.gameObject.SetActive (true);
+            this.enabled = true;
         }
     }
 
@@ -804,12 +812,7 @@ public class LoginController : MonoBehaviour {
         }
 
         --spriteDownCount;
-        if (spriteDownCount <= 0)
-        {
-            Statics.StopProgress();
-            txt_touchTheScreen.gameObject.SetActive (true);
-            this.enabled = true;
-        }
+        ShowTouchWhenImagesLoaded();
     }
     public IEnumerator getNoticeCachedWWW(NoticeInfo info)
     {
@@ -863,12 +866,7 @@ public class LoginController : MonoBehaviour {
         }
 
         --spriteDownCount;
-        if (spriteDownCount <= 0)
-        {
-            Statics.StopProgress();
-            txt_touchTheScreen.gameObject.SetActive (true);
-            this.enabled = true;
-        }
+        ShowTouchWhenImagesLoaded();
     }
 
 
