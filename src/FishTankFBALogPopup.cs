@@ -118,13 +118,7 @@ public class FishTankFBALogPopup : MonoBehaviour
                         {
                             JsonData fishData = data[Param.FBA_HISTORY];
                             FBALogInfoList.Clear();
-                            for (int k = 0; k < go_fbaLogGridList.Length; k++)
-                            {
-                                for (int c = 0; c < go_fbaLogGridList[k].transform.childCount; c++)
-                                {
-                                    Destroy(go_fbaLogGridList[k].transform.GetChild(c).gameObject);
-                                }
-                            }
+                            DestroyLogSlots();
                             for (int i = 0; i < fishData.Count; i++)
                             {
                                 FBALogInfo info = new FBALogInfo(fishData[i]);
@@ -332,6 +326,16 @@ public class FishTankFBALogPopup : MonoBehaviour
         TopHUDController.Instance.SetButtonDelegate(OnClickTopButtonDelegate, SeceneInfo.SCREEN_FBA_LOG, true);
     }
 
+    void DestroyLogSlots(){
+        for( int k=0; k<go_fbaLogGridList.Length; k++ ){
+            // Destroy is deferred to frame end, so childCount and GetChild(i) do not change
+            // during this loop and every child is reached.
+            for( int i=0; i<go_fbaLogGridList[k].transform.childCount; i++ ){
+                Destroy(go_fbaLogGridList[k].transform.GetChild(i).gameObject);
+            }
+        }
+    }
+
     /// <summary>
     /// Guarded by isBack so repeated Back presses run the cleanup only once per opening.
     /// </summary>
@@ -340,12 +344,8 @@ public class FishTankFBALogPopup : MonoBehaviour
         if( !isBack ){
             isBack = true;
             //초기화
+            DestroyLogSlots();
             for( int k=0; k<go_fbaLogGridList.Length; k++ ){
-                // Destroy is deferred to frame end, so childCount and GetChild(i) do not change
-                // during this loop and every child is reached.
-                for( int i=0; i<go_fbaLogGridList[k].transform.childCount; i++ ){
-                    Destroy(go_fbaLogGridList[k].transform.GetChild(i).gameObject);
-                }
                 // Each grid's parent must carry a ScrollRect; resetting to 1 reopens the list
                 // scrolled to the top.
                 ScrollRect scrollvIntentReward = go_fbaLogGridList[k].transform.parent.gameObject.GetComponent<ScrollRect>();
