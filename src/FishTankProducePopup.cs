@@ -188,36 +188,26 @@ public class FishTankProducePopup : MonoBehaviour
 		serverRequest.GET(NetworkData.URL_GET_FARMINFO_M, dictionary, 0);
 	}
 
-	/// <summary>
-	/// Each green bonus suffix is shown when its own buff's addPercent is above zero.
-	/// </summary>
 	public void SetBuffList()
 	{
-		string text2 = string.Format("<color=#ffd400>{0}%</color>", UserInfo.Instance().fishTankBuffInfoMoney.percent.ToString());
-		string text3 = string.Format("<color=#ffd400>{0}%</color>", UserInfo.Instance().fishTankBuffInfoMaterial.percent.ToString());
-		string text4 = string.Format("<color=#ffd400>{0}%</color>", UserInfo.Instance().fishTankBuffInfoDefense.percent.ToString());
-		string text5 = string.Format("<color=#ffd400>{0}%</color>", UserInfo.Instance().fishTankBuffInfoHp.percent.ToString());
-		int addPercent = UserInfo.Instance().fishTankBuffInfoMoney.addPercent;
-		if (addPercent > 0)
+		this.txt_buffPercent01.text = this.GetBuffText(UserInfo.Instance().fishTankBuffInfoMoney);
+		this.txt_buffPercent02.text = this.GetBuffText(UserInfo.Instance().fishTankBuffInfoMaterial);
+		this.txt_buffPercent03.text = this.GetBuffText(UserInfo.Instance().fishTankBuffInfoDefense);
+		this.txt_buffPercent04.text = this.GetBuffText(UserInfo.Instance().fishTankBuffInfoHp);
+	}
+
+	/// <summary>
+	/// The buff's percent in yellow, and its own extra percent as a green suffix when that is above
+	/// zero.
+	/// </summary>
+	private string GetBuffText(FishTankBuffInfo buffInfo)
+	{
+		string text = string.Format("<color=#ffd400>{0}%</color>", buffInfo.percent.ToString());
+		if (buffInfo.addPercent > 0)
 		{
-			text2 = text2 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoMoney.addPercent + "%)</color>";
+			text = text + " <color=#20FF18>(+" + buffInfo.addPercent + "%)</color>";
 		}
-		if (UserInfo.Instance().fishTankBuffInfoMaterial.addPercent > 0)
-		{
-			text3 = text3 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoMaterial.addPercent + "%)</color>";
-		}
-		if (UserInfo.Instance().fishTankBuffInfoDefense.addPercent > 0)
-		{
-			text4 = text4 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoDefense.addPercent + "%)</color>";
-		}
-		if (UserInfo.Instance().fishTankBuffInfoHp.addPercent > 0)
-		{
-			text5 = text5 + " <color=#20FF18>(+" + UserInfo.Instance().fishTankBuffInfoHp.addPercent + "%)</color>";
-		}
-		this.txt_buffPercent01.text = text2;
-		this.txt_buffPercent02.text = text3;
-		this.txt_buffPercent03.text = text4;
-		this.txt_buffPercent04.text = text5;
+		return text;
 	}
 
 	private void requestGetProduce(FishTankProduceInfo.PRODUCE_TYPE type, int farmingSeq)
