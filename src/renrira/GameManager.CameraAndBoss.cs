@@ -928,14 +928,7 @@ namespace renrira
         IEnumerator IEnum_DelayPlaySound(float delay, AudioClip sound)
         {
             yield return new WaitForSeconds(delay);
-            for (int i = 8; i < aSources.Length - 1; i++)
-            {
-                if (aSources[i].isPlaying == false)
-                {
-                    aSources[i].PlayOneShot(sound);
-                    break;
-                }
-            }
+            PlaySound(sound);
         }
     }
 }
