@@ -165,9 +165,6 @@ public partial class FishBookControllerNew : MonoBehaviour
 
         SetDragThreshold();
 
-        mapType = 0;
-        stageType = 0;
-
         isRewardAction = false;
         isRecordAction = false;
 
