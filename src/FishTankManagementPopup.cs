@@ -503,7 +503,6 @@ public class FishTankManagementPopup : MonoBehaviour
 			ItemSlot slot = equipFishSlots[i];
 			if (i < equipFishes.Count)
 			{
-				slot.button.onClick.RemoveAllListeners();
 				slot.setFishInfo(equipFishes[i], this);
 				slot.setOnClickDelegateFish(OnClickEquipFishDelegate);
 				if (isEffect)
