@@ -382,16 +382,6 @@ namespace renrira
                                     fishInfo.hp *= 2;
                                 }
 
-                                if (bossUI.isBossHpUp)
-                                {
-                                    fishInfo.hp = (int)(fishInfo.hp * 1.3f);
-                                }
-
-                                if (bossUI.isBossDefUp)
-                                {
-                                    fishInfo.dp = (int)(fishInfo.dp * 2.0f);
-                                }
-
                                 // For boss stages this block overwrites the fish stats computed
                                 // above. It reuses fishOption from the last SetFishOption call,
                                 // because fishOption is only refreshed inside the
