@@ -50,12 +50,12 @@ public class Loading : MonoBehaviour {
     }
 
     public void LoadingScene(string sceneName) {
-        // Named lobby scenes load synchronously from ABPath; every other name loads asynchronously
-        // behind the progress bar.
+        // The lobby, game and lobby-select scenes load synchronously from ABPath; every other name
+        // loads asynchronously behind the progress bar.
         if (sceneName.Equals(SeceneInfo.SECENE_LOBBY)) {
             string[] scenes = AssetBundleManager.Instance.GetAssetBundle(ABPath.AB_SCENE).GetAllScenePaths();
             UnityEngine.SceneManagement.SceneManager.LoadScene(ABPath.LOBBY_SCENE);
-        }else if(sceneName.Equals(SeceneInfo.SECENE_LOBBY)) {
+        }else if(sceneName.Equals(SeceneInfo.SECENE_GAME)) {
             string[] scenes = AssetBundleManager.Instance.GetAssetBundle(ABPath.AB_SCENE).GetAllScenePaths();
             UnityEngine.SceneManagement.SceneManager.LoadScene(ABPath.GAME_SCENE);
         }else if(sceneName.Equals(SeceneInfo.SECENE_LOBBY_SELECT)) {
