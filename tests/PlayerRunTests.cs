@@ -259,11 +259,13 @@ public class GameRunTests : IClassFixture<GameRunTests.Level7>
 	}
 
 	// The game's menu (its fishery too); a boss won, then lost at its retry: the clear panel alone after the first fight's
-	// end, the fail panel alone after the second's.
+	// end, the fail panel alone after the second's. The stage's loading opens the game scene by its own branch, and the
+	// boss's defence buff doubles its defence once.
 	[Fact]
 	public void ALevel7PlayerOpensTheGameMenuAndWinsThenLosesABoss()
 	{
-		string log = new PlayerRunTests(first).Checked("menuboss.txt", "view_post view_quest_m get_aquariuminfo update_fishing view_map_m", "= ShopController gameObject.activeInHierarchy = True|= MyRoomController gameObject.activeInHierarchy = True|= PostControllerNew gameObject.activeInHierarchy = True|= MissionControllerNew gameObject.activeInHierarchy = True|= FishTankManager ui.fishTankManagementPopup.gameObject.activeInHierarchy = True|= GameManager stageInfo.stageSeq = 5|= UnlockMapStagePopup txt_stageLevel.text = Lv.7");
+		string log = new PlayerRunTests(first).Checked("menuboss.txt", "view_post view_quest_m get_aquariuminfo update_fishing view_map_m", "= ShopController gameObject.activeInHierarchy = True|= MyRoomController gameObject.activeInHierarchy = True|= PostControllerNew gameObject.activeInHierarchy = True|= MissionControllerNew gameObject.activeInHierarchy = True|= FishTankManager ui.fishTankManagementPopup.gameObject.activeInHierarchy = True|= GameManager stageInfo.stageSeq = 5|= GameManager fish.defence = 2|= UnlockMapStagePopup txt_stageLevel.text = Lv.7");
+		Assert.DoesNotContain("LobbyLoading : 4_game", log);
 		Assert.Equal(new[] { "True", "False" }, PlayerRunTests.Shown(log, "= GameManager ui.anim_boss_clear.gameObject.activeInHierarchy = "));
 		Assert.Equal(new[] { "False", "True" }, PlayerRunTests.Shown(log, "= GameManager ui.anim_boss_fail.gameObject.activeInHierarchy = "));
 	}
