@@ -257,16 +257,17 @@ public class AssetBundleManager : MonoBehaviour
 			{
 				loadingPatch.img_Loading.fillAmount = 0;
 			}
-			// Removes every "_1" in the name, so "sky_1" is opened as "sky.unity3d" and stored
-			// under the key "sky".
+			// Removes every "_1" in the key, so "sky_1" is opened as "sky_1.unity3d", the name it was
+			// saved under, and stored under the key "sky".
+			string fileName = assetBundleNames[i];
 			assetBundleNames[i] = assetBundleNames[i].Replace("_1", string.Empty);
 			if (!assetBundleDic.ContainsKey(assetBundleNames[i]))
 			{
 				print("Path.Combine : " +
-					Path.Combine(ABPath.ASSETBUNDLE_DIRECTORY + "/", assetBundleNames[i] + ".unity3d"));
+					Path.Combine(ABPath.ASSETBUNDLE_DIRECTORY + "/", fileName + ".unity3d"));
 				AssetBundleCreateRequest req =
 					AssetBundle.LoadFromFileAsync(
-						Path.Combine(ABPath.ASSETBUNDLE_DIRECTORY + "/", assetBundleNames[i] + ".unity3d"));
+						Path.Combine(ABPath.ASSETBUNDLE_DIRECTORY + "/", fileName + ".unity3d"));
 
 				float lastProgress = progress;
 
@@ -381,6 +382,7 @@ public class AssetBundleManager : MonoBehaviour
 					FileStream fileStream = new FileStream(info.FILE_PATH, FileMode.Create);
 					fileStream.Write(uwr.downloadHandler.data, 0, (int)uwr.downloadedBytes);
 					fileStream.Close();
+					info.isDownLoad = false;
 				}
 			}
 
@@ -403,7 +405,8 @@ public class AssetBundleManager : MonoBehaviour
 			loadingPatch.gameObject.SetActive(false);
 		}
 
-		// The version of every entry in DicABInfo is recorded, whatever the download result above.
+		// The version of every entry in DicABInfo is recorded except a download that failed above,
+		// which keeps its old version and is downloaded again at the next start.
 		List<int> keyList = new List<int>(Instance.versionManager.DicABInfo.Keys);
 
 		int cnt = keyList.Count;
@@ -411,7 +414,8 @@ public class AssetBundleManager : MonoBehaviour
 		for (int i = 0; i < cnt; i++)
 		{
 			VersionManager.ABInfo info = Instance.versionManager.DicABInfo[keyList[i]];
-			Instance.versionManager.SetVersion(info.dataSeq, info.index);
+			if (!info.isDownLoad)
+				Instance.versionManager.SetVersion(info.dataSeq, info.index);
 		}
 
 		Instance.versionManager.WriteAssetData();
@@ -530,7 +534,7 @@ public class AssetBundleManager : MonoBehaviour
 				fileStream.Write(uwr.downloadHandler.data, 0, (int)uwr.downloadedBytes);
 				fileStream.Close();
 
-				AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
+				AssetBundle bundle = AssetBundle.LoadFromMemory(uwr.downloadHandler.data);
 				assetBundleDic.Add(info.dataName, bundle);
 			}
 		}

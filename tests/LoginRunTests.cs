@@ -4,8 +4,8 @@ using Xunit;
 // Runs from a device with no PlayerPrefs against servers of their own: a version check that answers maintenance, or a
 // forced update flagged in highest_version, shows its notice, and a touch on the screen behind it starts nothing; a
 // nickname check that answers the name is taken (status 203) leaves Confirm asking for another check; a log-in with no
-// notice image to load still shows its touch text.
-public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFixture<LoginRunTests.ForcedUpdate>, IClassFixture<LoginRunTests.TakenName>
+// notice image to load still shows its touch text; a bundle whose download fails is downloaded again at the next start.
+public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFixture<LoginRunTests.ForcedUpdate>, IClassFixture<LoginRunTests.TakenName>, IClassFixture<LoginRunTests.MissingBundle>
 {
 	public class Maintenance : PlayerRunTests.FirstRun
 	{
@@ -32,10 +32,17 @@ public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFix
 		}, "taken-name.txt") { }
 	}
 
+	// Its version check lists a bundle that its server has no file for.
+	public class MissingBundle : PlayerRunTests.FirstRun
+	{
+		public MissingBundle() : base(table => ((JsonArray)table["check_version"]["data_list"]).Add(new JsonObject { ["app_seq"] = 1, ["data_seq"] = 6, ["data_idx"] = 1, ["data_name"] = "item_option" }), "login-notice.txt") { }
+	}
+
 	readonly Maintenance maintenance;
 	readonly ForcedUpdate update;
 	readonly TakenName taken;
-	public LoginRunTests(Maintenance maintenance, ForcedUpdate update, TakenName taken) { this.maintenance = maintenance; this.update = update; this.taken = taken; }
+	readonly MissingBundle missing;
+	public LoginRunTests(Maintenance maintenance, ForcedUpdate update, TakenName taken, MissingBundle missing) { this.maintenance = maintenance; this.update = update; this.taken = taken; this.missing = missing; }
 
 	[Fact]
 	public void ATouchDuringMaintenanceKeepsItsNotice()
@@ -70,5 +77,13 @@ public class LoginRunTests : IClassFixture<LoginRunTests.Maintenance>, IClassFix
 		Assert.Contains("= CharacterSelectControllerNew go_manDuplication.activeInHierarchy = True", taken.output);
 		Assert.Contains("= PopupTypeC txt_description.text = 닉네임 중복확인을 해주세요.", taken.output);
 		Assert.DoesNotContain(taken.server + "update_user", taken.output);
+	}
+
+	[Fact]
+	public void ABundleWhoseDownloadFailedIsDownloadedAgainAtTheNextStart()
+	{
+		string download = "PATH : " + missing.server + "data/1/item_option_1";
+		Assert.Contains(download, missing.output);
+		Assert.Contains(download, missing.Later("login-notice.txt"));
 	}
 }

@@ -61,6 +61,8 @@ namespace UnityEngine
 			return request;
 		}
 
+		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary); }
+
 		static string AssetName(string path) { return Path.GetFileNameWithoutExtension(path); }
 		static string Ext(string path) { return Path.GetExtension(path).ToLowerInvariant(); }
 
