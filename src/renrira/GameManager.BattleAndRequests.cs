@@ -78,8 +78,7 @@ namespace renrira
 							int rewardSeq = int.Parse(tmpClearQuset[Param.REWARD_SEQ].ToString());
 							int rewardCnt =  int.Parse(tmpClearQuset[Param.REWARD_CNT].ToString());
 
-							// A reward seq missing from the item database skips the name, but line
-							// 87 still indexes it and would throw.
+							// A reward seq missing from the item database skips the name and the icon.
 							if( ItemDatabase.Instance.GetAllItemDictionary().ContainsKey(rewardSeq))
 							{
 								ui.questInfo.txt_completeRewardName.text = ItemDatabase.Instance.GetAllItemDictionary()[rewardSeq].getPrintName();
@@ -87,8 +86,8 @@ namespace renrira
 								if(ItemDatabase.Instance.GetAllItemDictionary()[rewardSeq].type==0) {
 									ui.questInfo.txt_completeRewardName.text = rewardCnt.ToString() + CommonLocalizationText.Instance.GetTextFromId("common_count");
 								}
+								ui.questInfo.img_completeRewardIcon.sprite = ItemDatabase.Instance.GetAllItemDictionary()[rewardSeq].getIconSprite(1);
 							}
-							ui.questInfo.img_completeRewardIcon.sprite = ItemDatabase.Instance.GetAllItemDictionary()[rewardSeq].getIconSprite(1);
 						}
 
 						if( isCompleteReward == true )
@@ -773,9 +772,6 @@ namespace renrira
 						ShowConfirmPopup(content);
 						break;
 					}
-					// The spinner is stopped only for RESULT_OK replies; errors and timeouts leave
-					// it running.
-					Statics.StopProgress();
 				}
 				else if( resultCode == NetworkData.RESULT_ERROR )
 				{
@@ -783,6 +779,8 @@ namespace renrira
 				else if( resultCode == NetworkData.RESULT_TIMEOUT )
 				{
 				}
+				// The spinner stops for every result code, errors and timeouts too.
+				Statics.StopProgress();
 			};
 			sr.POST(NetworkData.URL_VIEW_BATTLE_INFO, postData);
 		}

@@ -403,8 +403,8 @@ namespace renrira
 				txtQuestCount.text = string.Format("{0}/{1}", mission.currentCount, mission.maxCount);
 				imgProgress.fillAmount = (float)mission.currentCount / (float)mission.maxCount;
 
-				// The name is written only when itemSeq is in the item dictionary. When it is
-				// missing, the reward name keeps whatever text it had before.
+				// The name and icon are written only when itemSeq is in the item dictionary. When
+				// it is missing, they keep whatever they showed before.
 				if (ItemDatabase.Instance.GetAllItemDictionary().ContainsKey(mission.itemSeq))
 				{
 					txtRewardName.text = ItemDatabase.Instance.GetAllItemDictionary()[mission.itemSeq].getPrintName();
@@ -414,11 +414,8 @@ namespace renrira
 					{
 						txtRewardName.text = mission.itemCount.ToString() + CommonLocalizationText.Instance.GetTextFromId("common_count");
 					}
+					imgRewardIcon.sprite = ItemDatabase.Instance.GetAllItemDictionary()[mission.itemSeq].getIconSprite(1);
 				}
-
-				// This lookup runs outside the ContainsKey check above. An itemSeq that is not in
-				// the dictionary throws KeyNotFoundException here.
-				imgRewardIcon.sprite = ItemDatabase.Instance.GetAllItemDictionary()[mission.itemSeq].getIconSprite(1);
 			}
 
 			public void SetDailyNewIcon(bool isNew)
