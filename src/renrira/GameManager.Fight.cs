@@ -957,10 +957,10 @@ namespace renrira
 
                 aSources[1].clip = sound.rodUnwind;
                 aSources[1].Play();
-                SoundManager.ins.PlaySound(null);
 
                 if (SoundManager.ins)
                 {
+                    SoundManager.ins.PlaySound(null);
                     if (stageInfo.isBoss)
                     {
                         SoundManager.ins.ChangeBgm(sound.bgmFightingBoss, 1f, true);
