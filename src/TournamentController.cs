@@ -406,6 +406,7 @@ public class TournamentController : MonoBehaviour {
 		}
 
 		List<TournamentTypeInfo> currentList = new List<TournamentTypeInfo> ();
+		isCurrentRewardSet = false;
 
 		List<TournamentTypeInfo> tournamentInfoList = new List<TournamentTypeInfo>();
 		for (int i = 0; i < data.Count; i++) {
@@ -654,6 +655,7 @@ public class TournamentController : MonoBehaviour {
 					// rebuilt from it.
 					Statics.SetServerDataOnly( SeceneInfo.SECENE_TOURNAMENT, json);
 					ShowView ();
+					Statics.StopProgress();
 					
 					break;
 				}
