@@ -177,9 +177,8 @@ public class FishTankListPopup : MonoBehaviour
                 newChildGameObject.transform.localScale = new Vector3(1, 1, 1);
 				FishTankSlot fishTankSlot = newChildGameObject.GetComponent("FishTankSlot") as FishTankSlot;
 
-				// When the player has a tank, every slot gets that tank and the catalogue entry is
-				// used only to count slots.
-				if ( myTank != null )
+				// The catalogue entry of the player's own tank shows that tank.
+				if ( myTank != null && myTank.aquariumSeq == fishTank.aquariumSeq )
 				{
 					fishTankSlot.setData( myTank, this);
 				}
