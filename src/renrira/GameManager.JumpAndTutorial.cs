@@ -937,7 +937,6 @@ namespace renrira
                 tutorialManager.SetOnFinger(helpPopupControllerNew.tr_close, new Vector3(39f, -38f, 0f));
             }
             helpPopupControllerNew.Open();
-            bundle.Unload(false);
             Statics.StopProgress();
             // Unload(false) frees the bundle but keeps the instantiated popup alive.
             bundle.Unload(false);
